@@ -1,0 +1,24 @@
+using System;
+using System.Text;
+
+namespace Dralavia.Xml
+{
+	/// <summary> Represents an [attribute] in an Xml tag.
+	/// 
+	/// </summary>
+	
+	class XmlAttribute : XmlNode
+	{
+		public XmlAttribute(XmlNode _Parent)
+			: base(_Parent, XmlNodeType.Attribute)
+		{
+		}
+
+		public override void ToXmlString(string prefix, StringBuilder sb)
+		{
+			// Text is appended unescaped, so quotes or ampersands in the value go straight into
+			// the output.
+			sb.Append(prefix + Name + "=\"" + Text + "\"");
+		}
+	}
+}

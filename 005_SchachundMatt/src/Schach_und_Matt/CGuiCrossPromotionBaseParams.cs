@@ -1,0 +1,16 @@
+using UnityEngine;
+using Schach_und_Matt.MelveLio;
+
+namespace Schach_und_Matt
+{
+	/// <summary>
+	/// Carries no data yet; it only types the parameters for the cross promotion popup.
+	/// </summary>
+	public class CGuiCrossPromotionBaseParams : CLogicParams
+	{
+		public CGuiCrossPromotionBaseParams() :  base()
+		{
+		
+		}
+	}
+}
