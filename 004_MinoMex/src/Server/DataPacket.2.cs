@@ -305,7 +305,7 @@ namespace MinoMex.Server
 					}
 					m_bufferEnd += str.Read(m_buffer, m_bufferEnd, m_buffer.Length - m_bufferEnd);
 				}
-				while(m_bufferPos + 3 < m_bufferEnd)
+				while(m_bufferPos + 1 < m_bufferEnd)
 				{
 					// Read operation size
 
