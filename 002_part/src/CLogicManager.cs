@@ -507,7 +507,7 @@ public delegate void LogicManagerListener(CLogic _Logic,EAction _Action);
 		}
 		else
 		{
-			CDralaviaDebug.LogWarning("Warning CLogicManager is blocked. Cannot execute command: "+ _Command.Command + " Logic: " + _Command.Logic.ToString(), CDralaviaLogType.LOG_GAME_LOGIC);	
+			CDralaviaDebug.LogWarning("Warning CLogicManager is blocked. Cannot execute command: "+ _Command.Command + " Logic: " + _Command.Logic, CDralaviaLogType.LOG_GAME_LOGIC);	
 		}
 		// A blocked manager drops the command: true is returned, so it is not requeued.
 		return true;

@@ -34,6 +34,7 @@ public class CScreenManager : CDralaviaManagerBase
         if (m_GuiContainer != null)
         {
             m_GuiContainer.OnUpdate();
+            m_GuiContainer.PostUpdate();
         }
     }
 

@@ -756,7 +756,7 @@ public class CSuMBoardGui : MonoBehaviour, IGuiCallbackReceiver
             if (m_mode == EInputMode.INPUT_MODE_SELECT_SQUARES)
             {
                 //! Ignore up events - drag doesn't work, projection only on drag start
-                if (_eState == CStateObjects.EState.SELECTED)
+                if (_eState == CStateObjects.EState.STATE_PRESSED)
                 {
                     HandleSquareButtonEvent(_Button, _eState, _EventIdentifier);
                 }
@@ -814,12 +814,12 @@ public class CSuMBoardGui : MonoBehaviour, IGuiCallbackReceiver
 
         // The incoming state is compared with the button's current state to detect a press or a
         // release edge. Repeated events with the same state do nothing.
-        if (_eState == CStateObjects.EState.SELECTED && _Button.m_eState != CStateObjects.EState.SELECTED)
+        if (_eState == CStateObjects.EState.STATE_PRESSED && _Button.m_eState != CStateObjects.EState.STATE_PRESSED)
         {
             // Mouse down
             BeginDrag(piece);
         }
-        else if (_eState != CStateObjects.EState.SELECTED && _Button.m_eState == CStateObjects.EState.SELECTED)
+        else if (_eState != CStateObjects.EState.STATE_PRESSED && _Button.m_eState == CStateObjects.EState.STATE_PRESSED)
         {
             // Mouse up
             if (m_bIsDragging)
@@ -1083,9 +1083,9 @@ public class CSuMBoardGui : MonoBehaviour, IGuiCallbackReceiver
             // Pieces out of play are hidden and set back to NORMAL; pieces in play are set to
             // ACTIVE.
             if (!piece.IsInPlay)
-                pieceButton.NextState = CStateObjects.EState.NORMAL;
+                pieceButton.NextState = CStateObjects.EState.STATE_NORMAL;
             else
-                pieceButton.NextState = CStateObjects.EState.ACTIVE;
+                pieceButton.NextState = CStateObjects.EState.STATE_NORMAL;
 
         pieceObject.name = "Piece_" + (whitePiece ? "White" : "Black") + '_' + piece.Name;
 

@@ -245,7 +245,7 @@ public class CSuMGameInit: MonoBehaviour
 	public static void OnPurchaseFinished(CPaymentManager.EPurchaseResult result, CPaymentTransaction trans, string msg) {
 		// A SUCCESS with a null transaction does not take this branch; it falls through to the
 		// last branch.
-		if (result == CPaymentManager.EPurchaseResult.SUCCESS && trans != null) {
+		if (result == CPaymentManager.EPurchaseResult.SUCCESSFUL && trans != null) {
 			CDralaviaDebug.Log("PurchaseFinished: " + trans.Identifier + "; " + trans.ProductIdentifier);
 			CMenuShop.SetExternPackagePurchased(trans.ProductIdentifier);
 		} else if (result == CPaymentManager.EPurchaseResult.FAILED) {

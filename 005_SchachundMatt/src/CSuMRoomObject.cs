@@ -39,7 +39,7 @@ internal class CSuMRoomObject : MonoBehaviour {
     }
 	
 	private void OnGuiButtonEventMessage(SGuiButtonEventMessage message) {
-		if((message.eState == CStateObjects.EState.EState_Pressed)) {
+		if((message.eState == CStateObjects.EState.STATE_PRESSED)) {
 			// Ignores taps while the animation is still playing, so tracking, sound and animation
 			// do not restart.
 			if(IsAnimPlaying() == false) {
@@ -89,9 +89,9 @@ internal class CSuMRoomObject : MonoBehaviour {
             return;
         }
         if(isRandomSound) {
-            CAudioManager.Instance.PlayVariant(soundToPlay, PlayType.FX, 0f);
+            CAudioManager.Instance.PlayVariant(soundToPlay, PlayType.Once, 0f);
         } else {
-            CAudioManager.Instance.Play(soundToPlay, PlayType.FX);
+            CAudioManager.Instance.Play(soundToPlay, PlayType.Once);
         }
     }
     

@@ -47,7 +47,7 @@ public class CCCShopItemBase : CGuiElement {
 		base.Start();
 
 		if(ParentScrollArea == null)
-			CDralaviaDebug.LogError("CCCShopItemBase: ParentScrollArea null", CDralaviaLogType.FATAL);
+			CDralaviaDebug.LogError("CCCShopItemBase: ParentScrollArea null", CDralaviaLogType.Fatal);
 	}
 
 	private DragInfo						m_DragInfo				= new DragInfo();
@@ -62,7 +62,7 @@ public class CCCShopItemBase : CGuiElement {
 		if(m_DragInfo.m_eDragState == DragState.WAIT_FOR_DRAG) {
 			// The press only turns into a drag if it is held longer than m_fTimeDragBegin seconds
 			// while the parent list is still; releasing or scrolling cancels it.
-			if(m_DragInfo.m_Button.m_eState == CStateObjects.EState.PRESSED && ParentScrollArea != null && !ParentScrollArea.IsScrolling() ) {
+			if(m_DragInfo.m_Button.m_eState == CStateObjects.EState.STATE_PRESSED && ParentScrollArea != null && !ParentScrollArea.IsScrolling() ) {
 				m_DragInfo.m_fTime				+= CUtils.DeltaTimeUnaffected;
 				if(m_DragInfo.m_fTime > m_fTimeDragBegin) {
 					if(ParentScrollArea != null)
@@ -95,7 +95,7 @@ public class CCCShopItemBase : CGuiElement {
 		if(ParentScrollArea != null && ParentScrollArea.IsScrolling())
 			return;
 
-		if(_eState == CStateObjects.EState.PRESSED && _Button.m_eState != CStateObjects.EState.PRESSED) {
+		if(_eState == CStateObjects.EState.STATE_PRESSED && _Button.m_eState != CStateObjects.EState.STATE_PRESSED) {
 			if(ParentScrollArea != null)
 				if(!ParentScrollArea.ChildButtonDragging) {
 					m_DragInfo.m_Button				= _Button;
@@ -105,7 +105,7 @@ public class CCCShopItemBase : CGuiElement {
 
 			OnShopButtonPressed(_Button, _EventIdentifier);
 		}
-		else if(_eState != CStateObjects.EState.PRESSED && _Button.m_eState == CStateObjects.EState.PRESSED) {
+		else if(_eState != CStateObjects.EState.STATE_PRESSED && _Button.m_eState == CStateObjects.EState.STATE_PRESSED) {
 			m_DragInfo.m_fTime					= -1;
 			m_DragInfo.m_eDragState				= DragState.NONE;
 			m_DragInfo.m_Button					= null;

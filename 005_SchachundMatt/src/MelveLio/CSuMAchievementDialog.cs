@@ -42,8 +42,8 @@ namespace MelveLio
 		public override void OnGuiButtonEvent(CGuiButton _Button, CStateObjects.EState _eState, string _EventIdentifier) {
 			base.OnGuiButtonEvent(_Button, _eState, _EventIdentifier);
 			
-			if (_eState != CStateObjects.EState.RELEASED)
-                if (_Button.m_eState == CStateObjects.EState.RELEASED)
+			if (_eState != CStateObjects.EState.STATE_PRESSED)
+                if (_Button.m_eState == CStateObjects.EState.STATE_PRESSED)
                     if (_Button.GetMouseOver()) {
 				if(_Button.name == "Btn_DlgClose") {
 					m_EventDispatcher.DispatchDralaviaEvent(EVENT_BUTTON_CLOSE);

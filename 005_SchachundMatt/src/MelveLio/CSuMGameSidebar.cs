@@ -45,12 +45,12 @@ namespace MelveLio {
 				/// </summary>
 				public void SetTrainingModeEnabled(bool bEnabled){
 					CGuiButton buttonTakeBack = CUnityUtils.FindGameObject(gameObject, "Btn_TakeBack").GetComponent<CGuiButton>();
-					buttonTakeBack.NextState = CStateObjects.EState.EState_Disabled;
+					buttonTakeBack.NextState = CStateObjects.EState.STATE_DISABLED;
 					buttonTakeBack.RenderActive = false;
 					buttonTakeBack.Enabled = false;
 					
 					CGuiButton buttonHelp = CUnityUtils.FindGameObject(gameObject, "Btn_Help").GetComponent<CGuiButton>();
-					buttonHelp.NextState = CStateObjects.EState.EState_Disabled;
+					buttonHelp.NextState = CStateObjects.EState.STATE_DISABLED;
 					buttonHelp.RenderActive = false;
 					buttonHelp.Enabled = false;
 					
@@ -91,10 +91,10 @@ namespace MelveLio {
 
         public override void OnGuiButtonEvent(CGuiButton _Button, CStateObjects.EState _eState, string _EventIdentifier) {
 			base.OnGuiButtonEvent(_Button, _eState, _EventIdentifier);
-            if (_eState != CStateObjects.EState.EState_Pressed) {
+            if (_eState != CStateObjects.EState.STATE_PRESSED) {
                 // Released-over-button check; several names are tested independently, so each
                 // button name must stay unique.
-                if (_Button.m_eState == CStateObjects.EState.EState_Pressed && _Button.GetMouseOver()) {
+                if (_Button.m_eState == CStateObjects.EState.STATE_PRESSED && _Button.GetMouseOver()) {
                     CDralaviaDebug.Log("CSuMGameSidebar::GuiButton Released " + _Button.name + " " + _eState);
 				    if(_Button.name == "Btn_GiveUpGame") {
                         // In hotseat mode the give-up button restarts the game instead of offering

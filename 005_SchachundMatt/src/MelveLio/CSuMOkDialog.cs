@@ -24,8 +24,8 @@ namespace MelveLio {
         /// </summary>
         public override void OnGuiButtonEvent(CGuiButton _Button, CStateObjects.EState _eState, string _EventIdentifier) {
 			base.OnGuiButtonEvent(_Button, _eState, _EventIdentifier);
-            if (_eState != CStateObjects.EState.EState_Pressed) {
-                if (_Button.m_eState == CStateObjects.EState.EState_Pressed && _Button.GetMouseOver()) {
+            if (_eState != CStateObjects.EState.STATE_PRESSED) {
+                if (_Button.m_eState == CStateObjects.EState.STATE_PRESSED && _Button.GetMouseOver()) {
                     if(_Button.name == "Btn_DlgOk") {
                         // Shares value 100 with the yes/no dialog's YES answer; listeners tell
                         // them apart by source.

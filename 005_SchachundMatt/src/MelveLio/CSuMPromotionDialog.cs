@@ -49,8 +49,8 @@ namespace MelveLio
 			
 			// The event fires once per click: only when the button has just gone to RELEASED in a
 			// state change and the pointer is still over it, so dragging off cancels the pick.
-			if (_eState != CStateObjects.EState.RELEASED)
-                if (_Button.m_eState == CStateObjects.EState.RELEASED)
+			if (_eState != CStateObjects.EState.STATE_PRESSED)
+                if (_Button.m_eState == CStateObjects.EState.STATE_PRESSED)
                     if (_Button.GetMouseOver()) {
 				
 				// Matching is by GameObject name, so renaming a button in the scene silently stops

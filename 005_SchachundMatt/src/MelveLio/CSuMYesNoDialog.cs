@@ -17,8 +17,8 @@ namespace MelveLio {
         public override void OnGuiButtonEvent(CGuiButton _Button, CStateObjects.EState _eState, string _EventIdentifier) {
 			base.OnGuiButtonEvent(_Button, _eState, _EventIdentifier);
             // Answers fire only when a press is released over the same button.
-            if (_eState != CStateObjects.EState.EState_Pressed) {
-                if (_Button.m_eState == CStateObjects.EState.EState_Pressed && _Button.GetMouseOver()) {
+            if (_eState != CStateObjects.EState.STATE_PRESSED) {
+                if (_Button.m_eState == CStateObjects.EState.STATE_PRESSED && _Button.GetMouseOver()) {
                     if(_Button.name == "Btn_DlgYes") {
                         m_EventDispatcher.DispatchDralaviaEvent(EVENT_ANSWER_YES);
                     } else if(_Button.name == "Btn_DlgNo") {

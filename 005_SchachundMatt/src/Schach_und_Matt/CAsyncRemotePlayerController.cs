@@ -36,17 +36,17 @@ namespace Schach_und_Matt
 		/// </summary>
 		public override void OnDefeat(EWinType aWinType)
 		{
-			DispatchDralaviaEvent(EDralaviaEvents.DISMISS);
+			DispatchDralaviaEvent(CPlayerController.EVENT_PLAYER_CONFIRMED_MATCH_END);
 		}
 
 		public override void OnWin(EWinType aWinType)
 		{
-			DispatchDralaviaEvent(EDralaviaEvents.DISMISS);
+			DispatchDralaviaEvent(CPlayerController.EVENT_PLAYER_CONFIRMED_MATCH_END);
 		}
 
 		public override void OnDraw(EDrawType aDrawType)
 		{
-			DispatchDralaviaEvent(EDralaviaEvents.DISMISS);
+			DispatchDralaviaEvent(CPlayerController.EVENT_PLAYER_CONFIRMED_MATCH_END);
 		}
 	}
 }

@@ -5,8 +5,6 @@ using System.Collections.Generic;
 using SharpChess.Model;
 
 using Schach_und_Matt.Utils;
-using PRG_Storage;
-using Prime31;
 
 namespace Schach_und_Matt
 {
@@ -181,7 +179,7 @@ namespace Schach_und_Matt
 
 		private void HandleScoreDialogEvent(int aEventId, object aEventData)
 		{
-			if (aEventId == (int)IDialogButtonSetEvents.OK)
+			if (aEventId == MelveLio.CSuMScoreDialog.EVENT_BUTTON_OK)
 			{
 				m_guiMatch.scoreDialog.Hide();
 
@@ -190,7 +188,7 @@ namespace Schach_und_Matt
 					NextRewardSequenceStep();
 				}
 			}
-			else if (aEventId == (int)IDialogButtonSetEvents.BUTTON_1)
+			else if (aEventId == MelveLio.CSuMScoreDialog.EVENT_BUTTON_FACEBOOK)
 			{
 				CPersistenceManager persistence = CDralaviaMasterManager.Instance.Get<CPersistenceManager>();
 				// The posting result is only logged. The sequence advances straight away without
@@ -207,7 +205,7 @@ namespace Schach_und_Matt
 
 		private void HandleOkDialogEvent(int aEventId, object aEventData)
 		{
-			if (aEventId == (int)IDialogButtonSetEvents.OK)
+			if (aEventId == MelveLio.CSuMOkDialog.EVENT_ANSWER_OK)
 			{
 				m_guiMatch.okDialog.Hide();
 
@@ -220,7 +218,7 @@ namespace Schach_und_Matt
 
 		private void HandleFigureUnlockedDialogEvent(int aEventId, object aEventData)
 		{
-			if (aEventId == (int)IDialogButtonSetEvents.OK)
+			if (aEventId == MelveLio.CSuMFigureUnlockedDialog.EVENT_ANSWER_OK)
 			{
 				m_guiMatch.figureUnlockedDialog.Hide();
 
@@ -235,10 +233,10 @@ namespace Schach_und_Matt
 		{
 			switch (aEventId)
 			{
-				case CBoardLogic.MISSION_STARTED_EVENT:
+				case CBoardLogic.EVENT_MOVE_PLAYED:
 					m_guiMatch.SetActivePlayer(Game.PlayerToPlay == Game.PlayerWhite ? Player.PlayerColourNames.White : Player.PlayerColourNames.Black);
 					break;
-				case CBoardLogic.MATCH_RESULT_EVENT:
+				case CBoardLogic.EVENT_MATCH_FINISHED:
 					CMatchResultData matchResultData = (CMatchResultData)aEventData;
 					switch (matchResultData.result)
 					{
@@ -267,7 +265,7 @@ namespace Schach_und_Matt
 		{
 			switch (aEventId)
 			{
-				case CGuiGameSidebar.BACK_EVENT:
+				case MelveLio.CSuMGameSidebar.EVENT_BUTTON_EXIT:
 					GoBack();
 					break;
 			}
@@ -277,7 +275,7 @@ namespace Schach_und_Matt
 		{
 			switch (aEventId)
 			{
-				case CPlayerMediator.MATCH_FINISHED_EVENT:
+				case CPlayerMediator.EVENT_PLAYERS_CONFIRMED_MATCH_END:
 
 					// A finished match with no turn played is handled as giving up. The player
 					// returns to the castle with the position saved, and no Elo, score or rewards
@@ -427,7 +425,7 @@ namespace Schach_und_Matt
 		{
 			// Point1 and FinalResult1 are truncated to int for display, just as the stored rating
 			// is.
-			string eloText = CDralaviaLocaManager.Instance.Get(Localization.TXT_CAPTAIN_ELO_RATING, (int)m_eloRating.Point1, (int)m_eloRating.FinalResult1);
+			string eloText = CDralaviaLocaManager.GetInstance().Get(7289, (int)m_eloRating.Point1, (int)m_eloRating.FinalResult1);
 			m_guiMatch.okDialog.SetTextAsString(eloText);
 			m_guiMatch.okDialog.Show();
 		}

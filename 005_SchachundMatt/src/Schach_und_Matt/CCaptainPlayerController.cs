@@ -66,11 +66,11 @@ namespace Schach_und_Matt
 
 			if (bOfferAccepted)
 			{
-				DispatchDralaviaEvent(EDralaviaEvents.DRAW_ACCEPTED);
+				DispatchDralaviaEvent(CPlayerController.EVENT_PLAYER_ACCEPT_DRAW);
 			}
 			else
 			{
-				DispatchDralaviaEvent(EDralaviaEvents.DRAW_DECLINED);
+				DispatchDralaviaEvent(CPlayerController.EVENT_PLAYER_DECLINE_DRAW);
 			}
 		}
 
@@ -99,7 +99,7 @@ namespace Schach_und_Matt
 				id = responses[CRandom.instance.Next(responses.Length)];
 			}
 			tutorialLogic.PlaySpeech(null, id);
-			DispatchDralaviaEvent(EDralaviaEvents.DISMISS);
+			DispatchDralaviaEvent(CPlayerController.EVENT_PLAYER_CONFIRMED_MATCH_END);
 		}
 
 		public override void OnDefeat(EWinType aWinType)
@@ -137,7 +137,7 @@ namespace Schach_und_Matt
 				CDralaviaDebug.Log("Captain defeated at highest level. Game won!");
 			}
 			
-			DispatchDralaviaEvent(EDralaviaEvents.DISMISS);
+			DispatchDralaviaEvent(CPlayerController.EVENT_PLAYER_CONFIRMED_MATCH_END);
 		}
 
 		public override void OnDraw(EDrawType aDrawType)
@@ -176,7 +176,7 @@ namespace Schach_und_Matt
 			if ( id != -1 )
 				tutorialLogic.PlaySpeech( null, id);
 
-			DispatchDralaviaEvent(EDralaviaEvents.DISMISS);
+			DispatchDralaviaEvent(CPlayerController.EVENT_PLAYER_CONFIRMED_MATCH_END);
 		}
 
 		public override void OnInCheck()

@@ -1,10 +1,6 @@
-using PRG_Common;
 using SharpChess;
 using System.Collections.Generic;
 using UnityEngine;
-using PRG_APP_JalnoRex_Schach_GUI_CommonUnity;
-using PRG_APP_JalnoRex_Schach_GUI_CommonUnity.Persistence;
-using PRG_APP_JalnoRex_Schach_GUI_CommonUnity.GUI;
 
 namespace Schach_und_Matt
 {

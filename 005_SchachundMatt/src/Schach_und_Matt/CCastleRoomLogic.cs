@@ -1,9 +1,5 @@
 using System;
 using UnityEngine;
-using PRG_Common;
-using PRG_APP_JalnoRex_Schach_GUI_CommonUnity.GUI;
-using PRG_APP_JalnoRex_Schach_GUI_CommonUnity;
-using PRG_APP_JalnoRex_Schach_GUI_CommonUnity.Persistence;
 
 namespace Schach_und_Matt
 {
@@ -56,7 +52,7 @@ namespace Schach_und_Matt
                     ShowNewRoomIAPMarker();
                 }
 
-                CAudioManager.Instance.TryPlay("sfx_stable_atmo_outside", PlayType.LOOP);
+                CAudioManager.Instance.TryPlay("sfx_stable_atmo_outside", PlayType.Loop);
             }
             else
             {
@@ -68,7 +64,7 @@ namespace Schach_und_Matt
                 FindElement("Button_Scn_Down").RenderActive = false;
                 FindElement("Button_Scn_Down").Enabled = false;
 
-                CAudioManager.Instance.TryPlay("sfx_cellar_atmo_torches", PlayType.LOOP);
+                CAudioManager.Instance.TryPlay("sfx_cellar_atmo_torches", PlayType.Loop);
             }
 
             PlayJingle("sfx_jingle_enter_castle");

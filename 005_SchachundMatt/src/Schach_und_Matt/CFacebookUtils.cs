@@ -1,5 +1,3 @@
-using ELVIREN;
-using ELVIREN.Core;
 using System;
 using System.Collections.Generic;
 
@@ -103,7 +101,7 @@ namespace Schach_und_Matt
                     // The handler is added before Login so a result that arrives at once is still
                     // received; OnLoginFinished removes it again.
                     CFacebookManager.Instance.AddLoginFinishedHandler(OnLoginFinished);
-                    CFacebookManager.Instance.Login("basic_info");
+                    CFacebookManager.Instance.Login(new string[] { "basic_info" });
                 }
                 else
                 {
@@ -129,7 +127,7 @@ namespace Schach_und_Matt
             else if (!HasPermission("publish_actions"))
             {
                 CFacebookManager.Instance.AddReauthorizationFinishedHandler(OnPublishActionGranted);
-                CFacebookManager.Instance.ReauthorizeWithPublishPermissions("publish_actions", CFacebookManager.EAudience.FRIENDS);
+                CFacebookManager.Instance.ReauthorizeWithPublishPermissions(new string[] { "publish_actions" }, CFacebookManager.EAudience.FRIENDS);
             }
             else
             {

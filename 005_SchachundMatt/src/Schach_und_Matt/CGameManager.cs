@@ -1,5 +1,3 @@
-using ELVIREN;
-using ELVIREN.Core;
 using UnityEngine;
 
 namespace Schach_und_Matt
@@ -91,7 +89,7 @@ namespace Schach_und_Matt
             SwitchGameState(EGameState.MENU, null);
         }
 
-        public void SwitchGameState(EGameState aState, CLogicParams aParams)
+        public void SwitchGameState(EGameState aState, CLogicParams aParams = null)
         {
             // The old state logic is removed before the new one is added, so two state logics
             // never run at once.

@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using SharpChess.Model;
-using PRG.UnityKit;
 using Schach_und_Matt.Utils;
 using Schach_und_Matt.Multiplayer;
 

@@ -209,7 +209,7 @@ namespace Schach_und_Matt
 					});
 			}
 			
-			m_EventDispatcher.DispatchDralaviaEvent(EVENTS.FINISH_LOADING_REMOTE_ACHIEVEMENTS, new CSocialGamingLoadAchievementsFinishedData(convertedData));
+			m_EventDispatcher.DispatchDralaviaEvent(EVENT_LOAD_ACHIEVEMENTS_FINISHED, new CSocialGamingLoadAchievementsFinishedData(convertedData));
 		}
 		//--------------------------------------
 		public override void ReportScore(string leaderboardIdentifier, long score)
@@ -237,18 +237,18 @@ namespace Schach_und_Matt
 				m_achievementDataRemote.Add(getAchievementInternalIdentifier(_item.achievementId), _item);
 			}
 
-			m_EventDispatcher.DispatchDralaviaEvent(EVENTS.AUTHENTICATION_SUCCEEDED);
+			m_EventDispatcher.DispatchDralaviaEvent(EVENT_AUTH_PLAYER_FINISHED);
 		}
 		//--------------------------------------
 		private void OnAuthenticationFailed(string err)
 		{
 			CDralaviaDebug.Log("Authentication with google play game services failed; error: " + err);
-			m_EventDispatcher.DispatchDralaviaEvent(EVENTS.AUTHENTICATION_FAILED, new CSocialGamingAuthFailedData(err));
+			m_EventDispatcher.DispatchDralaviaEvent(EVENT_AUTH_PLAYER_FAILED, new CSocialGamingAuthFailedData(err));
 		}
 		//--------------------------------------
 		private void OnUserSignedOut()
 		{
-			m_EventDispatcher.DispatchDralaviaEvent(EVENTS.USER_SIGNED_OUT);
+			m_EventDispatcher.DispatchDralaviaEvent(EVENT_PLAYER_LOGGED_OUT);
 		}
 		//--------------------------------------
 		private void OnIncrementAchievementFailed(string id, string error)
@@ -261,7 +261,7 @@ namespace Schach_und_Matt
 				m_achievementDataProgress.Remove(achievementId);
 			}
 
-			m_EventDispatcher.DispatchDralaviaEvent(EVENTS.REPORT_ACHIEVEMENT_FAILED, new CSocialGamingReportAchievementFailedData(error));
+			m_EventDispatcher.DispatchDralaviaEvent(EVENT_REPORT_ACHIEVEMENT_FAILED, new CSocialGamingReportAchievementFailedData(error));
 		}
 		//--------------------------------------
 		private void OnIncrementAchievementSucceeded(string id, bool unlocked)
@@ -286,7 +286,7 @@ namespace Schach_und_Matt
 			}
 
 			// Dispatched even with no pending entry, for instance after a report made elsewhere.
-			m_EventDispatcher.DispatchDralaviaEvent(EVENTS.REPORT_ACHIEVEMENT_FINISHED, new CSocialGamingReportAchievementFinishedData(achievementId));
+			m_EventDispatcher.DispatchDralaviaEvent(EVENT_REPORT_ACHIEVEMENT_FINISHED, new CSocialGamingReportAchievementFinishedData(achievementId));
 		}
 		//--------------------------------------
 		private void OnUnlockAchievementFailed(string id, string error)
@@ -297,7 +297,7 @@ namespace Schach_und_Matt
 				m_achievementDataProgress.Remove(achievementId);
 			}
 
-			m_EventDispatcher.DispatchDralaviaEvent(EVENTS.REPORT_ACHIEVEMENT_FAILED, new CSocialGamingReportAchievementFailedData(error));
+			m_EventDispatcher.DispatchDralaviaEvent(EVENT_REPORT_ACHIEVEMENT_FAILED, new CSocialGamingReportAchievementFailedData(error));
 		}
 		//--------------------------------------
 		private void OnUnlockAchievementSucceeded(string id, bool unlocked)
@@ -319,19 +319,19 @@ namespace Schach_und_Matt
 				m_achievementDataProgress.Remove(achievementId);
 			}
 
-			m_EventDispatcher.DispatchDralaviaEvent(EVENTS.REPORT_ACHIEVEMENT_FINISHED, new CSocialGamingReportAchievementFinishedData(achievementId));
+			m_EventDispatcher.DispatchDralaviaEvent(EVENT_REPORT_ACHIEVEMENT_FINISHED, new CSocialGamingReportAchievementFinishedData(achievementId));
 		}
 		//--------------------------------------
 		private void OnSubmitScoreFailed(string id, string err)
 		{
-			m_EventDispatcher.DispatchDralaviaEvent(EVENTS.REPORT_SCORE_FAILED, new CSocialGamingReportScoreFailedData(err));
+			m_EventDispatcher.DispatchDralaviaEvent(EVENT_REPORT_SCORE_FAILED, new CSocialGamingReportScoreFailedData(err));
 		}
 		//--------------------------------------
 		private void OnSubmitScoreSucceeded(string id, Dictionary<string, object> infos)
 		{
 			// Score failures keep only the error text, while successes report the internal
 			// leaderboard key.
-			m_EventDispatcher.DispatchDralaviaEvent(EVENTS.REPORT_SCORE_FINISHED, new CSocialGamingReportScoreFinishedData(getLeaderboardInternalIdentifier(id)));
+			m_EventDispatcher.DispatchDralaviaEvent(EVENT_REPORT_SCORE_FINISHED, new CSocialGamingReportScoreFinishedData(getLeaderboardInternalIdentifier(id)));
 		}
 	}
 }

@@ -26,7 +26,7 @@ namespace Schach_und_Matt
 
 		public MelveLio.CSuMGameSidebar gameSidebar
 		{
-			get { return FindElement("GameSidebar").gameObject.GetComponent<Schach_und_Matt.MelveLio.CSuMGameSidebar>(); }
+			get { return FindElement("GameSidebar").gameObject.GetComponent<MelveLio.CSuMGameSidebar>(); }
 		}
 		
 		public MelveLio.CSuMYesNoDialog yesNoDialog

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Schach_und_Matt.MelveLio;
 
 namespace Schach_und_Matt
 {

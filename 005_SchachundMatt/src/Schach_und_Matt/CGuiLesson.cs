@@ -207,7 +207,7 @@ namespace Schach_und_Matt
 			m_bHelpButtonEnabled = aEnabled;
 			// The enabled state is driven through the button state object, and the flag above
 			// mirrors it for GetHelpButtonEnabled.
-			m_helpButton.NextState = aEnabled ? CStateObjects.EState.NORMAL_1 : CStateObjects.EState.DEFAULT;
+			m_helpButton.NextState = aEnabled ? CStateObjects.EState.STATE_NORMAL : CStateObjects.EState.STATE_DISABLED;
 
 			// Play highlight animation
 			if (aEnabled)
@@ -591,7 +591,7 @@ namespace Schach_und_Matt
 		{
 			if (aSource == m_sublessonCompletedDialog)
 			{
-				if (aEventId == MelveLio.CSuMOkDialog.EDralaviaEvents.OK_PRESSED)
+				if (aEventId == MelveLio.CSuMOkDialog.EVENT_ANSWER_OK)
 				{
 					HideSublessonCompletedDialog();
 					DispatchDralaviaEvent(EVENT_SUBLESSON_COMPLETED_DIALOG_CONFIRMED);
@@ -599,7 +599,7 @@ namespace Schach_und_Matt
 			}
 			else if (aSource == m_multipleChoiceDialog)
 			{
-				if (aEventId == MelveLio.CSuMMultipleChoiceDialog.EDralaviaEvents.OK_PRESSED)
+				if (aEventId == MelveLio.CSuMMultipleChoiceDialog.EVENT_ANSWER_BUTTON_PRESSED)
 				{
 					HideMultipleChoiceDialog();
 					// The dialog's event data is expected to be a boxed int holding the chosen
@@ -616,11 +616,11 @@ namespace Schach_und_Matt
 				{
 					if (aSource == m_sublessonPages[i])
 					{
-						if (aEventId == MelveLio.CSuMSublessonPage.EDralaviaEvents.TEACH_SELECTED)
+						if (aEventId == MelveLio.CSuMSublessonPage.EVENT_TEACH_PRESSED)
 						{
 							DispatchDralaviaEvent(EVENT_TEACH_SELECTED, i);
 						}
-						else if (aEventId == MelveLio.CSuMSublessonPage.EDralaviaEvents.TRAIN_SELECTED)
+						else if (aEventId == MelveLio.CSuMSublessonPage.EVENT_TRAIN_PRESSED)
 						{
 							DispatchDralaviaEvent(EVENT_TRAIN_SELECTED, i);
 						}

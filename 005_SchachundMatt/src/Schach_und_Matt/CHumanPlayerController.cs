@@ -147,7 +147,7 @@ namespace Schach_und_Matt
         private void HandleBoardLogicEvent(int aEventId,
                                            object aEventData)
         {
-            if (aEventId == CBoardLogic.EVENT_PIECE_READY_FOR_PROMOTION)
+            if (aEventId == CBoardLogic.EVENT_PROMOTION_CHOICE_NEEDED)
             {
                 Move move = aEventData as Move;
                 // The board raises this event for either side; only our own pawns open the dialog.
@@ -162,11 +162,11 @@ namespace Schach_und_Matt
         private void HandleSidebarEvent(int aEventId,
                                         object aEventData)
         {
-            if (aEventId == MelveLio.CSuMGameSidebar.EVENT_RESTART_REQUEST)
+            if (aEventId == MelveLio.CSuMGameSidebar.EVENT_BUTTON_RESTART_GAME)
             {
                 ShowRestartMatchConfirmDialog();
             }
-            else if (aEventId == MelveLio.CSuMGameSidebar.EVENT_GIVE_UP_OR_REMIS_REQUEST)
+            else if (aEventId == MelveLio.CSuMGameSidebar.EVENT_BUTTON_GIVE_UP_CHOICE)
             {
                 ShowGiveUpOrRemisRequestDialog();
             }
@@ -175,8 +175,8 @@ namespace Schach_und_Matt
         private void HandleYesNoDialogEvent(int aEventId,
                                             object aEventData)
         {
-            if (aEventId == MelveLio.CSuMYesNoDialog.EVENT_BUTTON_YES || 
-                aEventId == MelveLio.CSuMYesNoDialog.EVENT_BUTTON_NO)
+            if (aEventId == MelveLio.CSuMYesNoDialog.EVENT_ANSWER_YES || 
+                aEventId == MelveLio.CSuMYesNoDialog.EVENT_ANSWER_NO)
             {
                 // Any yes or no answer closes the dialog first, so a follow-up dialog opened below
                 // can reuse it or the ok dialog.
@@ -188,7 +188,7 @@ namespace Schach_und_Matt
                     // another dialog that sets a new state.
                     currentDialog = EDialog.NONE;
                     
-                    if (aEventId == MelveLio.CSuMYesNoDialog.EVENT_BUTTON_YES)
+                    if (aEventId == MelveLio.CSuMYesNoDialog.EVENT_ANSWER_YES)
                     {
                         DispatchDralaviaEvent(CPlayerController.EVENT_PLAYER_REQUEST_DRAW); 
                     }
@@ -197,7 +197,7 @@ namespace Schach_und_Matt
                 {
                     currentDialog = EDialog.NONE;
                     
-                    if (aEventId == MelveLio.CSuMYesNoDialog.EVENT_BUTTON_YES)
+                    if (aEventId == MelveLio.CSuMYesNoDialog.EVENT_ANSWER_YES)
                     {
                         DispatchDralaviaEvent(CPlayerController.EVENT_PLAYER_GAVEUP); 
                     }
@@ -206,7 +206,7 @@ namespace Schach_und_Matt
                 {
                     currentDialog = EDialog.NONE;
                     
-                    if (aEventId == MelveLio.CSuMYesNoDialog.EVENT_BUTTON_YES)
+                    if (aEventId == MelveLio.CSuMYesNoDialog.EVENT_ANSWER_YES)
                     {
                         DispatchDralaviaEvent(CPlayerController.EVENT_PLAYER_ACCEPT_DRAW);
                     }
@@ -222,7 +222,7 @@ namespace Schach_und_Matt
                 {
                     currentDialog = EDialog.NONE;
                     
-                    if (aEventId == MelveLio.CSuMYesNoDialog.EVENT_BUTTON_YES)
+                    if (aEventId == MelveLio.CSuMYesNoDialog.EVENT_ANSWER_YES)
                     {
                         DispatchDralaviaEvent(CPlayerController.EVENT_PLAYER_RESTART_REQUEST);
                     }
@@ -233,7 +233,7 @@ namespace Schach_und_Matt
         private void HandleOkDialogEvent(int aEventId,
                                          object aEventData)
         {
-            if (aEventId == MelveLio.CSuMOkDialog.EVENT_BUTTON_OK)
+            if (aEventId == MelveLio.CSuMOkDialog.EVENT_ANSWER_OK)
             {
                 // Ok presses for any other state, such as while a promotion is open, are ignored
                 // and leave the dialog up.
@@ -257,13 +257,13 @@ namespace Schach_und_Matt
         {
             // The give-up/draw chooser only leads to a second yes/no confirmation; nothing is
             // dispatched from here.
-            if (aEventId == MelveLio.CSuMGiveUpDialog.EVENT_BUTTON_GIVEUP)
+            if (aEventId == MelveLio.CSuMGiveUpDialog.EVENT_ANSWER_GIVE_UP)
             {
                 currentDialog = EDialog.NONE;
                 giveUpDialog.Hide();
                 ShowGiveUpConfirmDialog();
             }
-            else if (aEventId == MelveLio.CSuMGiveUpDialog.EVENT_BUTTON_DRAW)
+            else if (aEventId == MelveLio.CSuMGiveUpDialog.EVENT_ANSWER_REMIS)
             {
                 currentDialog = EDialog.NONE;
                 giveUpDialog.Hide();
@@ -274,7 +274,7 @@ namespace Schach_und_Matt
         private void HandlePromotionDialogEvent(int aEventId,
                                                 object aEventData)
         {
-            if (aEventId == MelveLio.CSuMPromotionDialog.EVENT_PIECE_SELECTED)
+            if (aEventId == MelveLio.CSuMPromotionDialog.EVENT_PROMOTION_SELECTED)
             {
                 currentDialog = EDialog.NONE;
                 promotionDialog.Hide();

@@ -1,7 +1,3 @@
-using PRG_APP_JalnoRex_Schach_GUI_CommonUnity.GUI;
-using PRG_APP_JalnoRex_Schach_GUI_CommonUnity;
-using PRG_APP_JalnoRex_Schach_GUI_CommonUnity.Persistence;
-using PRG_Common;
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using MelveLio;
-using PRG_Col1718_HP50_Ixnetix_und_Obdeto.Code;
 
 namespace Schach_und_Matt
 {

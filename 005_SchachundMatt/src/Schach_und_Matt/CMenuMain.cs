@@ -55,7 +55,7 @@ class CMenuMain : CMenuBaseLogic, IDralaviaEventListener
   {
     base.OnStart();
     
-    CAudioManager.Instance.TryPlay( "msc_main_music_title", PlayType.LOOP );
+    CAudioManager.Instance.TryPlay( "msc_main_music_title", PlayType.Loop );
     
     // update from web label on shop button
     m_CrossPromoNewItems = FindElement( "LiveUpdate" );
@@ -156,7 +156,7 @@ class CMenuMain : CMenuBaseLogic, IDralaviaEventListener
       Animation animation = m_OptionsRoot.GetComponent<Animation>();
       animation.Play( "OptionsIn" );
       
-      CAudioManager.Instance.Play( "sfx_main_gui_move_1", PlayType.ONCE );
+      CAudioManager.Instance.Play( "sfx_main_gui_move_1", PlayType.Once );
     }
     else if ( _Button.name == "Btn_Back" )
     {
@@ -173,7 +173,7 @@ class CMenuMain : CMenuBaseLogic, IDralaviaEventListener
       m_bStartSoundOptions = false;
       Animation animation = m_OptionsRoot.GetComponent<Animation>();
       animation.Play( "OptionsOut" );
-      CAudioManager.Instance.Play( "sfx_main_gui_move_2", PlayType.ONCE );
+      CAudioManager.Instance.Play( "sfx_main_gui_move_2", PlayType.Once );
     }
     else if ( _Button.name == "Btn_Facebook" )
     {
@@ -224,7 +224,7 @@ class CMenuMain : CMenuBaseLogic, IDralaviaEventListener
       m_OptionsRoot.Enabled = false;
       Animation animation = m_OptionsRoot.GetComponent<Animation>();
       animation.Play( "OptionsOut" );
-      CAudioManager.Instance.Play( "sfx_main_gui_move_2", PlayType.ONCE );
+      CAudioManager.Instance.Play( "sfx_main_gui_move_2", PlayType.Once );
     }
     else if ( _Button.name == "Btn_Audio" )
     {
@@ -232,7 +232,7 @@ class CMenuMain : CMenuBaseLogic, IDralaviaEventListener
       // SFX and voice are toggled together, and only the SFX state drives the cross. If the two
       // ever differ they stay out of sync.
       CAudioManager.Instance.ToggleCategoryMute( AudioCategory.SFX );
-      CAudioManager.Instance.ToggleCategoryMute( AudioCategory.VO );
+      CAudioManager.Instance.ToggleCategoryMute( AudioCategory.SPEECH );
       m_SfxOff.RenderActive = CAudioManager.Instance.GetCategoryMute( AudioCategory.SFX );
       CDralaviaMasterManager.Instance.Get< CPersistenceManager >().SavePreferencesData();      
     }
@@ -318,7 +318,7 @@ class CMenuMain : CMenuBaseLogic, IDralaviaEventListener
       Animation animation = FindElement( "Options" ).GetComponent<Animation>();
       animation.Play( "OptionsIn" );
       
-      CAudioManager.Instance.Play( "sfx_main_gui_move_1", PlayType.ONCE );
+      CAudioManager.Instance.Play( "sfx_main_gui_move_1", PlayType.Once );
     }
     else if( m_bStopSoundOptions && _EventName == "MainOptionsOff" )
     {
@@ -330,7 +330,7 @@ class CMenuMain : CMenuBaseLogic, IDralaviaEventListener
       Animation animation = FindElement( "Options" ).GetComponent<Animation>();
       animation.Play( "OptionsIn" );
       m_bStopSoundOptions = false;
-      CAudioManager.Instance.Play( "sfx_main_gui_move_1", PlayType.ONCE );
+      CAudioManager.Instance.Play( "sfx_main_gui_move_1", PlayType.Once );
     }
   }
   

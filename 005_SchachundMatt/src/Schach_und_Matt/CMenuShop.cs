@@ -360,8 +360,8 @@ namespace Schach_und_Matt
             }
 
 			// Both the current and the next state are set to BLOCKED so the button stays disabled.
-			_productButton.m_eState = CStateObjects.EState.BLOCKED;
-			_productButton.NextState = CStateObjects.EState.BLOCKED;
+			_productButton.m_eState = CStateObjects.EState.STATE_DISABLED;
+			_productButton.NextState = CStateObjects.EState.STATE_DISABLED;
 			SavePackagePurchase(_product.Identifier);
         }
 

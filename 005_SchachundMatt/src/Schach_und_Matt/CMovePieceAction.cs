@@ -11,7 +11,7 @@ namespace Schach_und_Matt
 			/// Lesson action that moves one piece. When animated, it completes only after the board
 			/// GUI sends its event.
 			/// </summary>
-			internal class CMovePieceAction: CAction, Dralavia.IDralaviaEventListener
+			internal class CMovePieceAction: CAction, IDralaviaEventListener
 			{
 				SharpChess.Model.Square m_from;
 				SharpChess.Model.Square m_to;

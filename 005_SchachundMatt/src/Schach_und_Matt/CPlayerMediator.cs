@@ -6,8 +6,8 @@ namespace Schach_und_Matt
     /// give-ups between players, forwards moves, captures and checks, and reports match end once
     /// both sides have confirmed it.
     /// </summary>
-    class CPlayerMediator : Schach_und_Matt.CDralaviaEventDispatcher,
-                            Schach_und_Matt.IDralaviaEventListener
+    class CPlayerMediator : CDralaviaEventDispatcher,
+                            IDralaviaEventListener
     {
         public const int EVENT_PLAYERS_CONFIRMED_MATCH_END = 0;
         public const int EVENT_PLAYERS_REQUESTED_RESTART = 1;
@@ -184,7 +184,7 @@ namespace Schach_und_Matt
         private void HandleBoardLogicEvent(int aEventId,
                                            object aEventData)
         {
-            if (aEventId == CBoardLogic.EVENT_MATCH_END)
+            if (aEventId == CBoardLogic.EVENT_MATCH_FINISHED)
             {
                 // When turned off, the owner is expected to call ProcessMatchResult itself.
                 if (autoProcessMatchResult)
@@ -193,7 +193,7 @@ namespace Schach_und_Matt
                     ProcessMatchResult(matchResult);
                 }
             }
-            else if (aEventId == CBoardLogic.EVENT_PIECE_MOVED)
+            else if (aEventId == CBoardLogic.EVENT_MOVE_PLAYED)
             {
                 CMoveEventData moveEventData = aEventData as CMoveEventData;
                 

@@ -72,9 +72,9 @@ namespace Schach_und_Matt
             // Restores saved audio state, then category volumes are forced to defaults just after.
             CAudioManager.Instance.DeSerialize(stream);
 
-            CAudioManager.Instance.SetCategoryVolume(AudioCategory.Music, CSuMConstants.DEFAULT_MUSIC_VOLUME);
+            CAudioManager.Instance.SetCategoryVolume(AudioCategory.MUSIC, CSuMConstants.DEFAULT_MUSIC_VOLUME);
             CAudioManager.Instance.SetCategoryVolume(AudioCategory.SFX, CSuMConstants.DEFAULT_SFX_VOLUME);
-            CAudioManager.Instance.SetCategoryVolume(AudioCategory.Speech, CSuMConstants.DEFAULT_SPEECH_VOLUME);
+            CAudioManager.Instance.SetCategoryVolume(AudioCategory.SPEECH, CSuMConstants.DEFAULT_SPEECH_VOLUME);
 
             // If parsing fails, TryParse sets false, so subtitles end up off.
             bool.TryParse(jsonData["Subtitles"], out m_bSubtitlesEnabled);

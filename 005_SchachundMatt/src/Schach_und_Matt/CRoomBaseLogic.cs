@@ -114,12 +114,12 @@ namespace Schach_und_Matt
             // Names are remembered so OnRemove can fade them out; the list is never cleared, so
             // repeated names fade repeatedly.
             m_AtmoSounds.Add(_AtmoName);
-            CAudioManager.Instance.Play(_AtmoName, PlayType.Atmo);
+            CAudioManager.Instance.Play(_AtmoName, PlayType.Loop);
         }
         public void PlayJingle(string _JingleName)
         {
             m_JingleSounds.Add(_JingleName);
-            CAudioManager.Instance.Play(_JingleName, PlayType.Jingle);
+            CAudioManager.Instance.Play(_JingleName, PlayType.Once);
         }
         public void FadeOutAllAtmos()
         {

@@ -1,6 +1,3 @@
-using ELVIREN;
-using ELVIREN.Core;
-using ELVIREN.Core.Tracking;
 using UnityEngine;
 
 namespace Schach_und_Matt

@@ -38,7 +38,7 @@ namespace Schach_und_Matt
 			m_errorDialog.SetVisible( false );
 
 			m_IconNewTurns				= FindElement("LiveUpdate_Turns");
-			m_IconNewTurnsText			= m_IconNewTurns.gameObject.FindScript<CGuiTextBox>("Number");
+			m_IconNewTurnsText			= CUnityUtils.FindScript<CGuiTextBox>(m_IconNewTurns.gameObject, "Number");
 			m_IconNewTurnsText.renderer.material = CGameManager.WhiteTextMaterial;
 			m_IconNewTurns.RenderActive = false;
 			

@@ -1,6 +1,3 @@
-using ELVIREN;
-using ELVIREN.Core;
-using ELVIREN.Core.Tracking;
 
 namespace Schach_und_Matt
 {

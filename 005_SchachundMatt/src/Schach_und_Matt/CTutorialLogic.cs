@@ -182,7 +182,7 @@ namespace Schach_und_Matt
             PlayNextTutorialAction();
         }
                 
-        public void PlaySpeech( string aSoundId, int aSubtitleLocaId, bool aWaitForEnd )
+        public void PlaySpeech( string aSoundId, int aSubtitleLocaId, bool aWaitForEnd = false )
         {
             m_guiTutorial.PlaySpeechWithSubtitle( aSoundId, aSubtitleLocaId, aWaitForEnd );
         }

@@ -101,36 +101,4 @@ namespace Schach_und_Matt
 			this.ErrorMsg = msg;
 		}
 	}
-
-	public class CSocialGamingReportAchievementFinishedData
-	{
-		public string Identifier;
-
-		public CSocialGamingReportAchievementFinishedData(string id)
-		{
-			this.Identifier = id;
-		}
-	}
-
-	public class CSocialGamingLoadAchievementsFinishedData
-	{
-		public List<CRemoteAchievementData> RemoteAchievements;
-
-		public CSocialGamingLoadAchievementsFinishedData(List<CRemoteAchievementData> achievements)
-		{
-			// Stores the caller's list itself, not a copy, so later changes to that list show
-			// through here; null is kept as given.
-			this.RemoteAchievements = achievements;
-		}
-	}
-
-	public class CSocialGamingReportScoreFinishedData
-	{
-		public string Identifier;
-
-		public CSocialGamingReportScoreFinishedData(string id)
-		{
-			this.Identifier = id;
-		}
-	}
 }

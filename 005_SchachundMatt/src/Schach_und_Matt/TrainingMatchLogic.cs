@@ -38,7 +38,7 @@ namespace Schach_und_Matt
 			
 		}
 		
-		public override void OnParams( Schach_und_Matt.CLogicParams _Params )
+		public override void OnParams( CLogicParams _Params )
 		{
 			base.OnParams( _Params );
 			
@@ -160,7 +160,7 @@ namespace Schach_und_Matt
 		{
 			switch( aEventId )
 			{
-				case CBoardLogic.EVENT_PLAYER_TO_PLAY_CHANGED:
+				case CBoardLogic.EVENT_MOVE_PLAYED:
 					m_guiMatch.SetActivePlayer( Game.PlayerToPlay == Game.PlayerWhite ? Player.PlayerColourNames.White : Player.PlayerColourNames.Black );
 					break;
 				case CBoardLogic.EVENT_MATCH_FINISHED: 
@@ -194,7 +194,7 @@ namespace Schach_und_Matt
 		{
 			switch(aEventId)
 			{
-			case MelveLio.CSuMGameSidebar.EVENT_MENU_BUTTON_RELEASED:
+			case MelveLio.CSuMGameSidebar.EVENT_BUTTON_EXIT:
 				GoBack();
 				break;
 			}
@@ -216,7 +216,7 @@ namespace Schach_und_Matt
 		{
 			switch( aEventId )
 			{
-			case CPlayerMediator.EVENT_MATCH_WON_BY_HUMAN:
+			case CPlayerMediator.EVENT_PLAYERS_CONFIRMED_MATCH_END:
 				// On a human win the game is reset and both sides are locked so no more moves can
 				// be made.
 				Game.New();				

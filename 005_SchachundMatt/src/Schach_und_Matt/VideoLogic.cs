@@ -27,7 +27,7 @@ namespace Schach_und_Matt
 			GuiScene = "VideoScene";
 		}
 
-		public override void OnParams( Schach_und_Matt.CLogicParams _Params )
+		public override void OnParams( CLogicParams _Params )
 		{
 			base.OnParams( _Params );
 			

@@ -212,7 +212,7 @@ namespace Schach_und_Matt.Lesson
 				case CAction.EVENT_COMPLETED:
 					HandleCurrentTaskCompleted();
 					break;
-				case CAction.EVENT_STARTED:
+				case CAction.EVENT_CHILD_ACTION_COMPLETED:
 					{
 						CAction action = aEventData as CAction;
 						if(action is CPromptTextAction)
@@ -230,7 +230,7 @@ namespace Schach_und_Matt.Lesson
 						}
 					}
 					break;
-				case CAction.EVENT_STOPPING:
+				case CAction.EVENT_CHILD_ACTION_EXECUTING:
 					{
 						CAction action = aEventData as CAction;
 						if(action is CBaseTrainAction)

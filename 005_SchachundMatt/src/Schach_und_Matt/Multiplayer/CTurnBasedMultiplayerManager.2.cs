@@ -4,7 +4,6 @@ using System.IO;
 using SharpChess.Model;
 using SimpleJSON;
 using Dralavia;
-using JetBrains.Annotations;
 
 namespace Schach_und_Matt.Multiplayer
 {
@@ -414,7 +413,7 @@ namespace Schach_und_Matt.Multiplayer
 				try
 				{
 					MemoryStream s = new MemoryStream(data);
-					string str = Dralavia.CUtils.ReadFromStreamString(s);
+					string str = CUtils.ReadFromStreamString(s);
 					CDralaviaDebug.Log("MatchData::FromBytes: StringData=[" + str + "]");
 					JSONNode jsonData = JSON.Parse(str);
 					// Replaces md, so a throw after this line sets DECODING_FAILED on the new

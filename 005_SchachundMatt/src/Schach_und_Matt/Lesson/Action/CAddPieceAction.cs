@@ -29,12 +29,12 @@ namespace Schach_und_Matt.Lesson.Action {
             // An unknown letter matches no case and leaves m_pieceName at its default value, with
             // no error.
             switch( str.ToUpper() ) {
-            case "K": m_pieceName = Piece.PieceNames.KING; break;
-            case "Q": m_pieceName = Piece.PieceNames.QUEEN; break;
-            case "R": m_pieceName = Piece.PieceNames.ROOK; break;
-            case "B": m_pieceName = Piece.PieceNames.BISHOP; break;
-            case "N": m_pieceName = Piece.PieceNames.KNIGHT; break;
-            case "P": m_pieceName = Piece.PieceNames.PAWN; break;
+            case "K": m_pieceName = Piece.PieceNames.King; break;
+            case "Q": m_pieceName = Piece.PieceNames.Queen; break;
+            case "R": m_pieceName = Piece.PieceNames.Rook; break;
+            case "B": m_pieceName = Piece.PieceNames.Bishop; break;
+            case "N": m_pieceName = Piece.PieceNames.Knight; break;
+            case "P": m_pieceName = Piece.PieceNames.Pawn; break;
             }
             m_square = CSuMUtils.ParseSquare( aActionElement.GetAttributeSafe( "square" ) );
         }

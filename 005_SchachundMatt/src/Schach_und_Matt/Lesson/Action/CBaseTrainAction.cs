@@ -1,4 +1,3 @@
-using Schach_und_Matt.Lesson.Condition;
 
 namespace Schach_und_Matt.Lesson.Action
 {

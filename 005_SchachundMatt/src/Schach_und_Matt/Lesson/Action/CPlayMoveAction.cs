@@ -68,7 +68,7 @@ namespace Schach_und_Matt.Lesson.Action {
         #region IDralaviaEventListener implementation
         public void OnDralaviaEvent( object aSource, int aEventId, object aEventData ) {
             if( aSource == context.boardLogic.boardGui ) {
-                if( aEventId == CSuMBoardGui.ANIMATION_DONE ) {
+                if( aEventId == CSuMBoardGui.EVENT_MOVE_ANIM_COMPLETE ) {
                     Move targetMove = context.boardLogic.GetLegalMove( m_from, m_to );
                     CDralaviaDebug.Assert( targetMove != null, "No legal move!" );
                     // The model changes only after ANIMATION_DONE, so the board GUI and the model

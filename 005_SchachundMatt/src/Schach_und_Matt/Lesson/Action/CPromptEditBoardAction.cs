@@ -1,5 +1,4 @@
 using System;
-using Dralavia.Math;
 using Dralavia.Xml;
 using UnityEngine;
 using SharpChess.Model;
@@ -64,7 +63,7 @@ namespace Schach_und_Matt.Lesson.Action {
         #region IDralaviaEventListener implementation
         public void OnDralaviaEvent( object aSource, int aEventId, object aEventData ) {
             if( aSource == context.guiLesson ) {
-                if( aEventId == CSuMGuiLessonParentView.YES_BUTTON_CLICKED ) {
+                if( aEventId == CGuiLesson.EVENT_YES_PRESSED ) {
                     CheckBoard();
                 }
             }

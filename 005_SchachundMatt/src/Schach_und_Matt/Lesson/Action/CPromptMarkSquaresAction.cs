@@ -84,7 +84,7 @@ namespace Schach_und_Matt.Lesson.Action
 			}
 			else if(aSource == context.guiLesson)
 			{
-				if(aEventId == CGuiLesson.EVENT_YES_BUTTON_PRESSED)
+				if(aEventId == CGuiLesson.EVENT_YES_PRESSED)
 				{
 					HandleCommitSelected();
 				}

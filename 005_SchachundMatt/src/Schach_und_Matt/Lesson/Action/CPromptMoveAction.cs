@@ -57,7 +57,7 @@ namespace Schach_und_Matt.Lesson.Action
 		{
 			if(aSource == context.boardLogic)
 			{	
-				if(aEventId == CBoardLogic.EVENT_GUI_MOVE_PLAYED)
+				if(aEventId == CBoardLogic.EVENT_MOVE_PLAYED)
 				{
 					CMoveEventData moveEventData = aEventData as CMoveEventData;
 					// Moves played by an engine-controlled side raise the same event and must not

@@ -109,7 +109,7 @@ namespace Schach_und_Matt.Lesson.Action
 		{			
 			if( aSource == context.guiLesson )
 			{
-				if( aEventId == CSuMGuiLesson.EVENT_ANSWER_GIVEN )
+				if( aEventId == CGuiLesson.EVENT_MULTIPLE_CHOICE_ANSWER )
 				{
 					int answerIdx = (int)aEventData;
 					HandleAnswerGiven( answerIdx );		

@@ -172,22 +172,22 @@ aActionElement.GetElementsByTagName( "onCapture" ) ) {
         }
 
         private void HandleGuiLessonEvent( int aEventId, object aEventData ) {
-            if( aEventId == CSuMGuiLessonParentView.RESTORE_BUTTON_CLICKED ) {
+            if( aEventId == CGuiLesson.EVENT_RESTORE_PRESSED ) {
                 Restart();
             }
         }
 
         private void HandleBoardLogicEvent( int aEventId, object aEventData ) {
             CDralaviaDebug.Log( "HandleBoardLogicEvent:" + aEventId );
-            if( aEventId == CSuMBoardLogic.MATCH_FINISHED ) {
+            if( aEventId == CBoardLogic.EVENT_MATCH_FINISHED ) {
                 CMatchResultData matchFinishedData = ( CMatchResultData )aEventData;
                 HandleMatchFinished( matchFinishedData );
             }
-            else if( aEventId == CSuMBoardLogic.MOVE_PLAYED ) {
+            else if( aEventId == CBoardLogic.EVENT_MOVE_PLAYED ) {
                 CMoveEventData moveData = ( CMoveEventData )aEventData;
                 HandleMovePlayed( moveData );
             }
-            else if( aEventId == CSuMBoardLogic.PROMOTION_NEEDS_DECISION ) {
+            else if( aEventId == CBoardLogic.EVENT_PROMOTION_CHOICE_NEEDED ) {
                 Move move = aEventData as Move;
                 // Only the human chooses a promotion piece; promotion decisions for the engine's
                 // moves are not handled here.
@@ -200,7 +200,7 @@ aActionElement.GetElementsByTagName( "onCapture" ) ) {
         }
 
         private void HandlePromotionDialogEvent( int aEventId, object aEventData ) {
-            if( aEventId == CSuMBoardGui.MOVE_CHOSEN ) {
+            if( aEventId == MelveLio.CSuMPromotionDialog.EVENT_PROMOTION_SELECTED ) {
                 context.guiLesson.HidePromotionDialog();
                 Move.MoveNames name = ( Move.MoveNames )aEventData;
                 // The pending move is rebuilt with the chosen move name, since that name picks the

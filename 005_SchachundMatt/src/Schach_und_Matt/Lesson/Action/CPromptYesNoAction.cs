@@ -67,11 +67,11 @@ namespace Schach_und_Matt.Lesson.Action
 		{
 			if(aSource == context.guiLesson)
 			{
-				if(aEventId == CGuiLesson.EVENT_YES_BUTTON_PRESSED)
+				if(aEventId == CGuiLesson.EVENT_YES_PRESSED)
 				{	
 					HandleAnswerGiven(EAnswer.YES);
 				}
-				else if(aEventId == CGuiLesson.EVENT_NO_BUTTON_PRESSED)
+				else if(aEventId == CGuiLesson.EVENT_NO_PRESSED)
 				{
 					HandleAnswerGiven(EAnswer.NO);
 				}

@@ -63,7 +63,7 @@ namespace Schach_und_Matt.Lesson.Action {
 
         public void OnDralaviaEvent( object aSource, int aEventId, object aEventData ) {
             if( aSource == context.boardLogic.boardGui ) {
-                if( aEventId == CSuMBoardGui.ANIMATION_DONE ) {
+                if( aEventId == CSuMBoardGui.EVENT_MOVE_ANIM_COMPLETE ) {
                     // Undone only after the animation, so the piece is still on the board model
                     // while it moves back.
                     Game.UndoMove();

@@ -1,0 +1,64 @@
+using System;
+using System.Collections.Generic;
+using Dralavia.Xml;
+
+/// <summary>
+/// The loca Xml files and their reader. A file holds one element per text id, with one child per
+/// language:
+/// &lt;loca&gt;&lt;text id="7272"&gt;&lt;eng&gt;...&lt;/eng&gt;&lt;ger&gt;...&lt;/ger&gt;&lt;/text&gt;...&lt;/loca&gt;
+/// The framework's own file comes first, then the additional files in the order they were added.
+/// </summary>
+public static class CDralaviaLocaXmlIO
+{
+	public const string MAIN_XML_PATH = "Assets/Resources/Xml/loc_main.xml";
+
+	private static List<string> s_AdditionalXmlPaths = new List<string>();
+
+	// adds a file to read; must be called before the language is set
+	public static void AddAdditionalXmlPath(string aPath)
+	{
+		if (!s_AdditionalXmlPaths.Contains(aPath))
+		{
+			s_AdditionalXmlPaths.Add(aPath);
+		}
+	}
+
+	public static List<string> XmlPaths
+	{
+		get
+		{
+			List<string> paths = new List<string>();
+			paths.Add(MAIN_XML_PATH);
+			paths.AddRange(s_AdditionalXmlPaths);
+			return paths;
+		}
+	}
+
+	/// <summary>
+	/// Adds the texts of that language from the document to aTexts (a later file wins) and tells
+	/// whether the document holds the language.
+	/// </summary>
+	public static bool ReadXml(XmlDocument aDocument, string aLanguage, Dictionary<int, string> aTexts)
+	{
+		bool hasLanguage = false;
+		foreach (XmlNode textNode in aDocument.DocumentElement.ChildNodes)
+		{
+			XmlElement textElement = textNode as XmlElement;
+			if (textElement == null || textElement.Name != "text")
+			{
+				continue;
+			}
+
+			int id = int.Parse(textElement.GetAttributeSafe("id"));
+			foreach (XmlNode languageNode in textElement.ChildNodes)
+			{
+				if (languageNode is XmlElement && languageNode.Name == aLanguage)
+				{
+					aTexts[id] = languageNode.Text;
+					hasLanguage = true;
+				}
+			}
+		}
+		return hasLanguage;
+	}
+}

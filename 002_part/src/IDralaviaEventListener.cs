@@ -1,0 +1,7 @@
+/// <summary>
+/// Receives the events of a CDralaviaEventDispatcher it was added to.
+/// </summary>
+public interface IDralaviaEventListener
+{
+	void OnDralaviaEvent(object aSource, int aEventId, object aEventData);
+}
