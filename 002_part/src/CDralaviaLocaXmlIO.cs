@@ -6,12 +6,10 @@ using Dralavia.Xml;
 /// The loca Xml files and their reader. A file holds one element per text id, with one child per
 /// language:
 /// &lt;loca&gt;&lt;text id="7272"&gt;&lt;eng&gt;...&lt;/eng&gt;&lt;ger&gt;...&lt;/ger&gt;&lt;/text&gt;...&lt;/loca&gt;
-/// The framework's own file comes first, then the additional files in the order they were added.
+/// The files are read in the order they were added.
 /// </summary>
 public static class CDralaviaLocaXmlIO
 {
-	public const string MAIN_XML_PATH = "Assets/Resources/Xml/loc_main.xml";
-
 	private static List<string> s_AdditionalXmlPaths = new List<string>();
 
 	// adds a file to read; must be called before the language is set
@@ -27,10 +25,7 @@ public static class CDralaviaLocaXmlIO
 	{
 		get
 		{
-			List<string> paths = new List<string>();
-			paths.Add(MAIN_XML_PATH);
-			paths.AddRange(s_AdditionalXmlPaths);
-			return paths;
+			return new List<string>(s_AdditionalXmlPaths);
 		}
 	}
 
