@@ -90,6 +90,17 @@ public class CSuMGameInit: MonoBehaviour
 		//initialize crosspromotion manager
 		CDralaviaMasterManager.Instance.AddManager<CCrossPromotionManager>("CrossPromotionManager");
 		
+		//initialize payment manager
+		CPaymentAndroidManager.PublicKey = CSuMConstants.ANDROID_BASE64_LICENSE_KEY;
+		CPaymentAndroidManager.ProductIdentifier = CSuMConstants.IAP_PRODUCT_IDS;
+		CDralaviaMasterManager.Instance.AddManager<CPaymentAndroidManager>("PaymentManager");
+		CPaymentManager.Instance.AddInitFinishedHandler(OnInitFinished);
+		CPaymentManager.Instance.AddIsReadyHandler(OnPurchaseReady);
+		CPaymentManager.Instance.AddPurchaseFinishedHandler(OnPurchaseFinished);
+		CPaymentManager.Instance.AddRestoreFinishedHandler(OnRestoreFinished);
+		CPaymentManager.Instance.AddProductRevokedHandler(OnProductRevoked);
+		CPaymentManager.Instance.Init();
+		
 		//initialize game service
 		CSocialGamingManager.AddManager();
 		

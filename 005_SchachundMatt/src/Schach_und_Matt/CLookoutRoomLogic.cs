@@ -43,7 +43,7 @@ namespace Schach_und_Matt
 			else if (_Button.name == "Button_Tournament")
 			{
 				CTrackingManager.Instance.OnButton("Tournament");
-				CGameManager.Instance.SwitchGameState(EGameState.MATCH_HOTSEAT, null);
+				SwitchToRoom(new object[1] {ERoom.TOURNAMENT});
 			}
 		}
 

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Dralavia.Xml;
 
 namespace Schach_und_Matt
 {
@@ -11,12 +12,14 @@ namespace Schach_und_Matt
 	}
 
 	/// <summary>
-	/// Credits screen, opened exclusively from the main menu or after the captain's outro. Its
-	/// texts come from loc_credits.xml through the loca ids of the scene's text components; the
+	/// Credits screen, opened exclusively from the main menu or after the captain's outro. Its text
+	/// box "Text_Credits" shows the texts of loc_credits.xml, one a line, in the file's order; the
 	/// back button or the device's back key closes it.
 	/// </summary>
 	public class CMenuCredits : CMenuBaseLogic
 	{
+		private const string CREDITS_XML_PATH = "Assets/Resources/Xml/loc_credits.xml";
+
 		private CMenuCreditsParams m_params = new CMenuCreditsParams();
 
 		public CMenuCredits()
@@ -31,6 +34,19 @@ namespace Schach_und_Matt
 			{
 				m_params = _Params as CMenuCreditsParams;
 			}
+		}
+
+		public override void OnStart()
+		{
+			base.OnStart();
+
+			string credits = string.Empty;
+			XmlDocument creditsXml = CSingleton<CDralaviaFileLoader>.GetInstance().LoadXmlFile( CREDITS_XML_PATH );
+			foreach( XmlElement text in creditsXml.DocumentElement.GetElementsByTagName( "text" ) )
+			{
+				credits += CDralaviaLocaManager.GetInstance().Get( int.Parse( text.GetAttribute( "id" ) ) ) + "\n";
+			}
+			( FindElement( "Text_Credits" ) as CGuiTextBox ).Text = credits;
 		}
 
 		public override void OnUpdate()

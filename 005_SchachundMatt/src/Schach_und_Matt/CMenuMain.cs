@@ -298,6 +298,7 @@ class CMenuMain : CMenuBaseLogic, IDralaviaEventListener
     }
     else if ( _Button.name == "Btn_Shop" )
     {
+      CLogicManager.Instance.AddLogicExclusive< CMenuShop >();
     }
   } // end OnGuiButtonReleased
   

@@ -11,6 +11,7 @@ namespace Schach_und_Matt.Lesson.Action
 		int m_questionLoca;
 		int[] m_answerLocas;
 		int m_correctAnswerIdx;
+		int m_givenAnswerIdx;
 		
 		CAction[] m_onAnswer;
 
@@ -122,6 +123,7 @@ namespace Schach_und_Matt.Lesson.Action
 			CDralaviaDebug.Log("CPromptMultipleChoiceAction AnswerGiven: " + aAnswerIdx);
 			
 			HandlePlayerResponded();
+			m_givenAnswerIdx = aAnswerIdx;
 
 			if( aAnswerIdx == m_correctAnswerIdx)
 			{
@@ -143,9 +145,8 @@ namespace Schach_und_Matt.Lesson.Action
 			{
 				if( aChildAction == m_onAnswer[i] )
 				{
-					// With a "*" fallback shared by every slot, the loop matches the first slot,
-					// index 0, so solved is true only when the correct answer is index 0.
-					solved = (i == m_correctAnswerIdx);
+					// a "*" list is shared by every slot, so the answer given decides, not the slot
+					solved = (m_givenAnswerIdx == m_correctAnswerIdx);
 					
 					if( solved )
 					{
