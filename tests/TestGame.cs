@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Runtime.Loader;
@@ -51,11 +52,121 @@ public static class TestGame
 		return folder;
 	}
 
-	// the player's start from scene index 1, then a few frames
-	public static void Start()
+	// the player's start from scene index 1 with the GUI scenes that every start shows (the main
+	// menu's unless told), then a few frames
+	public static void Start(bool aMainMenuScene = true)
 	{
 		CPlayerHost.RegisterScenes();
+		Scene("Scn_Background");
+		Scene("Scn_AchievementOverlay", "OverlayRoot/DialogAchievement:CSuMAchievementDialog", "OverlayRoot/DialogAchievement/AchNameText:Text",
+			"OverlayRoot/DialogAchievement/AchDescText:Text", "OverlayRoot/DialogAchievement/Btn_DlgClose", "OverlayRoot/DialogAchievement/Btn_Facebook");
+		Scene(aMainMenuScene ? "Scn_Main" : "Scn_Absent", "LiveUpdate", "LiveUpdate/Number:Text", "Text_AppGiveAway", "Text_Credits", "Text_Feedback", "Text_Kontakt",
+			"Text_ResetGame", "Text_Sound", "Btn_Feedback", "Btn_AppGiveAway", "Btn_Renvefen", "Options:CGuiElement,Animation[OptionsIn OptionsOut]",
+			"Options/Options_Sound", "Options/Options_Main", "Main", "OffX_00", "OffX_01", "OffX_02", "Btn_Cheat", "OffX_Cheat",
+			"DialogYesNo:CSuMYesNoDialog", "DialogYesNo/DlgText:Text", "DialogYesNo/Btn_DlgYes", "DialogYesNo/Btn_DlgNo", "title:CGuiImage,tk2dSprite",
+			"Main/Btn_Play", "Options/Options_Main/Btn_Options", "Btn_Back", "Btn_Facebook", "Options/Options_Sound/Btn_Sound", "Options/Options_Sound/Btn_Audio",
+			"Options/Options_Sound/Btn_Music", "Options/Options_Sound/Btn_Subtitle", "Btn_Kontakt", "Btn_ResetGame", "Btn_Credits", "Btn_Shop");
+		Scene("CrossPromotionScene", "ScrollArea:CCCGuiScrollAreaVertical", "OffScreen/PromoElement", "OffScreen/PromoElement/PromoPlane", "OffScreen/PromoElement/PromoButton:CGuiButton",
+			"Back_Button:CGuiButton", "PromoPlane_00");
 		Application.LoadLevel(1);
+		EngineHost.Frames(5);
+	}
+
+	// The next free place on the 1024x768 GUI: every element built here gets its own, so a click
+	// hits one element only.
+	static int s_cell;
+
+	/// <summary>
+	/// Registers a GUI scene as the engine would load it: a root named like the scene with its
+	/// screen and camera (as CGuiCreator builds one) and "GuiNull", and below it one element a spec,
+	/// "Path/To/Name[:Type,Type...]". A name alone (and a new step of a path) is a CGuiElement, "Btn_..." a CGuiButton,
+	/// "Text_..." or the type "Text" a text box; "Animation[A B]" holds the clips A and B (a second each).
+	/// </summary>
+	public static void Scene(string aName, params string[] aElements)
+	{
+		EngineHost.RegisterScene(aName, delegate
+		{
+			GameObject screen = CGuiCreator.CreateGuiScreen(null);
+			screen.name = aName;
+			foreach (string spec in aElements)
+			{
+				string[] parts = spec.Split(':');
+				Transform parent = screen.transform.Find("GuiNull");
+				string[] path = parts[0].Split('/');
+				for (int i = 0; i < path.Length; i++)
+				{
+					Transform child = parent.Find(path[i]);
+					if (child == null)
+					{
+						child = new GameObject(path[i]).transform;
+						child.parent = parent;
+						child.position = new Vector3(-480 + 64 * (s_cell % 16), 352 - 64 * (s_cell / 16 % 12), 0);
+						s_cell++;
+						if (i < path.Length - 1)
+							Add(child.gameObject, "CGuiElement");
+					}
+					parent = child;
+				}
+				string name = parent.name;
+				string types = parts.Length > 1 ? parts[1] : name.StartsWith("Btn_") ? "CGuiButton" : name.StartsWith("Text_") ? "Text" : "CGuiElement";
+				foreach (string type in types.Split(','))
+					Add(parent.gameObject, type);
+				CGuiElement element = parent.GetComponent<CGuiElement>();
+				if (element != null)
+					element.Size = new Vector2(48, 48);
+			}
+		});
+	}
+
+	static void Add(GameObject aObject, string aType)
+	{
+		if (aType == "Text")
+		{
+			aObject.AddComponent<tk2dTextMesh>();
+			aObject.AddComponent<CGuiTextBox>();
+			aObject.AddComponent<CGuiTextComponent>();
+			return;
+		}
+		if (aType.StartsWith("Animation["))
+		{
+			Animation animation = aObject.AddComponent<Animation>();
+			foreach (string clip in aType.Substring(10).TrimEnd(']').Split(' '))
+				animation.AddClip(new AnimationClip { length = 1f }, clip);
+			return;
+		}
+		foreach (Assembly assembly in new[] { typeof(CLogic).Assembly, typeof(GameObject).Assembly, typeof(tk2dSprite).Assembly })
+			foreach (Type type in assembly.GetTypes())
+				if (type.Name == aType)
+				{
+					aObject.AddComponent(type);
+					return;
+				}
+		throw new ArgumentException("no component type " + aType);
+	}
+
+	// the one object of that name
+	public static GameObject Find(string aName)
+	{
+		GameObject found = GameObject.Find(aName);
+		if (found == null)
+			throw new ArgumentException("no object " + aName);
+		return found;
+	}
+
+	// a tap on the element of that name, as a finger gives it: down, a frame, up, a few frames
+	public static void Click(string aName)
+	{
+		GameObject element = Find(aName);
+		Vector3 at = CGuiElement.GetScreen(element).GuiCamera.WorldToScreenPoint(element.transform.position);
+		EngineHost.MouseDown(at.x, at.y);
+		EngineHost.Frames(2);
+		EngineHost.MouseUp(at.x, at.y);
 		EngineHost.Frames(3);
+	}
+
+	// the logic of that type that the game runs now, or null
+	public static T Logic<T>() where T : CLogic
+	{
+		return CLogicManager.Instance.GetLogic<T>();
 	}
 }
