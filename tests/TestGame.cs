@@ -64,7 +64,7 @@ public static class TestGame
 			"Text_ResetGame", "Text_Sound", "Btn_Feedback", "Btn_AppGiveAway", "Btn_Renvefen", "Options:CGuiElement,Animation[OptionsIn OptionsOut]",
 			"Options/Options_Sound", "Options/Options_Main", "Main", "OffX_00", "OffX_01", "OffX_02", "Btn_Cheat", "OffX_Cheat",
 			"DialogYesNo:CSuMYesNoDialog", "DialogYesNo/DlgText:Text", "DialogYesNo/Btn_DlgYes", "DialogYesNo/Btn_DlgNo", "title:CGuiImage,tk2dSprite",
-			"Main/Btn_Play", "Options/Options_Main/Btn_Options", "Btn_Back", "Btn_Facebook", "Options/Options_Sound/Btn_Sound", "Options/Options_Sound/Btn_Audio",
+			"Main/Btn_Play", "Main/Btn_Options", "Btn_Back", "Btn_Facebook", "Options/Options_Main/Btn_Sound", "Options/Options_Sound/Btn_Audio",
 			"Options/Options_Sound/Btn_Music", "Options/Options_Sound/Btn_Subtitle", "Btn_Kontakt", "Btn_ResetGame", "Btn_Credits", "Btn_Shop");
 		Scene("CrossPromotionScene", "ScrollArea:CCCGuiScrollAreaVertical", "OffScreen/PromoElement", "OffScreen/PromoElement/PromoPlane", "OffScreen/PromoElement/PromoButton:CGuiButton",
 			"Back_Button:CGuiButton", "PromoPlane_00");
@@ -79,7 +79,7 @@ public static class TestGame
 	/// <summary>
 	/// Registers a GUI scene as the engine would load it: a root named like the scene with its
 	/// screen and camera (as CGuiCreator builds one) and "GuiNull", and below it one element a spec,
-	/// "Path/To/Name[:Type,Type...]". A name alone (and a new step of a path) is a CGuiElement, "Btn_..." a CGuiButton,
+	/// "Path/To/Name[:Type,Type...]" (a step "Name@x,y" is placed at x,y instead of the next free place). A name alone (and a new step of a path) is a CGuiElement, "Btn_..." a CGuiButton,
 	/// "Text_..." or the type "Text" a text box; "Animation[A B]" holds the clips A and B (a second each).
 	/// </summary>
 	public static void Scene(string aName, params string[] aElements)
@@ -95,12 +95,14 @@ public static class TestGame
 				string[] path = parts[0].Split('/');
 				for (int i = 0; i < path.Length; i++)
 				{
-					Transform child = parent.Find(path[i]);
+					string[] step = path[i].Split('@');
+					Transform child = parent.Find(step[0]);
 					if (child == null)
 					{
-						child = new GameObject(path[i]).transform;
+						child = new GameObject(step[0]).transform;
 						child.parent = parent;
-						child.position = new Vector3(-480 + 64 * (s_cell % 16), 352 - 64 * (s_cell / 16 % 12), 0);
+						string[] at = step.Length > 1 ? step[1].Split(',') : null;
+						child.position = at != null ? new Vector3(float.Parse(at[0]), float.Parse(at[1]), 0) : new Vector3(-480 + 64 * (s_cell % 16), 352 - 64 * (s_cell / 16 % 12), 0);
 						s_cell++;
 						if (i < path.Length - 1)
 							Add(child.gameObject, "CGuiElement");
@@ -154,9 +156,10 @@ public static class TestGame
 	}
 
 	// a tap on the element of that name, as a finger gives it: down, a frame, up, a few frames
-	public static void Click(string aName)
+	public static void Click(string aName) { Click(Find(aName)); }
+
+	public static void Click(GameObject element)
 	{
-		GameObject element = Find(aName);
 		Vector3 at = CGuiElement.GetScreen(element).GuiCamera.WorldToScreenPoint(element.transform.position);
 		EngineHost.MouseDown(at.x, at.y);
 		EngineHost.Frames(2);

@@ -52,7 +52,11 @@ namespace UnityEngine
 		public static Object[] FindObjectsOfTypeAll(Type type) { return Runtime.FindObjects(type, true).ToArray(); }
 
 
-		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }
+		public static AsyncOperation UnloadUnusedAssets()
+		{
+			Runtime.s_Unloading = true;
+			return new AsyncOperation();
+		}
 	}
 
 	public class AsyncOperation : YieldInstruction

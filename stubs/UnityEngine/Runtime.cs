@@ -45,6 +45,8 @@ namespace UnityEngine
 		static Dictionary<string, MethodInfo> s_Methods = new Dictionary<string, MethodInfo>();
 		static bool s_AnyLevelLoaded;
 		static bool s_Loading;
+		// an unload of unused assets runs until the next frame, and counts as loading as a level load does
+		internal static bool s_Unloading;
 		internal static int s_LoadedLevel;
 
 		// --- objects ---
@@ -391,10 +393,11 @@ namespace UnityEngine
 			s_Loads.Add(r);
 		}
 
-		internal static bool IsLoading { get { return s_Loads.Count > 0 || s_Loading; } }
+		internal static bool IsLoading { get { return s_Loads.Count > 0 || s_Loading || s_Unloading; } }
 
 		static void ProcessLoads()
 		{
+			s_Unloading = false;
 			if (!s_AnyLevelLoaded && s_Loads.Count == 0)
 			{
 				SceneEntry first = FindScene(0, null);
@@ -599,6 +602,7 @@ namespace UnityEngine
 			s_Objects.Clear();
 			s_Scenes.Clear();
 			s_Loads.Clear();
+			s_Unloading = false;
 			s_Destroys.Clear();
 			s_Invokes.Clear();
 			s_Coroutines.Clear();

@@ -1,0 +1,218 @@
+using System;
+using Schach_und_Matt;
+using SharpChess.Model;
+using UnityEngine;
+using Xunit;
+
+// the lessons (game.md §1.1 job 4): a piece room's lesson taught and trained on the board, the
+// multiple-choice task of issue 10, and the chess book's exercises
+public class LessonTests
+{
+	static CPersistenceManager Stored { get { return CDralaviaMasterManager.Instance.Get<CPersistenceManager>(); } }
+
+	static bool Shown(string aName) { return TestGame.Find(aName).GetComponent<CGuiElement>().RenderActive; }
+
+	// a prefab: a root of the given type (80 wide) with its animation clip, and children that are images with a sprite
+	static void Prefab(string aPath, Type aRoot, string aClip, params string[] aChildren)
+	{
+		EngineHost.RegisterPrefab("Prefabs/" + aPath, delegate
+		{
+			GameObject root = new GameObject(aPath);
+			CGuiElement element = (CGuiElement)root.AddComponent(aRoot);
+			element.Size = new Vector2(80, 80);
+			if (aClip != null)
+				root.AddComponent<Animation>().AddClip(new AnimationClip { length = 1f }, aClip);
+			foreach (string child in aChildren)
+			{
+				GameObject part = new GameObject(child);
+				part.transform.parent = root.transform;
+				part.AddComponent<CGuiImage>();
+				part.AddComponent<tk2dSprite>();
+			}
+			return root;
+		});
+	}
+
+	// "LessonScene" with the board in the middle and the buttons clicked here beside it, "HelpSceneNoAdj" and the board's prefabs
+	static void LessonScenes()
+	{
+		TestGame.Scene("LessonScene", "BoardImage@0,0:CGuiImage,CSuMBoardGui", "BoardImage/Markers@0,0:CGuiButton", "BoardImage/Pieces@0,0",
+			"BoardImage/Circles@0,0", "BoardImage/Highlights@0,0", "SublessonsDialog2", "SublessonsDialog2/ScrollArea@-450,300:CCCGuiScrollAreaHorizontal",
+			"SublessonsDialog2/SublessonPage@-2000,0:CSuMSublessonPage", "SublessonsDialog2/SublessonPage/TeachButton@-2000,0:CGuiButton",
+			"SublessonsDialog2/SublessonPage/TrainButton@-1950,0:CGuiButton", "SublessonsDialog2/SublessonPage/HeadlineTextBox:Text",
+			"SublessonsDialog2/SublessonPage/SublessonNumberTextBox:Text", "SublessonsDialog2/SublessonPage/SublessonDescriptionTextBox:Text",
+			"SublessonsDialog2/SublessonPage/SublessonIcon:CGuiImage,tk2dSprite", "SublessonsDialog2/SublessonPage/CheckMark",
+			"TextDialog", "TextDialog/GuiTextBox:Text", "DialogSublessonCompleted:CSuMOkDialog", "DialogSublessonCompleted/DlgText:Text",
+			"DialogMultipleChoice@-450,100:CSuMMultipleChoiceDialog", "DialogMultipleChoice/QuestionTextBox:Text",
+			"DialogMultipleChoice/AnswerButtonTemplate@-450,100:CGuiButton,CGuiTextComponent", "DialogPromotion:CSuMPromotionDialog",
+			"NextButton@420,300:CGuiButton", "NextButton/Normal:CGuiElement,Animation[Glow]", "HelpInGame@420,200:CGuiButton", "HelpInGame/Normal:CGuiElement,Animation[Glow]",
+			"YesNoHolder", "YesNoHolder/YesButton@420,0:CGuiButton", "YesNoHolder/NoButton@420,-100:CGuiButton", "SidebarButtonsHolder",
+			"SidebarButtonsHolder/BackInGame@420,100:CGuiButton", "Btn_Restore@420,-200", "PlayerMarkerHolder", "PlayerMarkerHolder/PlayerWhite:CGuiImage",
+			"PlayerMarkerHolder/PlayerBlack:CGuiImage", "PagePointsBar:CSuMPagePointsBar", "PagePointsBar/PagePointsHolder", "Layer01_GUI", "lec_00", "lec_01");
+		TestGame.Scene("HelpSceneNoAdj", "FastForward_Button:CGuiButton", "Ring_Pressed:CGuiElement,Animation[RingIdle]", "SubtitleTextBox:Text", "Subtitle", "Background");
+		Prefab("PieceElement", typeof(CGuiButton), "PieceGlowAnim", "Normal");
+		Prefab("MarkerElement", typeof(CGuiElement), "FieldMarkerAnim", "Red", "Green");
+		Prefab("CircleElement", typeof(CGuiElement), "FieldCircleAnim", "Normal");
+		Prefab("HighlightElement", typeof(CGuiElement), null, "Normal");
+		Prefab("SwipePagePoint", typeof(CGuiImage), null, "Point_active");
+	}
+
+	// the screen point of a square of the board
+	static Vector3 At(string aSquare)
+	{
+		Square square = Board.GetSquare(aSquare);
+		GameObject markers = TestGame.Find("Markers");
+		Vector3 world = markers.transform.TransformPoint(CSuMBoardGui.GetPixelPositionAtSquare(square.Rank, square.File));
+		return CGuiElement.GetScreen(markers).GuiCamera.WorldToScreenPoint(world);
+	}
+
+	// a finger down on one square, moved to another while held and lifted there
+	static void Drag(string aFrom, string aTo)
+	{
+		Vector3 from = At(aFrom), to = At(aTo);
+		EngineHost.MouseDown(from.x, from.y);
+		EngineHost.Frames(2);
+		EngineHost.MouseDown(to.x, to.y);
+		EngineHost.Frames(2);
+		EngineHost.MouseUp(to.x, to.y);
+		EngineHost.Frames(3);
+	}
+
+	static void Tap(string aSquare)
+	{
+		Vector3 at = At(aSquare);
+		EngineHost.MouseDown(at.x, at.y);
+		EngineHost.Frames(2);
+		EngineHost.MouseUp(at.x, at.y);
+		EngineHost.Frames(2);
+	}
+
+	// a button of the sublesson page in the scroll area
+	static GameObject Page(int aIndex, string aButton)
+	{
+		Transform page = TestGame.Find("ScrollArea").transform.GetChild(0);
+		for (int i = 0; i < aIndex; i++)
+			page = page.Find("SublessonPage(Clone)");
+		return page.Find(aButton).gameObject;
+	}
+
+	static string Piece(string aSquare)
+	{
+		Piece piece = Board.GetSquare(aSquare).Piece;
+		return piece == null ? null : piece.Name.ToString();
+	}
+
+	[Fact]
+	public void ARookSublessonIsTaughtThenTrainedAMoveOtherThanTheAskedOneIsTakenBackAndTheStarIsStored() { TestGame.Run(RookBody); }
+
+	static void RookBody()
+	{
+		TestGame.Start();
+		LessonScenes();
+		CGameManager.Instance.SwitchGameState(EGameState.LESSON, new CLessonLogicParams("rook", ERoom.TOWER));
+		EngineHost.Frames(5);
+		Assert.True(Shown("SublessonsDialog2"));
+
+		// teach: two texts and a Next, then the rook shown moving to d8
+		TestGame.Click(Page(0, "TeachButton"));
+		TestGame.Click("NextButton");
+		TestGame.Click("NextButton");
+		EngineHost.Frames(60);
+		Assert.Equal("Rook", Piece("d8"));
+		TestGame.Click("NextButton");
+		Assert.True(Shown("SublessonsDialog2"));
+
+		// train: a1-a5 is not the move asked for and is taken back; a1-a8 and e4xe7 solve the level
+		TestGame.Click(Page(0, "TrainButton"));
+		TestGame.Click("NextButton");
+		Drag("a1", "a5");
+		Assert.Equal("Rook", Piece("a1"));
+		Assert.Null(Piece("a5"));
+		Drag("a1", "a8");
+		Assert.Equal("Rook", Piece("a8"));
+		EngineHost.Frames(40);
+		TestGame.Click("NextButton");
+		Assert.Equal(0, Stored.saveGameData.GetLessonProgress("rook").GetSublessonProgress(0));
+		Drag("e4", "e7");
+		EngineHost.Frames(40);
+		Assert.True(Shown("DialogSublessonCompleted"));
+		Stored.LoadGame();
+		Assert.Equal(1, Stored.saveGameData.GetLessonProgress("rook").GetSublessonProgress(0));
+		Assert.True(Stored.saveGameData.GetLessonProgress("rook").IsSublessonCompleted(0));
+		Assert.Null(TestGame.Logic<CLogicShowError>());
+	}
+
+	[Fact]
+	public void AMultipleChoiceTaskWithOneSharedAnswerListIsSolvedByTheRightAnswerInThirdPlaceAndOpensAgainOnAWrongOne() { TestGame.Run(ChoiceBody); }
+
+	static void ChoiceBody()
+	{
+		TestGame.Start();
+		LessonScenes();
+		CGameManager.Instance.SwitchGameState(EGameState.LESSON, new CLessonLogicParams("knight", ERoom.BARN, 1, ESubLessonMode.TRAIN));
+		EngineHost.Frames(5);
+		TestGame.Find("Markers").GetComponent<CGuiElement>().Size = new Vector2(672, 672);
+
+		// the first task: the knight's squares marked on the board and sent
+		TestGame.Click("NextButton");
+		foreach (string square in new[] { "f7", "g6", "d7", "c6", "f3", "g4", "d3", "c4" })
+			Tap(square);
+		TestGame.Click("YesButton");
+		EngineHost.Frames(40);
+
+		// the question of lesson_knight.xml: its answers share one <onAnswer answer="*"> list, the right one is the third
+		Assert.True(Shown("DialogMultipleChoice"));
+		TestGame.Click("AnswerButton_0");
+		EngineHost.Frames(40);
+		Assert.True(Shown("DialogMultipleChoice"));
+		Assert.Equal(0, Stored.saveGameData.GetLessonProgress("knight").GetSublessonProgress(1));
+		TestGame.Click("AnswerButton_2");
+		EngineHost.Frames(40);
+		Assert.False(Shown("DialogMultipleChoice"));
+		Assert.Equal(1, Stored.saveGameData.GetLessonProgress("knight").GetSublessonProgress(1));
+		Assert.True(Shown("DialogSublessonCompleted"));
+	}
+
+	[Fact]
+	public void TheChessBookPagesByFourAndOpensAPagesExerciseAsATrainingThatLeadsBackToTheBook() { TestGame.Run(BookBody); }
+
+	static void BookBody()
+	{
+		TestGame.Start();
+		LessonScenes();
+		TestGame.Scene("Menu_HUD", "Back_Button:CGuiButton", "Help_Button:CGuiButton");
+		TestGame.Scene("HelpScene", "FastForward_Button:CGuiButton", "Ring_Pressed:CGuiElement,Animation[RingIdle]", "SubtitleTextBox:Text", "Subtitle", "Background");
+		TestGame.Scene("Scn_Library", "DialogOK:CSuMOkDialog", "DialogOK/DlgText:Text", "DialogYesNo:CSuMYesNoDialog", "DialogYesNo/DlgText:Text", "Btn_Book");
+		TestGame.Scene("Scn_AchievementBox", "ScrollArea:CCCGuiScrollAreaVertical", "AchievementBox:CGuiElement,Animation[FiguresAnimIn FiguresAnimOut]",
+			"BtnDummy_FocusCatcher", "BtnDummy_FocusCatcher2", "AchievementEntry:CSuMAchievementBoxEntry", "AchievementEntry/TextAchievementTitle:Text",
+			"AchievementEntry/TextAchievementDesc:Text", "AchievementEntry/Achievement_Done");
+		TestGame.Scene("Scn_Book", "Forward:CGuiButton", "Backward:CGuiButton", "Lection_1:CGuiButton,CGuiTextComponent", "Lection_2:CGuiButton,CGuiTextComponent",
+			"Lection_3:CGuiButton,CGuiTextComponent", "Lection_4:CGuiButton,CGuiTextComponent");
+		Stored.tutorialData.tutorialState = ETutorialState.INTRODUCTION_COMPLETED;
+		Stored.tutorialData.SetTutorialSceneVisited(ERoom.CHESSBOOK.ToString(), true);
+		CGameManager.Instance.SwitchGameState(EGameState.CASTLE, new CCastleLogicParams { startingRoom = ERoom.LIBRARY });
+		EngineHost.Frames(5);
+
+		TestGame.Click("Btn_Book");
+		EngineHost.Frames(5);
+		Assert.NotNull(TestGame.Logic<CChessbookRoomLogic>());
+		Assert.False(Shown("Backward"));
+		TestGame.Click("Forward");
+		Assert.Equal(9208, TestGame.Find("Lection_1").GetComponent<CGuiTextComponent>().LocaId);
+		Assert.True(Shown("Backward"));
+
+		// the third exercise of the second page, sublesson 6: its task is set up at once, with no selection
+		TestGame.Click("Lection_3");
+		EngineHost.Frames(5);
+		Assert.Null(TestGame.Logic<CCastleLogic>());
+		Assert.False(Shown("SublessonsDialog2"));
+		Assert.StartsWith("8/8/8/8/8/4p3/4K3/8 ", Fen.GetBoardPosition());
+		TestGame.Click("NextButton");
+		Drag("e2", "e3");
+		Assert.Equal("King", Piece("e3"));
+		TestGame.Click("NextButton");
+		EngineHost.Frames(5);
+		Assert.NotNull(TestGame.Logic<CChessbookRoomLogic>());
+		Assert.Null(TestGame.Logic<CLogicShowError>());
+	}
+}

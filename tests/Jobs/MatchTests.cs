@@ -1,0 +1,332 @@
+using System.Collections.Generic;
+using Schach_und_Matt;
+using SharpChess.Model;
+using UnityEngine;
+using Xunit;
+
+// the matches (game.md §1.1 jobs 6-8) and the chess rules they rest on, played through the board GUI
+public class MatchTests
+{
+	const string START = "rnbqkbnr/pppppppp/8/8/8/8/PPPPPPPP/RNBQKBNR w KQkq - 0 1";
+
+	// the random source of the game with fixed rolls: NextDouble gives the roll, Next(n) the last of n
+	class Roll : System.Random
+	{
+		readonly double m_roll;
+		public Roll(double aRoll) { m_roll = aRoll; }
+		public override double NextDouble() { return m_roll; }
+		public override int Next(int aCount) { return aCount - 1; }
+	}
+
+	// the board's prefabs and a match scene: the board in the middle (its layers at the board's
+	// origin), the sidebar with its two live buttons beside it, the dialogs of each holder
+	static void MatchScene(string aScene, string aSidebar, string[] aHolders, params string[] aMore)
+	{
+		EngineHost.RegisterPrefab("Prefabs/PieceElement", delegate { return Prefab("PieceElement", typeof(CGuiButton), "PieceGlowAnim", "Normal"); });
+		EngineHost.RegisterPrefab("Prefabs/MarkerElement", delegate { return Prefab("MarkerElement", typeof(CGuiElement), "FieldMarkerAnim", "Red", "Green"); });
+		EngineHost.RegisterPrefab("Prefabs/CircleElement", delegate { return Prefab("CircleElement", typeof(CGuiElement), "FieldCircleAnim", "Normal"); });
+		EngineHost.RegisterPrefab("Prefabs/HighlightElement", delegate { return Prefab("HighlightElement", typeof(CGuiElement), null, "Normal"); });
+		string board = "Layer01_GUI@0,0/BoardImage@0,0", bar = "Layer01_GUI/" + aSidebar;
+		List<string> specs = new List<string> { board + ":CSuMBoardGui,CGuiImage", board + "/Markers@0,0", board + "/Pieces@0,0", board + "/Circles@0,0",
+			board + "/Highlights@0,0", bar + ":CSuMGameSidebar", bar + "/Left/PlayerWhite:CGuiImage", bar + "/Left/PlayerBlack:CGuiImage", bar + "/Right/PlayerWhite",
+			bar + "/Right/PlayerBlack", bar + "/Btn_TakeBack", bar + "/Btn_Help", bar + "/Btn_GiveUpGame@-450,-300", bar + "/BackInGame@-450,300:CGuiButton",
+			bar + "/TimeBG", bar + "/TimeText" };
+		foreach (string holder in aHolders)
+		{
+			specs.AddRange(new[] { holder + "/DialogYesNo:CSuMYesNoDialog", holder + "/DialogYesNo/DlgText:Text", holder + "/DialogYesNo/Btn_DlgYes",
+				holder + "/DialogYesNo/Btn_DlgNo", holder + "/DialogOK:CSuMOkDialog", holder + "/DialogOK/DlgText:Text", holder + "/DialogOK/Btn_DlgOk",
+				holder + "/DialogGiveUp:CSuMGiveUpDialog", holder + "/DialogGiveUp/DlgText:Text", holder + "/DialogGiveUp/Btn_GiveUp",
+				holder + "/DialogGiveUp/Btn_Remis", holder + "/DialogGiveUp/Btn_Close", holder + "/DialogPromotion:CSuMPromotionDialog" });
+			foreach (string piece in new[] { "Btn_Rook", "Btn_Queen", "Btn_Knight", "Btn_Bishop" })
+			{
+				specs.Add(holder + "/DialogPromotion/" + piece);
+				foreach (string state in new[] { "/Normal/Black", "/Normal/White", "/Pressed/Black", "/Pressed/White" })
+					specs.Add(holder + "/DialogPromotion/" + piece + state);
+			}
+		}
+		specs.AddRange(aMore);
+		TestGame.Scene(aScene, specs.ToArray());
+	}
+
+	static GameObject Prefab(string aName, System.Type aRoot, string aClip, params string[] aImages)
+	{
+		GameObject prefab = new GameObject(aName);
+		((CGuiElement)prefab.AddComponent(aRoot)).Size = new Vector2(80, 80);
+		if (aClip != null)
+			prefab.AddComponent<Animation>().AddClip(new AnimationClip { length = 1f }, aClip);
+		foreach (string image in aImages)
+		{
+			GameObject child = new GameObject(image);
+			child.transform.parent = prefab.transform;
+			child.AddComponent<CGuiImage>();
+		}
+		return prefab;
+	}
+
+	// the computer's scenes: the captain's match scene (also the training match's) and the help overlay
+	static void ComputerMatchScenes()
+	{
+		MatchScene("MatchCaptainScene", "GameSidebar", new[] { "DialogHolder" }, "DialogHolder/DialogPoints:CSuMScoreDialog", "DialogHolder/DialogPoints/DlgText:Text",
+			"DialogHolder/DialogPoints/Btn_DlgOk", "DialogHolder/DialogPoints/Btn_Facebook", "DialogHolder/DialogFigures:CSuMFigureUnlockedDialog",
+			"DialogHolder/DialogFigures/DlgText:Text", "DialogHolder/DialogFigures/Figure:CGuiImage", "DialogHolder/DialogFigures/Btn_DlgOk");
+		TestGame.Scene("HelpScene", "FastForward_Button:CGuiButton", "Ring_Pressed:CGuiElement,Animation[RingIdle]", "Subtitle", "SubtitleTextBox:Text", "Background");
+	}
+
+	// the screen point of a square's centre on the board
+	static Vector3 At(string aSquare)
+	{
+		Square square = Board.GetSquare(aSquare);
+		Transform pieces = TestGame.Find("Pieces").transform;
+		Vector3 world = pieces.TransformPoint(CSuMBoardGui.GetPixelPositionAtSquare(square.Rank, square.File));
+		return CGuiElement.GetScreen(pieces.gameObject).GuiCamera.WorldToScreenPoint(world);
+	}
+
+	// a finger drags the piece of one square onto another: down, moved while held, up
+	static void Drag(string aFrom, string aTo)
+	{
+		Vector3 from = At(aFrom), to = At(aTo);
+		EngineHost.MouseDown(from.x, from.y);
+		EngineHost.Frames(2);
+		EngineHost.MouseDown(to.x, to.y);
+		EngineHost.Frames(2);
+		EngineHost.MouseUp(to.x, to.y);
+		EngineHost.Frames(3);
+	}
+
+	// the name of the piece the board shows on a square, or null
+	static string Shown(string aSquare)
+	{
+		Square square = Board.GetSquare(aSquare);
+		Vector3 at = CSuMBoardGui.GetPixelPositionAtSquare(square.Rank, square.File);
+		foreach (Transform piece in TestGame.Find("Pieces").transform)
+			if (piece.GetComponent<CGuiButton>().RenderActive && piece.localPosition.x == at.x && piece.localPosition.y == at.y)
+				return piece.name;
+		return null;
+	}
+
+	static GameObject Child(string aParent, string aPath)
+	{
+		GameObject found = TestGame.Find(aParent);
+		foreach (string name in aPath.Split('/'))
+			found = CUnityUtils.FindGameObject(found, name);
+		return found;
+	}
+
+	// the text a dialog shows
+	static string Text(string aHolder, string aDialog)
+	{
+		return Child(aHolder, aDialog + "/DlgText").GetComponent<CGuiTextBox>().Text;
+	}
+
+	static string Loca(int aId, params object[] aArgs)
+	{
+		return CDralaviaLocaManager.GetInstance().Get(aId, aArgs);
+	}
+
+	static CMatchResultData Result()
+	{
+		return TestGame.Logic<CBoardLogic>().resultData;
+	}
+
+	// the hot-seat match from a stored position, as the tournament room's HotSeat button starts it
+	static void Hotseat(string aFen)
+	{
+		PlayerPrefs.SetString(CHotseatMatchLogic.MATCH_SAVE_ID, aFen);
+		CGameManager.Instance.SwitchGameState(EGameState.MATCH_HOTSEAT, null);
+		EngineHost.Frames(5);
+	}
+
+	// the hot-seat match's scenes and those of the lookout it goes back to
+	static void StartHotseat()
+	{
+		TestGame.Start();
+		TestGame.Scene("Menu_HUD", "Back_Button:CGuiButton", "Help_Button:CGuiButton");
+		TestGame.Scene("HelpScene", "FastForward_Button:CGuiButton", "Ring_Pressed:CGuiElement,Animation[RingIdle]", "Subtitle", "SubtitleTextBox:Text", "Background");
+		TestGame.Scene("Scn_Lookout", "Ocean", "Button_Castle:CGuiButton", "Button_Tournament:CGuiButton", "loc_00", "loc_01", "loc_02");
+		MatchScene("MatchHotseatScene", "GameSidebarWhite", new[] { "DialogWhiteHolder", "DialogBlackHolder" });
+	}
+
+	[Fact]
+	public void HotseatPlaysTheLegalMovesOfTheSideToMoveAndResumesThePositionStoredOnLeaving() { TestGame.Run(HotseatBody); }
+
+	static void HotseatBody()
+	{
+		StartHotseat();
+		// the tournament room's HotSeat button, nothing stored yet
+		CGameManager.Instance.SwitchGameState(EGameState.MATCH_HOTSEAT, null);
+		EngineHost.Frames(5);
+		Assert.Equal("Piece_White_Pawn", Shown("e2"));
+
+		Drag("e2", "e5");
+		Assert.Equal(START, Fen.GetBoardPosition());
+		Assert.Equal("Piece_White_Pawn", Shown("e2"));
+
+		Drag("e2", "e4");
+		Assert.Same(Game.PlayerBlack, Game.PlayerToPlay);
+		Assert.Equal("Piece_White_Pawn", Shown("e4"));
+		Assert.Null(Shown("e2"));
+		// not white's turn
+		Drag("d2", "d4");
+		Assert.Equal("Piece_White_Pawn", Shown("d2"));
+		Drag("e7", "e5");
+		Assert.Same(Game.PlayerWhite, Game.PlayerToPlay);
+		Assert.Equal("Piece_Black_Pawn", Shown("e5"));
+
+		string fen = Fen.GetBoardPosition();
+		TestGame.Click("BackInGame");
+		Assert.Null(TestGame.Logic<CHotseatMatchLogic>());
+		Assert.Equal(fen, PlayerPrefs.GetString(CHotseatMatchLogic.MATCH_SAVE_ID));
+
+		CGameManager.Instance.SwitchGameState(EGameState.MATCH_HOTSEAT, null);
+		EngineHost.Frames(5);
+		Assert.Equal(fen, Fen.GetBoardPosition());
+		Assert.Equal("Piece_Black_Pawn", Shown("e5"));
+		Drag("g1", "f3");
+		Assert.Equal("Piece_White_Knight", Shown("f3"));
+	}
+
+	[Fact]
+	public void CheckmateStalemateAndTheDrawRulesEndTheMatchWithTheirResult() { TestGame.Run(EndsBody); }
+
+	static void EndsBody()
+	{
+		StartHotseat();
+		// fool's mate: black wins, each side's dialog tells its own result
+		Hotseat(START);
+		Drag("f2", "f3");
+		Drag("e7", "e5");
+		Drag("g2", "g4");
+		Drag("d8", "h4");
+		Assert.Equal(EMatchResult.WIN, Result().result);
+		Assert.Equal(Player.PlayerColourNames.Black, Result().winnerColor);
+		Assert.Equal(EWinType.CHECK_MATE, Result().winType);
+		Assert.Equal(Loca(7204), Text("DialogWhiteHolder", "DialogOK"));
+		Assert.Equal(Loca(7205), Text("DialogBlackHolder", "DialogOK"));
+		Drag("e2", "e3");
+		Assert.Equal("Piece_White_Pawn", Shown("e2"));
+
+		// the draws the board claims for the side to move
+		string[][] draws = {
+			new[] { "7k/8/6K1/5Q2/8/8/8/8 w - - 0 1", "f5", "f7" },
+			new[] { "k7/8/8/8/8/8/1p6/K7 w - - 0 1", "a1", "b2" },
+			new[] { "k7/8/8/8/8/8/8/KR6 w - - 99 80", "b1", "b2" } };
+		EDrawType[] types = { EDrawType.BLACK_STALE_MATE, EDrawType.INSUFFICIENT_MATERIAL, EDrawType.FIFTY_MOVE };
+		for (int i = 0; i < draws.Length; i++)
+		{
+			Hotseat(draws[i][0]);
+			Assert.Null(Result());
+			Drag(draws[i][1], draws[i][2]);
+			Assert.Equal(EMatchResult.DRAW, Result().result);
+			Assert.Equal(types[i], Result().drawType);
+			Assert.Equal(Loca(i == 0 ? 7214 : 7213), Text("DialogWhiteHolder", "DialogOK"));
+		}
+
+		// the start position a third time
+		Hotseat(START);
+		foreach (string move in new[] { "g1f3", "g8f6", "f3g1", "f6g8", "g1f3", "g8f6", "f3g1" })
+			Drag(move.Substring(0, 2), move.Substring(2));
+		Assert.Null(Result());
+		Drag("f6", "g8");
+		Assert.Equal(EDrawType.THREE_MOVE_REPETITION, Result().drawType);
+	}
+
+	[Fact]
+	public void CastlingMovesTheRookEnPassantTakesThePawnAndThePromotionDialogPicksThePiece() { TestGame.Run(SpecialMovesBody); }
+
+	static void SpecialMovesBody()
+	{
+		StartHotseat();
+		Hotseat("4k3/1P1p4/8/4P3/8/8/8/4K2R w K - 0 1");
+		Drag("e1", "g1");
+		Assert.Equal("Piece_White_King", Shown("g1"));
+		Assert.Equal("Piece_White_Rook", Shown("f1"));
+		Assert.Null(Board.GetSquare("h1").Piece);
+
+		Drag("d7", "d5");
+		Drag("e5", "d6");
+		Assert.Equal("Piece_White_Pawn", Shown("d6"));
+		Assert.Null(Shown("d5"));
+		Assert.Null(Board.GetSquare("d5").Piece);
+		Drag("e8", "d8");
+
+		// the pawn waits on b7 for its owner's choice; the other side's dialog stays shut
+		Drag("b7", "b8");
+		Assert.Same(Game.PlayerWhite, Game.PlayerToPlay);
+		Assert.True(Child("DialogWhiteHolder", "DialogPromotion").GetComponent<CGuiElement>().RenderActive);
+		Assert.False(Child("DialogBlackHolder", "DialogPromotion").GetComponent<CGuiElement>().RenderActive);
+		TestGame.Click(Child("DialogWhiteHolder", "DialogPromotion/Btn_Knight"));
+		Assert.False(Child("DialogWhiteHolder", "DialogPromotion").GetComponent<CGuiElement>().RenderActive);
+		Assert.Equal(Piece.PieceNames.Knight, Board.GetSquare("b8").Piece.Name);
+		Assert.Equal("Piece_White_Knight", Shown("b8"));
+		Assert.Same(Game.PlayerBlack, Game.PlayerToPlay);
+	}
+
+	[Fact]
+	public void InTrainingTheComputerAnswersWithItsMoveOrTakesItBackForARandomOne() { TestGame.Run(TrainingBody); }
+
+	static void TrainingBody()
+	{
+		TestGame.Start();
+		ComputerMatchScenes();
+		// a roll over the random share: the engine's own move
+		CRandom.instance = new Roll(0.99);
+		// the library's Knight
+		CGameManager.Instance.SwitchGameState(EGameState.MATCH_TRAINING, null);
+		EngineHost.Frames(5);
+		Drag("e2", "e4");
+		Moves legal = new Moves();
+		Game.PlayerBlack.GenerateLegalMoves(legal);
+		EngineHost.Frames(150);
+		Move reply = Game.MoveHistory.Last;
+		Assert.Equal(2, Game.MoveHistory.Count);
+		Assert.Contains(legal, m => m.From == reply.From && m.To == reply.To);
+		Assert.Equal("Piece_Black_" + reply.Piece.Name, Shown(reply.To.Name));
+		Assert.Same(Game.PlayerWhite, Game.PlayerToPlay);
+		Assert.True(TestGame.Logic<CBoardLogic>().boardGui.AllowWhiteToMove);
+
+		// a roll under it: the engine's move is taken back and the last legal move played instead
+		CRandom.instance = new Roll(0);
+		Drag("d2", "d4");
+		legal = new Moves();
+		Game.PlayerBlack.GenerateLegalMoves(legal);
+		Move random = legal[legal.Count - 1];
+		Piece[] before = new Piece[64];
+		for (int i = 0; i < 64; i++)
+			before[i] = Board.GetSquare(i % 8, i / 8).Piece;
+		EngineHost.Frames(150);
+		Assert.Equal(4, Game.MoveHistory.Count);
+		Assert.Same(random.Piece, random.To.Piece);
+		for (int i = 0; i < 64; i++)
+		{
+			Square square = Board.GetSquare(i % 8, i / 8);
+			if (square != random.From && square != random.To)
+				Assert.Same(before[i], square.Piece);
+		}
+		Assert.Same(Game.PlayerWhite, Game.PlayerToPlay);
+	}
+
+	[Fact]
+	public void ACaptainMatchWonEndsWithTheFigureTheScoreAndTheEloChange() { TestGame.Run(CaptainBody); }
+
+	static void CaptainBody()
+	{
+		TestGame.Start();
+		ComputerMatchScenes();
+		PlayerPrefs.SetString(CCaptainMatchLogic.MATCH_SAVE_ID, "k7/8/1K6/8/8/8/8/7R w - - 0 1");
+		// the captain room's Knight, here at level 5
+		CGameManager.Instance.SwitchGameState(EGameState.MATCH_CAPTAIN, new CCaptainMatchLogicParams { difficultyLevel = 5 });
+		EngineHost.Frames(5);
+		Drag("h1", "h8");
+		Assert.Equal(Loca(7205), Text("DialogHolder", "DialogOK"));
+		TestGame.Click(Child("DialogHolder", "DialogOK/Btn_DlgOk"));
+		TestGame.Click(Child("DialogHolder", "DialogFigures/Btn_DlgOk"));
+		// the black pieces missing from the stored position count as taken (78), the king left as won (40)
+		Assert.Equal(Loca(7281, 118), Text("DialogHolder", "DialogPoints"));
+		TestGame.Click(Child("DialogHolder", "DialogPoints/Btn_DlgOk"));
+		// 1000 against the captain's 1000 + 5 * 60: the win brings 120 - round(120 / (1 + 10^(300/400)))
+		Assert.Equal(Loca(7289, 102, 1102), Text("DialogHolder", "DialogOK"));
+		CPersistenceManager persistence = CDralaviaMasterManager.Instance.Get<CPersistenceManager>();
+		Assert.Equal(1102, persistence.playerScoreData.eloRating);
+		Assert.Equal(1, persistence.saveGameData.captainLevel);
+	}
+}
