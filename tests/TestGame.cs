@@ -167,6 +167,59 @@ public static class TestGame
 		EngineHost.Frames(3);
 	}
 
+	/// <summary>
+	/// Registers the prefab "Prefabs/" + aName: a root of the given type (80 wide) with its
+	/// animation clip, and children that are images with a sprite.
+	/// </summary>
+	public static void Prefab(string aName, Type aRoot, string aClip, params string[] aImages)
+	{
+		EngineHost.RegisterPrefab("Prefabs/" + aName, delegate
+		{
+			GameObject root = new GameObject(aName);
+			((CGuiElement)root.AddComponent(aRoot)).Size = new Vector2(80, 80);
+			if (aClip != null)
+				root.AddComponent<Animation>().AddClip(new AnimationClip { length = 1f }, aClip);
+			foreach (string image in aImages)
+			{
+				GameObject child = new GameObject(image);
+				child.transform.parent = root.transform;
+				child.AddComponent<CGuiImage>();
+				child.AddComponent<tk2dSprite>();
+			}
+			return root;
+		});
+	}
+
+	// the prefabs that the board (CSuMBoardGui) builds its squares from
+	public static void BoardPrefabs()
+	{
+		Prefab("PieceElement", typeof(CGuiButton), "PieceGlowAnim", "Normal");
+		Prefab("MarkerElement", typeof(CGuiElement), "FieldMarkerAnim", "Red", "Green");
+		Prefab("CircleElement", typeof(CGuiElement), "FieldCircleAnim", "Normal");
+		Prefab("HighlightElement", typeof(CGuiElement), null, "Normal");
+	}
+
+	// the screen point of a square's centre on the board
+	public static Vector3 Square(string aSquare)
+	{
+		SharpChess.Model.Square square = SharpChess.Model.Board.GetSquare(aSquare);
+		Transform pieces = Find("Pieces").transform;
+		Vector3 world = pieces.TransformPoint(CSuMBoardGui.GetPixelPositionAtSquare(square.Rank, square.File));
+		return CGuiElement.GetScreen(pieces.gameObject).GuiCamera.WorldToScreenPoint(world);
+	}
+
+	// a finger drags the piece of one square onto another: down, moved while held, up
+	public static void Drag(string aFrom, string aTo)
+	{
+		Vector3 from = Square(aFrom), to = Square(aTo);
+		EngineHost.MouseDown(from.x, from.y);
+		EngineHost.Frames(2);
+		EngineHost.MouseDown(to.x, to.y);
+		EngineHost.Frames(2);
+		EngineHost.MouseUp(to.x, to.y);
+		EngineHost.Frames(3);
+	}
+
 	// the logic of that type that the game runs now, or null
 	public static T Logic<T>() where T : CLogic
 	{

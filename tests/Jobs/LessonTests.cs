@@ -12,27 +12,6 @@ public class LessonTests
 
 	static bool Shown(string aName) { return TestGame.Find(aName).GetComponent<CGuiElement>().RenderActive; }
 
-	// a prefab: a root of the given type (80 wide) with its animation clip, and children that are images with a sprite
-	static void Prefab(string aPath, Type aRoot, string aClip, params string[] aChildren)
-	{
-		EngineHost.RegisterPrefab("Prefabs/" + aPath, delegate
-		{
-			GameObject root = new GameObject(aPath);
-			CGuiElement element = (CGuiElement)root.AddComponent(aRoot);
-			element.Size = new Vector2(80, 80);
-			if (aClip != null)
-				root.AddComponent<Animation>().AddClip(new AnimationClip { length = 1f }, aClip);
-			foreach (string child in aChildren)
-			{
-				GameObject part = new GameObject(child);
-				part.transform.parent = root.transform;
-				part.AddComponent<CGuiImage>();
-				part.AddComponent<tk2dSprite>();
-			}
-			return root;
-		});
-	}
-
 	// "LessonScene" with the board in the middle and the buttons clicked here beside it, "HelpSceneNoAdj" and the board's prefabs
 	static void LessonScenes()
 	{
@@ -50,37 +29,13 @@ public class LessonTests
 			"SidebarButtonsHolder/BackInGame@420,100:CGuiButton", "Btn_Restore@420,-200", "PlayerMarkerHolder", "PlayerMarkerHolder/PlayerWhite:CGuiImage",
 			"PlayerMarkerHolder/PlayerBlack:CGuiImage", "PagePointsBar:CSuMPagePointsBar", "PagePointsBar/PagePointsHolder", "Layer01_GUI", "lec_00", "lec_01");
 		TestGame.Scene("HelpSceneNoAdj", "FastForward_Button:CGuiButton", "Ring_Pressed:CGuiElement,Animation[RingIdle]", "SubtitleTextBox:Text", "Subtitle", "Background");
-		Prefab("PieceElement", typeof(CGuiButton), "PieceGlowAnim", "Normal");
-		Prefab("MarkerElement", typeof(CGuiElement), "FieldMarkerAnim", "Red", "Green");
-		Prefab("CircleElement", typeof(CGuiElement), "FieldCircleAnim", "Normal");
-		Prefab("HighlightElement", typeof(CGuiElement), null, "Normal");
-		Prefab("SwipePagePoint", typeof(CGuiImage), null, "Point_active");
-	}
-
-	// the screen point of a square of the board
-	static Vector3 At(string aSquare)
-	{
-		Square square = Board.GetSquare(aSquare);
-		GameObject markers = TestGame.Find("Markers");
-		Vector3 world = markers.transform.TransformPoint(CSuMBoardGui.GetPixelPositionAtSquare(square.Rank, square.File));
-		return CGuiElement.GetScreen(markers).GuiCamera.WorldToScreenPoint(world);
-	}
-
-	// a finger down on one square, moved to another while held and lifted there
-	static void Drag(string aFrom, string aTo)
-	{
-		Vector3 from = At(aFrom), to = At(aTo);
-		EngineHost.MouseDown(from.x, from.y);
-		EngineHost.Frames(2);
-		EngineHost.MouseDown(to.x, to.y);
-		EngineHost.Frames(2);
-		EngineHost.MouseUp(to.x, to.y);
-		EngineHost.Frames(3);
+		TestGame.BoardPrefabs();
+		TestGame.Prefab("SwipePagePoint", typeof(CGuiImage), null, "Point_active");
 	}
 
 	static void Tap(string aSquare)
 	{
-		Vector3 at = At(aSquare);
+		Vector3 at = TestGame.Square(aSquare);
 		EngineHost.MouseDown(at.x, at.y);
 		EngineHost.Frames(2);
 		EngineHost.MouseUp(at.x, at.y);
@@ -125,15 +80,15 @@ public class LessonTests
 		// train: a1-a5 is not the move asked for and is taken back; a1-a8 and e4xe7 solve the level
 		TestGame.Click(Page(0, "TrainButton"));
 		TestGame.Click("NextButton");
-		Drag("a1", "a5");
+		TestGame.Drag("a1", "a5");
 		Assert.Equal("Rook", Piece("a1"));
 		Assert.Null(Piece("a5"));
-		Drag("a1", "a8");
+		TestGame.Drag("a1", "a8");
 		Assert.Equal("Rook", Piece("a8"));
 		EngineHost.Frames(40);
 		TestGame.Click("NextButton");
 		Assert.Equal(0, Stored.saveGameData.GetLessonProgress("rook").GetSublessonProgress(0));
-		Drag("e4", "e7");
+		TestGame.Drag("e4", "e7");
 		EngineHost.Frames(40);
 		Assert.True(Shown("DialogSublessonCompleted"));
 		Stored.LoadGame();
@@ -208,7 +163,7 @@ public class LessonTests
 		Assert.False(Shown("SublessonsDialog2"));
 		Assert.StartsWith("8/8/8/8/8/4p3/4K3/8 ", Fen.GetBoardPosition());
 		TestGame.Click("NextButton");
-		Drag("e2", "e3");
+		TestGame.Drag("e2", "e3");
 		Assert.Equal("King", Piece("e3"));
 		TestGame.Click("NextButton");
 		EngineHost.Frames(5);

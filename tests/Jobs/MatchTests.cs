@@ -22,10 +22,7 @@ public class MatchTests
 	// origin), the sidebar with its two live buttons beside it, the dialogs of each holder
 	static void MatchScene(string aScene, string aSidebar, string[] aHolders, params string[] aMore)
 	{
-		EngineHost.RegisterPrefab("Prefabs/PieceElement", delegate { return Prefab("PieceElement", typeof(CGuiButton), "PieceGlowAnim", "Normal"); });
-		EngineHost.RegisterPrefab("Prefabs/MarkerElement", delegate { return Prefab("MarkerElement", typeof(CGuiElement), "FieldMarkerAnim", "Red", "Green"); });
-		EngineHost.RegisterPrefab("Prefabs/CircleElement", delegate { return Prefab("CircleElement", typeof(CGuiElement), "FieldCircleAnim", "Normal"); });
-		EngineHost.RegisterPrefab("Prefabs/HighlightElement", delegate { return Prefab("HighlightElement", typeof(CGuiElement), null, "Normal"); });
+		TestGame.BoardPrefabs();
 		string board = "Layer01_GUI@0,0/BoardImage@0,0", bar = "Layer01_GUI/" + aSidebar;
 		List<string> specs = new List<string> { board + ":CSuMBoardGui,CGuiImage", board + "/Markers@0,0", board + "/Pieces@0,0", board + "/Circles@0,0",
 			board + "/Highlights@0,0", bar + ":CSuMGameSidebar", bar + "/Left/PlayerWhite:CGuiImage", bar + "/Left/PlayerBlack:CGuiImage", bar + "/Right/PlayerWhite",
@@ -48,21 +45,6 @@ public class MatchTests
 		TestGame.Scene(aScene, specs.ToArray());
 	}
 
-	static GameObject Prefab(string aName, System.Type aRoot, string aClip, params string[] aImages)
-	{
-		GameObject prefab = new GameObject(aName);
-		((CGuiElement)prefab.AddComponent(aRoot)).Size = new Vector2(80, 80);
-		if (aClip != null)
-			prefab.AddComponent<Animation>().AddClip(new AnimationClip { length = 1f }, aClip);
-		foreach (string image in aImages)
-		{
-			GameObject child = new GameObject(image);
-			child.transform.parent = prefab.transform;
-			child.AddComponent<CGuiImage>();
-		}
-		return prefab;
-	}
-
 	// the computer's scenes: the captain's match scene (also the training match's) and the help overlay
 	static void ComputerMatchScenes()
 	{
@@ -70,27 +52,6 @@ public class MatchTests
 			"DialogHolder/DialogPoints/Btn_DlgOk", "DialogHolder/DialogPoints/Btn_Facebook", "DialogHolder/DialogFigures:CSuMFigureUnlockedDialog",
 			"DialogHolder/DialogFigures/DlgText:Text", "DialogHolder/DialogFigures/Figure:CGuiImage", "DialogHolder/DialogFigures/Btn_DlgOk");
 		TestGame.Scene("HelpScene", "FastForward_Button:CGuiButton", "Ring_Pressed:CGuiElement,Animation[RingIdle]", "Subtitle", "SubtitleTextBox:Text", "Background");
-	}
-
-	// the screen point of a square's centre on the board
-	static Vector3 At(string aSquare)
-	{
-		Square square = Board.GetSquare(aSquare);
-		Transform pieces = TestGame.Find("Pieces").transform;
-		Vector3 world = pieces.TransformPoint(CSuMBoardGui.GetPixelPositionAtSquare(square.Rank, square.File));
-		return CGuiElement.GetScreen(pieces.gameObject).GuiCamera.WorldToScreenPoint(world);
-	}
-
-	// a finger drags the piece of one square onto another: down, moved while held, up
-	static void Drag(string aFrom, string aTo)
-	{
-		Vector3 from = At(aFrom), to = At(aTo);
-		EngineHost.MouseDown(from.x, from.y);
-		EngineHost.Frames(2);
-		EngineHost.MouseDown(to.x, to.y);
-		EngineHost.Frames(2);
-		EngineHost.MouseUp(to.x, to.y);
-		EngineHost.Frames(3);
 	}
 
 	// the name of the piece the board shows on a square, or null
@@ -157,18 +118,18 @@ public class MatchTests
 		EngineHost.Frames(5);
 		Assert.Equal("Piece_White_Pawn", Shown("e2"));
 
-		Drag("e2", "e5");
+		TestGame.Drag("e2", "e5");
 		Assert.Equal(START, Fen.GetBoardPosition());
 		Assert.Equal("Piece_White_Pawn", Shown("e2"));
 
-		Drag("e2", "e4");
+		TestGame.Drag("e2", "e4");
 		Assert.Same(Game.PlayerBlack, Game.PlayerToPlay);
 		Assert.Equal("Piece_White_Pawn", Shown("e4"));
 		Assert.Null(Shown("e2"));
 		// not white's turn
-		Drag("d2", "d4");
+		TestGame.Drag("d2", "d4");
 		Assert.Equal("Piece_White_Pawn", Shown("d2"));
-		Drag("e7", "e5");
+		TestGame.Drag("e7", "e5");
 		Assert.Same(Game.PlayerWhite, Game.PlayerToPlay);
 		Assert.Equal("Piece_Black_Pawn", Shown("e5"));
 
@@ -181,7 +142,7 @@ public class MatchTests
 		EngineHost.Frames(5);
 		Assert.Equal(fen, Fen.GetBoardPosition());
 		Assert.Equal("Piece_Black_Pawn", Shown("e5"));
-		Drag("g1", "f3");
+		TestGame.Drag("g1", "f3");
 		Assert.Equal("Piece_White_Knight", Shown("f3"));
 	}
 
@@ -193,16 +154,16 @@ public class MatchTests
 		StartHotseat();
 		// fool's mate: black wins, each side's dialog tells its own result
 		Hotseat(START);
-		Drag("f2", "f3");
-		Drag("e7", "e5");
-		Drag("g2", "g4");
-		Drag("d8", "h4");
+		TestGame.Drag("f2", "f3");
+		TestGame.Drag("e7", "e5");
+		TestGame.Drag("g2", "g4");
+		TestGame.Drag("d8", "h4");
 		Assert.Equal(EMatchResult.WIN, Result().result);
 		Assert.Equal(Player.PlayerColourNames.Black, Result().winnerColor);
 		Assert.Equal(EWinType.CHECK_MATE, Result().winType);
 		Assert.Equal(Loca(7204), Text("DialogWhiteHolder", "DialogOK"));
 		Assert.Equal(Loca(7205), Text("DialogBlackHolder", "DialogOK"));
-		Drag("e2", "e3");
+		TestGame.Drag("e2", "e3");
 		Assert.Equal("Piece_White_Pawn", Shown("e2"));
 
 		// the draws the board claims for the side to move
@@ -215,7 +176,7 @@ public class MatchTests
 		{
 			Hotseat(draws[i][0]);
 			Assert.Null(Result());
-			Drag(draws[i][1], draws[i][2]);
+			TestGame.Drag(draws[i][1], draws[i][2]);
 			Assert.Equal(EMatchResult.DRAW, Result().result);
 			Assert.Equal(types[i], Result().drawType);
 			Assert.Equal(Loca(i == 0 ? 7214 : 7213), Text("DialogWhiteHolder", "DialogOK"));
@@ -224,9 +185,9 @@ public class MatchTests
 		// the start position a third time
 		Hotseat(START);
 		foreach (string move in new[] { "g1f3", "g8f6", "f3g1", "f6g8", "g1f3", "g8f6", "f3g1" })
-			Drag(move.Substring(0, 2), move.Substring(2));
+			TestGame.Drag(move.Substring(0, 2), move.Substring(2));
 		Assert.Null(Result());
-		Drag("f6", "g8");
+		TestGame.Drag("f6", "g8");
 		Assert.Equal(EDrawType.THREE_MOVE_REPETITION, Result().drawType);
 	}
 
@@ -237,20 +198,20 @@ public class MatchTests
 	{
 		StartHotseat();
 		Hotseat("4k3/1P1p4/8/4P3/8/8/8/4K2R w K - 0 1");
-		Drag("e1", "g1");
+		TestGame.Drag("e1", "g1");
 		Assert.Equal("Piece_White_King", Shown("g1"));
 		Assert.Equal("Piece_White_Rook", Shown("f1"));
 		Assert.Null(Board.GetSquare("h1").Piece);
 
-		Drag("d7", "d5");
-		Drag("e5", "d6");
+		TestGame.Drag("d7", "d5");
+		TestGame.Drag("e5", "d6");
 		Assert.Equal("Piece_White_Pawn", Shown("d6"));
 		Assert.Null(Shown("d5"));
 		Assert.Null(Board.GetSquare("d5").Piece);
-		Drag("e8", "d8");
+		TestGame.Drag("e8", "d8");
 
 		// the pawn waits on b7 for its owner's choice; the other side's dialog stays shut
-		Drag("b7", "b8");
+		TestGame.Drag("b7", "b8");
 		Assert.Same(Game.PlayerWhite, Game.PlayerToPlay);
 		Assert.True(Child("DialogWhiteHolder", "DialogPromotion").GetComponent<CGuiElement>().RenderActive);
 		Assert.False(Child("DialogBlackHolder", "DialogPromotion").GetComponent<CGuiElement>().RenderActive);
@@ -273,7 +234,7 @@ public class MatchTests
 		// the library's Knight
 		CGameManager.Instance.SwitchGameState(EGameState.MATCH_TRAINING, null);
 		EngineHost.Frames(5);
-		Drag("e2", "e4");
+		TestGame.Drag("e2", "e4");
 		Moves legal = new Moves();
 		Game.PlayerBlack.GenerateLegalMoves(legal);
 		EngineHost.Frames(150);
@@ -286,7 +247,7 @@ public class MatchTests
 
 		// a roll under it: the engine's move is taken back and the last legal move played instead
 		CRandom.instance = new Roll(0);
-		Drag("d2", "d4");
+		TestGame.Drag("d2", "d4");
 		legal = new Moves();
 		Game.PlayerBlack.GenerateLegalMoves(legal);
 		Move random = legal[legal.Count - 1];
@@ -316,7 +277,7 @@ public class MatchTests
 		// the captain room's Knight, here at level 5
 		CGameManager.Instance.SwitchGameState(EGameState.MATCH_CAPTAIN, new CCaptainMatchLogicParams { difficultyLevel = 5 });
 		EngineHost.Frames(5);
-		Drag("h1", "h8");
+		TestGame.Drag("h1", "h8");
 		Assert.Equal(Loca(7205), Text("DialogHolder", "DialogOK"));
 		TestGame.Click(Child("DialogHolder", "DialogOK/Btn_DlgOk"));
 		TestGame.Click(Child("DialogHolder", "DialogFigures/Btn_DlgOk"));
