@@ -8,7 +8,7 @@ using Xunit;
 public class CastleTests
 {
 	// the HUD, the help scene of the tutorial and the rooms walked through, with what their OnStart looks up
-	static void RoomScenes()
+	internal static void RoomScenes()
 	{
 		TestGame.Scene("Menu_HUD", "Back_Button:CGuiButton", "Help_Button:CGuiButton");
 		TestGame.Scene("HelpScene", "FastForward_Button:CGuiButton", "Ring_Pressed:CGuiElement,Animation[RingIdle]", "SubtitleTextBox:Text", "Subtitle", "Background", "Btn_DlgOk");

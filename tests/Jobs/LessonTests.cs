@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using Schach_und_Matt;
 using SharpChess.Model;
 using UnityEngine;
@@ -21,7 +22,7 @@ public class LessonTests
 			"SublessonsDialog2/SublessonPage/TrainButton@-1950,0:CGuiButton", "SublessonsDialog2/SublessonPage/HeadlineTextBox:Text",
 			"SublessonsDialog2/SublessonPage/SublessonNumberTextBox:Text", "SublessonsDialog2/SublessonPage/SublessonDescriptionTextBox:Text",
 			"SublessonsDialog2/SublessonPage/SublessonIcon:CGuiImage,tk2dSprite", "SublessonsDialog2/SublessonPage/CheckMark",
-			"TextDialog", "TextDialog/GuiTextBox:Text", "DialogSublessonCompleted:CSuMOkDialog", "DialogSublessonCompleted/DlgText:Text",
+			"TextDialog", "TextDialog/GuiTextBox:Text", "DialogSublessonCompleted:CSuMOkDialog", "DialogSublessonCompleted/DlgText:Text", "DialogSublessonCompleted/Btn_DlgOk",
 			"DialogMultipleChoice@-450,100:CSuMMultipleChoiceDialog", "DialogMultipleChoice/QuestionTextBox:Text",
 			"DialogMultipleChoice/AnswerButtonTemplate@-450,100:CGuiButton,CGuiTextComponent", "DialogPromotion:CSuMPromotionDialog",
 			"NextButton@420,300:CGuiButton", "NextButton/Normal:CGuiElement,Animation[Glow]", "HelpInGame@420,200:CGuiButton", "HelpInGame/Normal:CGuiElement,Animation[Glow]",
@@ -168,6 +169,71 @@ public class LessonTests
 		TestGame.Click("NextButton");
 		EngineHost.Frames(5);
 		Assert.NotNull(TestGame.Logic<CChessbookRoomLogic>());
+		Assert.Null(TestGame.Logic<CLogicShowError>());
+	}
+
+	[Fact]
+	public void AFailedTaskComesBackAfterTheLevelsOtherTaskAndTheLastSublessonCountsTheLessonsAchievementsAndFreesTheFirstRoom() { TestGame.Run(FailBody); }
+
+	static void FailBody()
+	{
+		TestGame.Start();
+		LessonScenes();
+		// every sublesson of the six lessons done but the bishop's second
+		foreach (string id in new[] { "king", "knight", "pawn", "queen", "rook", "bishop" })
+			for (int i = 0; i < (id == "bishop" ? 1 : CLessonManager.Instance.GetRoomLessonData(id).numSubLessons); i++)
+				Stored.saveGameData.GetLessonProgress(id).SetSublessonProgress(i, CLessonManager.Instance.GetRoomLessonData(id).GetSubLesson(i).GetNumTrainLevels());
+		CGameManager.Instance.SwitchGameState(EGameState.LESSON, new CLessonLogicParams("bishop", ERoom.WEAPONS, 1, ESubLessonMode.TRAIN));
+		EngineHost.Frames(5);
+
+		// the yes/no task answered wrongly, the multiple choice rightly: the level comes back to the yes/no task
+		TestGame.Click("NextButton");
+		TestGame.Click("YesButton");
+		EngineHost.Frames(40);
+		Assert.True(Shown("DialogMultipleChoice"));
+		TestGame.Click("AnswerButton_0");
+		EngineHost.Frames(40);
+		Assert.Equal(0, Stored.saveGameData.GetLessonProgress("bishop").GetSublessonProgress(1));
+		TestGame.Click("NextButton");
+		Assert.True(Shown("YesNoHolder"));
+		TestGame.Click("NoButton");
+		EngineHost.Frames(40);
+		Assert.Equal(1, Stored.saveGameData.GetLessonProgress("bishop").GetSublessonProgress(1));
+		Assert.Equal(1, CSocialGamingManager.Instance.GetAchievementNumCompletedSteps(CSuMConstants.ACH_ID_LESSON_BISHOP));
+		Assert.Equal(0, CSocialGamingManager.Instance.GetAchievementNumCompletedSteps(CSuMConstants.ACH_ID_LESSON_ALL));
+
+		// confirmed, the sublessons are shown again: all six lessons done
+		TestGame.Click("Btn_DlgOk");
+		EngineHost.Frames(5);
+		Assert.True(Shown("SublessonsDialog2"));
+		Assert.Equal(1, CSocialGamingManager.Instance.GetAchievementNumCompletedSteps(CSuMConstants.ACH_ID_LESSON_ALL));
+		Assert.True(Stored.purchaseData.IsPurchased(CSuMConstants.IAP_PRODUCT_ID_ROOM_1));
+	}
+
+	[Fact]
+	public void APromptPlayTaskIsWonAgainstTheComputerAfterTheRestoreButtonSetItsPositionBack() { TestGame.Run(PlayBody); }
+
+	static void PlayBody()
+	{
+		TestGame.Start();
+		LessonScenes();
+		CGameManager.Instance.SwitchGameState(EGameState.LESSON, new CLessonLogicParams("rook", ERoom.TOWER, 2, ESubLessonMode.TRAIN));
+		EngineHost.Frames(5);
+
+		// Rh7, the computer answers Kb8, the restore button sets the task's position back
+		TestGame.Click("NextButton");
+		TestGame.Drag("h1", "h7");
+		EngineHost.Frames(150);
+		Assert.Equal("King", Piece("b8"));
+		TestGame.Click("Btn_Restore");
+		EngineHost.Frames(5);
+		Assert.StartsWith("k7/8/1K6/8/8/8/8/7R w ", Fen.GetBoardPosition());
+
+		// Rh8 mate solves the task
+		TestGame.Drag("h1", "h8");
+		EngineHost.Frames(40);
+		Assert.Equal(1, Stored.saveGameData.GetLessonProgress("rook").GetSublessonProgress(2));
+		Assert.True(Shown("DialogSublessonCompleted"));
 		Assert.Null(TestGame.Logic<CLogicShowError>());
 	}
 }

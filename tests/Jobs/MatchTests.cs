@@ -65,6 +65,16 @@ public class MatchTests
 		return null;
 	}
 
+	// the number of pieces the board shows
+	static int Visible()
+	{
+		int count = 0;
+		foreach (Transform piece in TestGame.Find("Pieces").transform)
+			if (piece.GetComponent<CGuiButton>().RenderActive)
+				count++;
+		return count;
+	}
+
 	static GameObject Child(string aParent, string aPath)
 	{
 		GameObject found = TestGame.Find(aParent);
@@ -144,6 +154,12 @@ public class MatchTests
 		Assert.Equal("Piece_Black_Pawn", Shown("e5"));
 		TestGame.Drag("g1", "f3");
 		Assert.Equal("Piece_White_Knight", Shown("f3"));
+		// a capture: the taken pawn leaves the board
+		TestGame.Drag("d7", "d6");
+		TestGame.Drag("f3", "e5");
+		Assert.Equal(Piece.PieceNames.Knight, Board.GetSquare("e5").Piece.Name);
+		Assert.Equal("Piece_White_Knight", Shown("e5"));
+		Assert.Equal(31, Visible());
 	}
 
 	[Fact]
@@ -197,6 +213,16 @@ public class MatchTests
 	static void SpecialMovesBody()
 	{
 		StartHotseat();
+		// the king may not pass the square f1 that the rook on f8 attacks; b1 is no square he passes
+		Hotseat("1r3r2/4k3/8/8/8/8/8/R3K2R w KQ - 0 1");
+		TestGame.Drag("e1", "g1");
+		Assert.Equal("Piece_White_King", Shown("e1"));
+		Assert.Equal("Piece_White_Rook", Shown("h1"));
+		Assert.Same(Game.PlayerWhite, Game.PlayerToPlay);
+		TestGame.Drag("e1", "c1");
+		Assert.Equal("Piece_White_King", Shown("c1"));
+		Assert.Equal("Piece_White_Rook", Shown("d1"));
+
 		Hotseat("4k3/1P1p4/8/4P3/8/8/8/4K2R w K - 0 1");
 		TestGame.Drag("e1", "g1");
 		Assert.Equal("Piece_White_King", Shown("g1"));
@@ -267,6 +293,25 @@ public class MatchTests
 	}
 
 	[Fact]
+	public void AWinOverTheGhostUnlocksTheCaptain() { TestGame.Run(GhostDefeatedBody); }
+
+	static void GhostDefeatedBody()
+	{
+		TestGame.Start();
+		ComputerMatchScenes();
+		CPersistenceManager persistence = CDralaviaMasterManager.Instance.Get<CPersistenceManager>();
+		Assert.False(persistence.saveGameData.captainUnlocked);
+		PlayerPrefs.SetString(CTrainingMatchLogic.MATCH_SAVE_ID, "k7/8/1K6/8/8/8/8/7R w - - 0 1");
+		CGameManager.Instance.SwitchGameState(EGameState.MATCH_TRAINING, null);
+		EngineHost.Frames(5);
+		TestGame.Drag("h1", "h8");
+		Assert.Equal(Loca(7205), Text("DialogHolder", "DialogOK"));
+		persistence.LoadGame();
+		Assert.True(persistence.saveGameData.captainUnlocked);
+		Assert.Equal(-1, persistence.saveGameData.lastSeenCaptainLevelDrago);
+	}
+
+	[Fact]
 	public void ACaptainMatchWonEndsWithTheFigureTheScoreAndTheEloChange() { TestGame.Run(CaptainBody); }
 
 	static void CaptainBody()
@@ -274,20 +319,28 @@ public class MatchTests
 		TestGame.Start();
 		ComputerMatchScenes();
 		PlayerPrefs.SetString(CCaptainMatchLogic.MATCH_SAVE_ID, "k7/8/1K6/8/8/8/8/7R w - - 0 1");
+		CPersistenceManager persistence = CDralaviaMasterManager.Instance.Get<CPersistenceManager>();
+		persistence.saveGameData.captainLevel = 14;
 		// the captain room's Knight, here at level 5
 		CGameManager.Instance.SwitchGameState(EGameState.MATCH_CAPTAIN, new CCaptainMatchLogicParams { difficultyLevel = 5 });
 		EngineHost.Frames(5);
+		// the gold figures' sprites (engine content)
+		tk2dSprite figure = Child("DialogHolder", "DialogFigures/Figure").GetComponent<tk2dSprite>();
+		figure.Collection = new GameObject("Figures").AddComponent<tk2dSpriteCollectionData>();
+		figure.Collection.spriteNames = new[] { "PawnGold", "BishopGold", "KnightGold", "RookGold", "QueenGold", "KingGold" };
 		TestGame.Drag("h1", "h8");
 		Assert.Equal(Loca(7205), Text("DialogHolder", "DialogOK"));
 		TestGame.Click(Child("DialogHolder", "DialogOK/Btn_DlgOk"));
+		// the level won is stored and its figure, the 15th, shown
+		persistence.LoadGame();
+		Assert.Equal(15, persistence.saveGameData.captainLevel);
+		Assert.Equal("QueenGold", figure.Collection.spriteNames[figure.spriteId]);
 		TestGame.Click(Child("DialogHolder", "DialogFigures/Btn_DlgOk"));
 		// the black pieces missing from the stored position count as taken (78), the king left as won (40)
 		Assert.Equal(Loca(7281, 118), Text("DialogHolder", "DialogPoints"));
 		TestGame.Click(Child("DialogHolder", "DialogPoints/Btn_DlgOk"));
 		// 1000 against the captain's 1000 + 5 * 60: the win brings 120 - round(120 / (1 + 10^(300/400)))
 		Assert.Equal(Loca(7289, 102, 1102), Text("DialogHolder", "DialogOK"));
-		CPersistenceManager persistence = CDralaviaMasterManager.Instance.Get<CPersistenceManager>();
 		Assert.Equal(1102, persistence.playerScoreData.eloRating);
-		Assert.Equal(1, persistence.saveGameData.captainLevel);
 	}
 }

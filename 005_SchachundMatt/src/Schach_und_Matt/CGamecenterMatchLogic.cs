@@ -702,6 +702,10 @@ namespace Schach_und_Matt
 						break;
 					case CHumanPlayerController.EDialog.NONE:
 						m_guiMatch.okDialog.Hide();
+						if (m_curRewardSequenceStep == ERewardSequenceState.SHOW_ELO)
+						{
+							NextRewardSequenceStep();
+						}
 						break;
 					}
 				}

@@ -1,0 +1,123 @@
+using Schach_und_Matt;
+using Schach_und_Matt.Multiplayer;
+using SharpChess.Model;
+using UnityEngine;
+using Xunit;
+
+// the online turn-based match (game.md §1.1 job 9) against the dummy manager that the game creates
+public class OnlineMatchTests
+{
+	// The dummy never offers a draw: this listener, added before the match's, turns the next turn it
+	// hands over into the opponent's offer, made on the position the player left instead of a move.
+	class OfferingOpponent : IDralaviaEventListener
+	{
+		public string offerOn;
+
+		public void OnDralaviaEvent(object aSource, int aEventId, object aEventData)
+		{
+			MatchData turn = aEventData as MatchData;
+			if (aEventId == CTurnBasedMultiplayerManager.EVENT_LOAD_MATCH_DATA_FINISHED && offerOn != null)
+			{
+				turn.type = MatchData.EMessageType.DRAW_OFFERED;
+				turn.FEN = offerOn;
+				offerOn = null;
+			}
+		}
+	}
+
+	// the match scene with what CGuiOnlineMatch and its sidebar look up, and the lobby it goes back to
+	static void Scenes()
+	{
+		TestGame.BoardPrefabs();
+		string board = "Layer01_GUI@0,0/BoardImage@0,0", bar = "Layer01_GUI/GameSidebar", dialogs = "DialogHolder/Dialog";
+		TestGame.Scene("MatchOnlineScene", board + ":CSuMBoardGui,CGuiImage", board + "/Markers@0,0", board + "/Pieces@0,0", board + "/Circles@0,0",
+			board + "/Highlights@0,0", bar + ":CSuMGameSidebar", bar + "/Left/PlayerWhite:CGuiImage", bar + "/Left/PlayerBlack:CGuiImage", bar + "/Btn_TakeBack",
+			bar + "/Btn_Help", bar + "/Btn_GiveUpGame@-450,-300", bar + "/BackInGame@-450,300:CGuiButton", bar + "/TimeBG", bar + "/TimeText",
+			"PlayerWhiteText:Text", "PlayerBlackText:Text", dialogs + "YesNo:CSuMYesNoDialog", dialogs + "YesNo/DlgText:Text", dialogs + "YesNo/Btn_DlgYes",
+			dialogs + "YesNo/Btn_DlgNo", dialogs + "OK:CSuMOkDialog", dialogs + "OK/DlgText:Text", dialogs + "OK/Btn_DlgOk", dialogs + "GiveUp:CSuMGiveUpDialog",
+			dialogs + "GiveUp/DlgText:Text", dialogs + "GiveUp/Btn_GiveUp", dialogs + "GiveUp/Btn_Remis", dialogs + "GiveUp/Btn_Close",
+			dialogs + "Promotion:CSuMPromotionDialog", dialogs + "Loading:CSuMLoadingDialog", dialogs + "Loading/DlgText:Text");
+		TestGame.Scene("Menu_HUD", "Back_Button:CGuiButton", "Help_Button:CGuiButton");
+		TestGame.Scene("HelpScene", "FastForward_Button:CGuiButton", "Ring_Pressed:CGuiElement,Animation[RingIdle]", "SubtitleTextBox:Text", "Subtitle", "Background");
+		TestGame.Scene("Scn_Online", "DialogLoading:CSuMLoadingDialog", "DialogLoading/DlgText:Text", "DialogOK:CSuMOkDialog", "DialogOK/DlgText:Text",
+			"LiveUpdate_Turns", "LiveUpdate_Turns/Number:Text");
+	}
+
+	static bool Shown(string aName) { return TestGame.Find(aName).GetComponent<CGuiElement>().RenderActive; }
+
+	static int Says(string aDialog) { return TestGame.Find(aDialog).transform.Find("DlgText").GetComponent<CGuiTextComponent>().LocaId; }
+
+	static string Loca(int aId, params object[] aArgs) { return CDralaviaLocaManager.GetInstance().Get(aId, aArgs); }
+
+	static string Text(string aDialog) { return TestGame.Find(aDialog).transform.Find("DlgText").GetComponent<CGuiTextBox>().Text; }
+
+	static CSuMBoardGui Board() { return TestGame.Find("BoardImage").GetComponent<CSuMBoardGui>(); }
+
+	// the frames until the manager's turn arrives: its two seconds, then the three of the load
+	static void AwaitTurn()
+	{
+		EngineHost.Frames(65);
+		Assert.Equal(Loca(7294), Text("DialogOK"));
+		EngineHost.Frames(65 + 95);
+	}
+
+	[Fact]
+	public void AMoveIsAnsweredAnOfferedDrawDeclinedAndGivingUpEndsTheMatchWithTheEloExchanged() { TestGame.Run(MatchBody); }
+
+	static void MatchBody()
+	{
+		TestGame.Start();
+		Scenes();
+		CDralaviaMasterManager.Instance.Get<CPersistenceManager>().tutorialData.SetTutorialSceneVisited("TOURNAMENTONLINE", true);
+		OfferingOpponent opponent = new OfferingOpponent();
+		CTurnBasedMultiplayerManager.Instance.AddDralaviaEventListener(opponent);
+		// the lobby's random game
+		CTurnBasedMultiplayerManager.Instance.StartNormalMatchMaking();
+		EngineHost.Frames(5);
+		Assert.True(Shown("DialogLoading"));
+		Assert.Equal(7290, Says("DialogLoading"));
+		EngineHost.Frames(95);
+		Assert.False(Shown("DialogLoading"));
+		Assert.Equal(Loca(7293) + "\n" + Loca(7047) + ": " + Loca(7048), Text("DialogOK"));
+		Assert.Equal("Local Player Name (" + Loca(7302, 1000) + ")", TestGame.Find("PlayerWhiteText").GetComponent<CGuiTextBox>().Text);
+		Assert.True(Board().AllowWhiteToMove);
+		TestGame.Click("Btn_DlgOk");
+		Assert.False(Shown("DialogOK"));
+
+		// the move is sent; the opponent offers a draw instead of answering, which is declined
+		TestGame.Drag("e2", "e4");
+		Assert.False(Board().AllowWhiteToMove);
+		Assert.Equal(7299, Says("DialogLoading"));
+		opponent.offerOn = Fen.GetBoardPosition();
+		AwaitTurn();
+		Assert.True(Shown("DialogYesNo"));
+		Assert.Equal(7013, Says("DialogYesNo"));
+		TestGame.Click("Btn_DlgNo");
+		Assert.Equal(7210, Says("DialogOK"));
+		TestGame.Click("Btn_DlgOk");
+		// then it answers the move
+		AwaitTurn();
+		Assert.Same(Game.PlayerWhite, Game.PlayerToPlay);
+		Assert.Equal(Piece.PieceNames.Pawn, SharpChess.Model.Board.GetSquare("e4").Piece.Name);
+		Assert.NotEqual(opponent.offerOn, Fen.GetBoardPosition());
+		Assert.True(Board().AllowWhiteToMove);
+		TestGame.Click("Btn_DlgOk");
+
+		// giving up: the opponent had no rating, so all 120 points go
+		TestGame.Click("Btn_GiveUpGame");
+		TestGame.Click("Btn_GiveUp");
+		Assert.Equal(7057, Says("DialogYesNo"));
+		TestGame.Click("Btn_DlgYes");
+		EngineHost.Frames(65);
+		Assert.Equal(EPlayerMatchOutcome.LOST, CTurnBasedMultiplayerManager.Instance.GetOutcomeForLocalPlayer());
+		Assert.Equal(7206, Says("DialogOK"));
+		TestGame.Click("Btn_DlgOk");
+		Assert.Equal(Loca(7289, -120, 880), Text("DialogOK"));
+		Assert.Equal(880, CDralaviaMasterManager.Instance.Get<CPersistenceManager>().playerScoreData.eloRating);
+		TestGame.Click("Btn_DlgOk");
+		EngineHost.Frames(5);
+		Assert.Null(TestGame.Logic<CGamecenterMatchLogic>());
+		Assert.NotNull(TestGame.Logic<CTournamentOnlineRoomLogic>());
+		Assert.Null(TestGame.Logic<CLogicShowError>());
+	}
+}
