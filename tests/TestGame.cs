@@ -72,6 +72,21 @@ public static class TestGame
 		EngineHost.Frames(5);
 	}
 
+	// a castle room's HUD and the tutorial's help overlay
+	public static void HudScenes()
+	{
+		Scene("Menu_HUD", "Back_Button:CGuiButton", "Help_Button:CGuiButton");
+		Scene("HelpScene", "FastForward_Button:CGuiButton", "Ring_Pressed:CGuiElement,Animation[RingIdle]", "SubtitleTextBox:Text", "Subtitle", "Background");
+	}
+
+	// the library's achievement box
+	public static void AchievementBoxScene()
+	{
+		Scene("Scn_AchievementBox", "ScrollArea:CCCGuiScrollAreaVertical", "AchievementBox:CGuiElement,Animation[FiguresAnimIn FiguresAnimOut]",
+			"AchievementEntry:CSuMAchievementBoxEntry", "AchievementEntry/TextAchievementTitle:Text", "AchievementEntry/TextAchievementDesc:Text",
+			"AchievementEntry/Achievement_Done", "BtnDummy_FocusCatcher", "BtnDummy_FocusCatcher2");
+	}
+
 	// The next free place on the 1024x768 GUI: every element built here gets its own, so a click
 	// hits one element only.
 	static int s_cell;
@@ -154,6 +169,9 @@ public static class TestGame
 			throw new ArgumentException("no object " + aName);
 		return found;
 	}
+
+	// whether the element of that name is shown
+	public static bool Shown(string aName) { return Find(aName).GetComponent<CGuiElement>().RenderActive; }
 
 	// a tap on the element of that name, as a finger gives it: down, a frame, up, a few frames
 	public static void Click(string aName) { Click(Find(aName)); }

@@ -10,8 +10,7 @@ public class CastleTests
 	// the HUD, the help scene of the tutorial and the rooms walked through, with what their OnStart looks up
 	internal static void RoomScenes()
 	{
-		TestGame.Scene("Menu_HUD", "Back_Button:CGuiButton", "Help_Button:CGuiButton");
-		TestGame.Scene("HelpScene", "FastForward_Button:CGuiButton", "Ring_Pressed:CGuiElement,Animation[RingIdle]", "SubtitleTextBox:Text", "Subtitle", "Background", "Btn_DlgOk");
+		TestGame.HudScenes();
 		TestGame.Scene("Scn_Lookout", "Ocean", "Button_Castle:CGuiButton", "Button_Tournament:CGuiButton", "loc_00", "loc_01", "loc_02");
 		List<string> castle = new List<string> { "Ring_NewIAP:CGuiElement,Animation[RingIdle]", "Button_Scn_Up:CGuiButton", "Button_Scn_Down:CGuiButton",
 			"Castle_Sprite:CGuiElement,Animation[CastleAnim_Down CastleAnim_Up]", "Button_Scn_Library:CGuiButton", "DialogOK:CSuMOkDialog", "DialogOK/DlgText:Text" };
@@ -27,9 +26,7 @@ public class CastleTests
 		TestGame.Scene("Scn_Tower");
 		TestGame.Scene("Scn_WineCellar");
 		TestGame.Scene("Scn_Library", "DialogOK:CSuMOkDialog", "DialogOK/DlgText:Text", "DialogYesNo:CSuMYesNoDialog", "DialogYesNo/DlgText:Text");
-		TestGame.Scene("Scn_AchievementBox", "ScrollArea:CCCGuiScrollAreaVertical", "AchievementBox:CGuiElement,Animation[FiguresAnimIn FiguresAnimOut]",
-			"BtnDummy_FocusCatcher", "BtnDummy_FocusCatcher2", "AchievementEntry:CSuMAchievementBoxEntry", "AchievementEntry/TextAchievementTitle:Text",
-			"AchievementEntry/TextAchievementDesc:Text", "AchievementEntry/Achievement_Done");
+		TestGame.AchievementBoxScene();
 		TestGame.Scene("Scn_Tournament", "HotSeat:CGuiButton", "Online-Multiplayer:CGuiButton");
 		TestGame.Scene("Scn_Online", "DialogLoading:CSuMLoadingDialog", "DialogLoading/DlgText:Text", "DialogOK:CSuMOkDialog", "DialogOK/DlgText:Text",
 			"LiveUpdate_Turns", "LiveUpdate_Turns/Number:Text", "Btn_Aktuelle Spiele");

@@ -11,8 +11,6 @@ public class LessonTests
 {
 	static CPersistenceManager Stored { get { return CDralaviaMasterManager.Instance.Get<CPersistenceManager>(); } }
 
-	static bool Shown(string aName) { return TestGame.Find(aName).GetComponent<CGuiElement>().RenderActive; }
-
 	// "LessonScene" with the board in the middle and the buttons clicked here beside it, "HelpSceneNoAdj" and the board's prefabs
 	static void LessonScenes()
 	{
@@ -67,7 +65,7 @@ public class LessonTests
 		LessonScenes();
 		CGameManager.Instance.SwitchGameState(EGameState.LESSON, new CLessonLogicParams("rook", ERoom.TOWER));
 		EngineHost.Frames(5);
-		Assert.True(Shown("SublessonsDialog2"));
+		Assert.True(TestGame.Shown("SublessonsDialog2"));
 
 		// teach: two texts and a Next, then the rook shown moving to d8
 		TestGame.Click(Page(0, "TeachButton"));
@@ -76,7 +74,7 @@ public class LessonTests
 		EngineHost.Frames(60);
 		Assert.Equal("Rook", Piece("d8"));
 		TestGame.Click("NextButton");
-		Assert.True(Shown("SublessonsDialog2"));
+		Assert.True(TestGame.Shown("SublessonsDialog2"));
 
 		// train: a1-a5 is not the move asked for and is taken back; a1-a8 and e4xe7 solve the level
 		TestGame.Click(Page(0, "TrainButton"));
@@ -91,7 +89,7 @@ public class LessonTests
 		Assert.Equal(0, Stored.saveGameData.GetLessonProgress("rook").GetSublessonProgress(0));
 		TestGame.Drag("e4", "e7");
 		EngineHost.Frames(40);
-		Assert.True(Shown("DialogSublessonCompleted"));
+		Assert.True(TestGame.Shown("DialogSublessonCompleted"));
 		Stored.LoadGame();
 		Assert.Equal(1, Stored.saveGameData.GetLessonProgress("rook").GetSublessonProgress(0));
 		Assert.True(Stored.saveGameData.GetLessonProgress("rook").IsSublessonCompleted(0));
@@ -117,16 +115,16 @@ public class LessonTests
 		EngineHost.Frames(40);
 
 		// the question of lesson_knight.xml: its answers share one <onAnswer answer="*"> list, the right one is the third
-		Assert.True(Shown("DialogMultipleChoice"));
+		Assert.True(TestGame.Shown("DialogMultipleChoice"));
 		TestGame.Click("AnswerButton_0");
 		EngineHost.Frames(40);
-		Assert.True(Shown("DialogMultipleChoice"));
+		Assert.True(TestGame.Shown("DialogMultipleChoice"));
 		Assert.Equal(0, Stored.saveGameData.GetLessonProgress("knight").GetSublessonProgress(1));
 		TestGame.Click("AnswerButton_2");
 		EngineHost.Frames(40);
-		Assert.False(Shown("DialogMultipleChoice"));
+		Assert.False(TestGame.Shown("DialogMultipleChoice"));
 		Assert.Equal(1, Stored.saveGameData.GetLessonProgress("knight").GetSublessonProgress(1));
-		Assert.True(Shown("DialogSublessonCompleted"));
+		Assert.True(TestGame.Shown("DialogSublessonCompleted"));
 	}
 
 	[Fact]
@@ -136,12 +134,9 @@ public class LessonTests
 	{
 		TestGame.Start();
 		LessonScenes();
-		TestGame.Scene("Menu_HUD", "Back_Button:CGuiButton", "Help_Button:CGuiButton");
-		TestGame.Scene("HelpScene", "FastForward_Button:CGuiButton", "Ring_Pressed:CGuiElement,Animation[RingIdle]", "SubtitleTextBox:Text", "Subtitle", "Background");
+		TestGame.HudScenes();
 		TestGame.Scene("Scn_Library", "DialogOK:CSuMOkDialog", "DialogOK/DlgText:Text", "DialogYesNo:CSuMYesNoDialog", "DialogYesNo/DlgText:Text", "Btn_Book");
-		TestGame.Scene("Scn_AchievementBox", "ScrollArea:CCCGuiScrollAreaVertical", "AchievementBox:CGuiElement,Animation[FiguresAnimIn FiguresAnimOut]",
-			"BtnDummy_FocusCatcher", "BtnDummy_FocusCatcher2", "AchievementEntry:CSuMAchievementBoxEntry", "AchievementEntry/TextAchievementTitle:Text",
-			"AchievementEntry/TextAchievementDesc:Text", "AchievementEntry/Achievement_Done");
+		TestGame.AchievementBoxScene();
 		TestGame.Scene("Scn_Book", "Forward:CGuiButton", "Backward:CGuiButton", "Lection_1:CGuiButton,CGuiTextComponent", "Lection_2:CGuiButton,CGuiTextComponent",
 			"Lection_3:CGuiButton,CGuiTextComponent", "Lection_4:CGuiButton,CGuiTextComponent");
 		Stored.tutorialData.tutorialState = ETutorialState.INTRODUCTION_COMPLETED;
@@ -152,16 +147,16 @@ public class LessonTests
 		TestGame.Click("Btn_Book");
 		EngineHost.Frames(5);
 		Assert.NotNull(TestGame.Logic<CChessbookRoomLogic>());
-		Assert.False(Shown("Backward"));
+		Assert.False(TestGame.Shown("Backward"));
 		TestGame.Click("Forward");
 		Assert.Equal(9208, TestGame.Find("Lection_1").GetComponent<CGuiTextComponent>().LocaId);
-		Assert.True(Shown("Backward"));
+		Assert.True(TestGame.Shown("Backward"));
 
 		// the third exercise of the second page, sublesson 6: its task is set up at once, with no selection
 		TestGame.Click("Lection_3");
 		EngineHost.Frames(5);
 		Assert.Null(TestGame.Logic<CCastleLogic>());
-		Assert.False(Shown("SublessonsDialog2"));
+		Assert.False(TestGame.Shown("SublessonsDialog2"));
 		Assert.StartsWith("8/8/8/8/8/4p3/4K3/8 ", Fen.GetBoardPosition());
 		TestGame.Click("NextButton");
 		TestGame.Drag("e2", "e3");
@@ -190,12 +185,12 @@ public class LessonTests
 		TestGame.Click("NextButton");
 		TestGame.Click("YesButton");
 		EngineHost.Frames(40);
-		Assert.True(Shown("DialogMultipleChoice"));
+		Assert.True(TestGame.Shown("DialogMultipleChoice"));
 		TestGame.Click("AnswerButton_0");
 		EngineHost.Frames(40);
 		Assert.Equal(0, Stored.saveGameData.GetLessonProgress("bishop").GetSublessonProgress(1));
 		TestGame.Click("NextButton");
-		Assert.True(Shown("YesNoHolder"));
+		Assert.True(TestGame.Shown("YesNoHolder"));
 		TestGame.Click("NoButton");
 		EngineHost.Frames(40);
 		Assert.Equal(1, Stored.saveGameData.GetLessonProgress("bishop").GetSublessonProgress(1));
@@ -205,7 +200,7 @@ public class LessonTests
 		// confirmed, the sublessons are shown again: all six lessons done
 		TestGame.Click("Btn_DlgOk");
 		EngineHost.Frames(5);
-		Assert.True(Shown("SublessonsDialog2"));
+		Assert.True(TestGame.Shown("SublessonsDialog2"));
 		Assert.Equal(1, CSocialGamingManager.Instance.GetAchievementNumCompletedSteps(CSuMConstants.ACH_ID_LESSON_ALL));
 		Assert.True(Stored.purchaseData.IsPurchased(CSuMConstants.IAP_PRODUCT_ID_ROOM_1));
 	}
@@ -233,7 +228,7 @@ public class LessonTests
 		TestGame.Drag("h1", "h8");
 		EngineHost.Frames(40);
 		Assert.Equal(1, Stored.saveGameData.GetLessonProgress("rook").GetSublessonProgress(2));
-		Assert.True(Shown("DialogSublessonCompleted"));
+		Assert.True(TestGame.Shown("DialogSublessonCompleted"));
 		Assert.Null(TestGame.Logic<CLogicShowError>());
 	}
 }

@@ -20,7 +20,7 @@ public class MatchTests
 
 	// the board's prefabs and a match scene: the board in the middle (its layers at the board's
 	// origin), the sidebar with its two live buttons beside it, the dialogs of each holder
-	static void MatchScene(string aScene, string aSidebar, string[] aHolders, params string[] aMore)
+	internal static void MatchScene(string aScene, string aSidebar, string[] aHolders, params string[] aMore)
 	{
 		TestGame.BoardPrefabs();
 		string board = "Layer01_GUI@0,0/BoardImage@0,0", bar = "Layer01_GUI/" + aSidebar;
@@ -51,7 +51,7 @@ public class MatchTests
 		MatchScene("MatchCaptainScene", "GameSidebar", new[] { "DialogHolder" }, "DialogHolder/DialogPoints:CSuMScoreDialog", "DialogHolder/DialogPoints/DlgText:Text",
 			"DialogHolder/DialogPoints/Btn_DlgOk", "DialogHolder/DialogPoints/Btn_Facebook", "DialogHolder/DialogFigures:CSuMFigureUnlockedDialog",
 			"DialogHolder/DialogFigures/DlgText:Text", "DialogHolder/DialogFigures/Figure:CGuiImage", "DialogHolder/DialogFigures/Btn_DlgOk");
-		TestGame.Scene("HelpScene", "FastForward_Button:CGuiButton", "Ring_Pressed:CGuiElement,Animation[RingIdle]", "Subtitle", "SubtitleTextBox:Text", "Background");
+		TestGame.HudScenes();
 	}
 
 	// the name of the piece the board shows on a square, or null
@@ -111,8 +111,7 @@ public class MatchTests
 	static void StartHotseat()
 	{
 		TestGame.Start();
-		TestGame.Scene("Menu_HUD", "Back_Button:CGuiButton", "Help_Button:CGuiButton");
-		TestGame.Scene("HelpScene", "FastForward_Button:CGuiButton", "Ring_Pressed:CGuiElement,Animation[RingIdle]", "Subtitle", "SubtitleTextBox:Text", "Background");
+		TestGame.HudScenes();
 		TestGame.Scene("Scn_Lookout", "Ocean", "Button_Castle:CGuiButton", "Button_Tournament:CGuiButton", "loc_00", "loc_01", "loc_02");
 		MatchScene("MatchHotseatScene", "GameSidebarWhite", new[] { "DialogWhiteHolder", "DialogBlackHolder" });
 	}

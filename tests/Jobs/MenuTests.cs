@@ -71,8 +71,7 @@ public class MenuTests
 	// a castle room's HUD and help overlay, and the room's dialogs
 	static void CastleScenes(string aRoomScene)
 	{
-		TestGame.Scene("Menu_HUD", "Back_Button:CGuiButton", "Help_Button:CGuiButton");
-		TestGame.Scene("HelpScene", "FastForward_Button:CGuiButton", "Ring_Pressed:CGuiElement,Animation[RingIdle]", "SubtitleTextBox:Text", "Subtitle", "Background");
+		TestGame.HudScenes();
 		TestGame.Scene(aRoomScene, "DialogOK:CSuMOkDialog", "DialogOK/DlgText:Text", "DialogOK/Btn_DlgOk", "DialogYesNo:CSuMYesNoDialog", "DialogYesNo/DlgText:Text");
 	}
 
@@ -83,9 +82,7 @@ public class MenuTests
 	{
 		TestGame.Scene("VideoScene");
 		CastleScenes("Scn_Library");
-		TestGame.Scene("Scn_AchievementBox", "ScrollArea:CCCGuiScrollAreaVertical", "AchievementBox:CGuiElement,Animation[FiguresAnimIn FiguresAnimOut]",
-			"AchievementEntry:CSuMAchievementBoxEntry", "AchievementEntry/TextAchievementTitle:Text", "AchievementEntry/TextAchievementDesc:Text",
-			"AchievementEntry/Achievement_Done", "BtnDummy_FocusCatcher", "BtnDummy_FocusCatcher2");
+		TestGame.AchievementBoxScene();
 		TestGame.Start();
 		TestGame.Click("Btn_Play");
 		EngineHost.Frames(5);

@@ -28,22 +28,12 @@ public class OnlineMatchTests
 	// the match scene with what CGuiOnlineMatch and its sidebar look up, and the lobby it goes back to
 	static void Scenes()
 	{
-		TestGame.BoardPrefabs();
-		string board = "Layer01_GUI@0,0/BoardImage@0,0", bar = "Layer01_GUI/GameSidebar", dialogs = "DialogHolder/Dialog";
-		TestGame.Scene("MatchOnlineScene", board + ":CSuMBoardGui,CGuiImage", board + "/Markers@0,0", board + "/Pieces@0,0", board + "/Circles@0,0",
-			board + "/Highlights@0,0", bar + ":CSuMGameSidebar", bar + "/Left/PlayerWhite:CGuiImage", bar + "/Left/PlayerBlack:CGuiImage", bar + "/Btn_TakeBack",
-			bar + "/Btn_Help", bar + "/Btn_GiveUpGame@-450,-300", bar + "/BackInGame@-450,300:CGuiButton", bar + "/TimeBG", bar + "/TimeText",
-			"PlayerWhiteText:Text", "PlayerBlackText:Text", dialogs + "YesNo:CSuMYesNoDialog", dialogs + "YesNo/DlgText:Text", dialogs + "YesNo/Btn_DlgYes",
-			dialogs + "YesNo/Btn_DlgNo", dialogs + "OK:CSuMOkDialog", dialogs + "OK/DlgText:Text", dialogs + "OK/Btn_DlgOk", dialogs + "GiveUp:CSuMGiveUpDialog",
-			dialogs + "GiveUp/DlgText:Text", dialogs + "GiveUp/Btn_GiveUp", dialogs + "GiveUp/Btn_Remis", dialogs + "GiveUp/Btn_Close",
-			dialogs + "Promotion:CSuMPromotionDialog", dialogs + "Loading:CSuMLoadingDialog", dialogs + "Loading/DlgText:Text");
-		TestGame.Scene("Menu_HUD", "Back_Button:CGuiButton", "Help_Button:CGuiButton");
-		TestGame.Scene("HelpScene", "FastForward_Button:CGuiButton", "Ring_Pressed:CGuiElement,Animation[RingIdle]", "SubtitleTextBox:Text", "Subtitle", "Background");
+		MatchTests.MatchScene("MatchOnlineScene", "GameSidebar", new[] { "DialogHolder" }, "PlayerWhiteText:Text", "PlayerBlackText:Text",
+			"DialogHolder/DialogLoading:CSuMLoadingDialog", "DialogHolder/DialogLoading/DlgText:Text");
+		TestGame.HudScenes();
 		TestGame.Scene("Scn_Online", "DialogLoading:CSuMLoadingDialog", "DialogLoading/DlgText:Text", "DialogOK:CSuMOkDialog", "DialogOK/DlgText:Text",
 			"LiveUpdate_Turns", "LiveUpdate_Turns/Number:Text");
 	}
-
-	static bool Shown(string aName) { return TestGame.Find(aName).GetComponent<CGuiElement>().RenderActive; }
 
 	static int Says(string aDialog) { return TestGame.Find(aDialog).transform.Find("DlgText").GetComponent<CGuiTextComponent>().LocaId; }
 
@@ -74,15 +64,15 @@ public class OnlineMatchTests
 		// the lobby's random game
 		CTurnBasedMultiplayerManager.Instance.StartNormalMatchMaking();
 		EngineHost.Frames(5);
-		Assert.True(Shown("DialogLoading"));
+		Assert.True(TestGame.Shown("DialogLoading"));
 		Assert.Equal(7290, Says("DialogLoading"));
 		EngineHost.Frames(95);
-		Assert.False(Shown("DialogLoading"));
+		Assert.False(TestGame.Shown("DialogLoading"));
 		Assert.Equal(Loca(7293) + "\n" + Loca(7047) + ": " + Loca(7048), Text("DialogOK"));
 		Assert.Equal("Local Player Name (" + Loca(7302, 1000) + ")", TestGame.Find("PlayerWhiteText").GetComponent<CGuiTextBox>().Text);
 		Assert.True(Board().AllowWhiteToMove);
 		TestGame.Click("Btn_DlgOk");
-		Assert.False(Shown("DialogOK"));
+		Assert.False(TestGame.Shown("DialogOK"));
 
 		// the move is sent; the opponent offers a draw instead of answering, which is declined
 		TestGame.Drag("e2", "e4");
@@ -90,7 +80,7 @@ public class OnlineMatchTests
 		Assert.Equal(7299, Says("DialogLoading"));
 		opponent.offerOn = Fen.GetBoardPosition();
 		AwaitTurn();
-		Assert.True(Shown("DialogYesNo"));
+		Assert.True(TestGame.Shown("DialogYesNo"));
 		Assert.Equal(7013, Says("DialogYesNo"));
 		TestGame.Click("Btn_DlgNo");
 		Assert.Equal(7210, Says("DialogOK"));

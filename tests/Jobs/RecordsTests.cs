@@ -25,8 +25,6 @@ public class RecordsTests
 
 	static string Text(string aName) { return TestGame.Find(aName).GetComponent<CGuiTextBox>().Text; }
 
-	static bool Shown(string aName) { return TestGame.Find(aName).GetComponent<CGuiElement>().RenderActive; }
-
 	// the boxes that the library's Btn_Ranking and Btn_Figures add (AddLogic, as the tests do)
 	static void BoxScenes()
 	{
@@ -84,8 +82,8 @@ public class RecordsTests
 		EngineHost.Frames(3);
 		Assert.Equal("Elo: 1260", Text("TextEloScore"));
 		Assert.Equal("Squire", Text("TextName"));
-		Assert.True(Shown("PawnGold_00") && Shown("PawnGold_02"));
-		Assert.False(Shown("PawnGold_03") || Shown("KingGold"));
+		Assert.True(TestGame.Shown("PawnGold_00") && TestGame.Shown("PawnGold_02"));
+		Assert.False(TestGame.Shown("PawnGold_03") || TestGame.Shown("KingGold"));
 		Assert.Null(TestGame.Logic<CLogicShowError>());
 	}
 
@@ -163,7 +161,7 @@ public class RecordsTests
 		Assert.Contains("GoogleAnalytics WWW-Error", log);
 		Assert.DoesNotContain("Application.OpenURL", log);
 		Assert.Equal(0, CCrossPromotionManager.Instance.m_iNumCrossPictures);
-		Assert.False(Shown("PromoPlane_00"));
+		Assert.False(TestGame.Shown("PromoPlane_00"));
 		Assert.True(TestGame.Find("Btn_Renvefen").GetComponent<CGuiButton>().Enabled);
 	}
 }

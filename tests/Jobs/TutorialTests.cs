@@ -19,14 +19,12 @@ public class TutorialTests
 
 	static int Subtitle() { return TestGame.Find("SubtitleTextBox").GetComponent<CGuiTextComponent>().LocaId; }
 
-	static bool Shown(string aName) { return TestGame.Find(aName).GetComponent<CGuiElement>().RenderActive; }
-
 	// the next line: the subtitle shown, and the marker the ring stands on (null: none)
 	static void Next(int aSubtitle, string aMarker)
 	{
 		TestGame.Click("FastForward_Button");
 		Assert.Equal(aSubtitle, Subtitle());
-		Assert.Equal(aMarker != null, Shown("Ring_Pressed"));
+		Assert.Equal(aMarker != null, TestGame.Shown("Ring_Pressed"));
 		if (aMarker != null)
 			Assert.Equal(TestGame.Find(aMarker).transform.position.x, TestGame.Find("Ring_Pressed").transform.position.x, 3);
 	}
@@ -43,9 +41,9 @@ public class TutorialTests
 		CCastleLogic castle = TestGame.Logic<CCastleLogic>();
 		Assert.True(castle.tutorialLogic.IsTutorialActionSequencePlaying());
 		Assert.Equal(14000, Subtitle());
-		Assert.True(Shown("Subtitle"));
-		Assert.False(Shown("Back_Button"));
-		Assert.False(Shown("Help_Button"));
+		Assert.True(TestGame.Shown("Subtitle"));
+		Assert.False(TestGame.Shown("Back_Button"));
+		Assert.False(TestGame.Shown("Help_Button"));
 		for (int id = 14001; id <= 14005; id++)
 			Next(id, null);
 		for (int i = 0; i < 5; i++)
@@ -53,20 +51,20 @@ public class TutorialTests
 		Next(14025, "tut_04");
 		Next(14026, "tut_04");
 		Next(14027, null);
-		Assert.False(Shown("Back_Button"));
+		Assert.False(TestGame.Shown("Back_Button"));
 		// the way out is shown for the last line, and the ring stays on it when the lines are done
 		Next(14028, "tut_05");
-		Assert.True(Shown("Back_Button"));
+		Assert.True(TestGame.Shown("Back_Button"));
 		Next(14028, "tut_05");
 		Assert.False(castle.tutorialLogic.IsTutorialActionSequencePlaying());
-		Assert.True(Shown("Help_Button"));
+		Assert.True(TestGame.Shown("Help_Button"));
 		Assert.Equal(ETutorialState.STEP_01_LIBRARY, Stored().tutorialState);
 
 		// the Help button replays the library's part of it
 		TestGame.Click("Help_Button");
 		Assert.True(castle.tutorialLogic.IsTutorialActionSequencePlaying());
 		Assert.Equal(14020, Subtitle());
-		Assert.False(Shown("Back_Button"));
+		Assert.False(TestGame.Shown("Back_Button"));
 		for (int i = 1; i < 5; i++)
 			Next(14020 + i, "tut_0" + i);
 		Next(14024, "tut_05");
@@ -81,7 +79,7 @@ public class TutorialTests
 		Assert.True(Stored().GetTutorialSceneVisited(ERoom.CASTLE_MAIN.ToString()));
 		Assert.True(castle.tutorialLogic.IsTutorialActionSequencePlaying());
 		Assert.Equal(14040, Subtitle());
-		Assert.False(Shown("Button_Scn_Down"));
+		Assert.False(TestGame.Shown("Button_Scn_Down"));
 		Assert.Null(TestGame.Logic<CLogicShowError>());
 	}
 }
