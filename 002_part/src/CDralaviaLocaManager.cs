@@ -21,9 +21,9 @@ public class CDralaviaLocaManager : CSingleton<CDralaviaLocaManager>
 	}
 
 	/// <summary>
-	/// The language code ("eng", "ger", ...). Setting it reads the texts of that language from
-	/// every loca file found; throws EDralaviaLanguageNotFound, and keeps the language before, if
-	/// files were found but none holds it.
+	/// The language code ("eng", "ger", ...). Setting it reads the texts of that language, or in
+	/// English where a text lacks it, from every loca file found; throws EDralaviaLanguageNotFound,
+	/// and keeps the language before, if files were found but none holds a text in either.
 	/// </summary>
 	public string Language
 	{
@@ -35,7 +35,7 @@ public class CDralaviaLocaManager : CSingleton<CDralaviaLocaManager>
 		{
 			Dictionary<int, string> texts = new Dictionary<int, string>();
 			bool anyFile = false;
-			bool hasLanguage = false;
+			bool hasText = false;
 			foreach (string path in CDralaviaLocaXmlIO.XmlPaths)
 			{
 				XmlDocument document;
@@ -49,10 +49,10 @@ public class CDralaviaLocaManager : CSingleton<CDralaviaLocaManager>
 					continue;
 				}
 				anyFile = true;
-				hasLanguage |= CDralaviaLocaXmlIO.ReadXml(document, value, texts);
+				hasText |= CDralaviaLocaXmlIO.ReadXml(document, value, texts);
 			}
 
-			if (anyFile && !hasLanguage)
+			if (anyFile && !hasText)
 			{
 				throw new EDralaviaLanguageNotFound("No loca file holds the language " + value);
 			}

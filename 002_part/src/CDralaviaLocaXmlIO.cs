@@ -30,12 +30,12 @@ public static class CDralaviaLocaXmlIO
 	}
 
 	/// <summary>
-	/// Adds the texts of that language from the document to aTexts (a later file wins) and tells
-	/// whether the document holds the language.
+	/// Adds the texts of that language, or in English where a text lacks it, from the document to
+	/// aTexts (a later file wins) and tells whether the document gave any text.
 	/// </summary>
 	public static bool ReadXml(XmlDocument aDocument, string aLanguage, Dictionary<int, string> aTexts)
 	{
-		bool hasLanguage = false;
+		bool hasText = false;
 		foreach (XmlNode textNode in aDocument.DocumentElement.ChildNodes)
 		{
 			XmlElement textElement = textNode as XmlElement;
@@ -45,15 +45,21 @@ public static class CDralaviaLocaXmlIO
 			}
 
 			int id = int.Parse(textElement.GetAttributeSafe("id"));
+			string text = null;
 			foreach (XmlNode languageNode in textElement.ChildNodes)
 			{
-				if (languageNode is XmlElement && languageNode.Name == aLanguage)
+				// a text not held in the language is read in English ("eng")
+				if (languageNode is XmlElement && (languageNode.Name == aLanguage || (languageNode.Name == "eng" && text == null)))
 				{
-					aTexts[id] = languageNode.Text;
-					hasLanguage = true;
+					text = languageNode.Text;
 				}
 			}
+			if (text != null)
+			{
+				aTexts[id] = text;
+				hasText = true;
+			}
 		}
-		return hasLanguage;
+		return hasText;
 	}
 }

@@ -140,8 +140,10 @@ public class FrameworkTests
 		Assert.Equal(string.Format(RawText("Xml/loc_chesssystem", 7302), 1234), CDralaviaLocaManager.GetInstance().Get(7302, 1234));
 		Assert.Contains("1234", CDralaviaLocaManager.GetInstance().Get(7302, 1234));
 		Assert.Equal("#1", CDralaviaLocaManager.GetInstance().Get(1));
-		Assert.Throws<EDralaviaLanguageNotFound>(delegate { CDralaviaLocaManager.GetInstance().Language = "xxx"; });
-		Assert.Equal("eng", CDralaviaLocaManager.GetInstance().Language);
+		// a language that the file does not hold reads the English texts
+		CDralaviaLocaManager.GetInstance().Language = "ger";
+		Assert.Equal("ger", CDralaviaLocaManager.GetInstance().Language);
+		Assert.Equal(string.Format(RawText("Xml/loc_chesssystem", 7302), 1234), CDralaviaLocaManager.GetInstance().Get(7302, 1234));
 	}
 
 	// a text of the file as it stands, read with the framework's parser

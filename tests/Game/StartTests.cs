@@ -12,7 +12,9 @@ public class StartTests
 		TestGame.Start();
 		Assert.NotNull(Schach_und_Matt.CLessonManager.Instance.GetRoomLessonData("chessbook"));
 		Assert.NotNull(CDralaviaMasterManager.Instance.Get<Schach_und_Matt.CPersistenceManager>().saveGameData);
-		Assert.Equal("eng", CDralaviaLocaManager.GetInstance().Language);
+		// the device's language, its texts read in English where the files lack it
+		Assert.NotNull(CDralaviaLocaManager.GetInstance().Language);
+		Assert.DoesNotContain("#", CDralaviaLocaManager.GetInstance().Get(7302, 1));
 		Assert.NotNull(TestGame.Logic<Schach_und_Matt.CGuiAchievementOverlay>());
 		Assert.NotNull(TestGame.Logic<Schach_und_Matt.CMenuMain>());
 		Assert.Null(TestGame.Logic<CLogicShowError>());
