@@ -146,6 +146,15 @@ public class CAudioManager : CDralaviaManagerBase
 		}
 		if (aPlayType == PlayType.PlayContinue && IsPlaying(aSoundId))
 		{
+			// a sound fading out to be destroyed plays on at full volume
+			if (sound.m_bDestroyAfterFade)
+			{
+				sound.m_Fade = 1.0f;
+				sound.m_FadeSpeed = 0.0f;
+				sound.m_bDestroyAfterFade = false;
+				sound.m_bReleasePrefab = false;
+				UpdateVolume(sound);
+			}
 			return true;
 		}
 

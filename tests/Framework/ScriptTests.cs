@@ -82,7 +82,7 @@ public class ScriptTests
 			EngineHost.RegisterPrefab("Sounds/" + squawk, delegate
 			{
 				GameObject sound = new GameObject();
-				sound.AddComponent<AudioSource>().clip = new AudioClip { samples = 22050 };
+				sound.AddComponent<AudioSource>().clip = new AudioClip { samples = 79380 };
 				return sound;
 			});
 		GameObject ship = Animated(1f, WrapMode.Loop);
@@ -104,6 +104,25 @@ public class ScriptTests
 		// the squawk ends, the queued idle clip starts the next one
 		EngineHost.Frames(40);
 		Assert.NotNull(Array.Find(s_Squawks, clips.IsPlaying));
+
+		// a squawk (1.8 s) chosen again after its 1 s clip: its fade-out is cancelled and it is heard to its end
+		string last = null, repeated = null;
+		float lastTime = 0f;
+		for (int i = 0; i < 30000 && repeated == null; i++)
+		{
+			EngineHost.Frames(1);
+			string now = Array.Find(s_Squawks, clips.IsPlaying);
+			if (now == null)
+				continue;
+			if (now == last && clips[now].time < lastTime)
+				repeated = now;
+			last = now;
+			lastTime = clips[now].time;
+		}
+		Assert.NotNull(repeated);
+		EngineHost.Frames(18);
+		Assert.True(CAudioManager.Instance.IsPlaying(repeated));
+		Assert.Equal(1f, GameObject.Find(repeated).GetComponent<AudioSource>().volume);
 	}
 
 	[Fact]

@@ -50,6 +50,18 @@ public class LessonTests
 		return page.Find(aButton).gameObject;
 	}
 
+	// counts the moves that the board logic reports played
+	class MoveCounter : IDralaviaEventListener
+	{
+		public int moves;
+
+		public void OnDralaviaEvent(object aSource, int aEventId, object aEventData)
+		{
+			if (aEventId == CBoardLogic.EVENT_MOVE_PLAYED)
+				moves++;
+		}
+	}
+
 	static string Piece(string aSquare)
 	{
 		Piece piece = Board.GetSquare(aSquare).Piece;
@@ -76,10 +88,13 @@ public class LessonTests
 		TestGame.Click("NextButton");
 		Assert.True(TestGame.Shown("SublessonsDialog2"));
 
-		// train: a1-a5 is not the move asked for and is taken back; a1-a8 and e4xe7 solve the level
+		// train: a1-a5 is not the move asked for and is played and taken back once; a1-a8 and e4xe7 solve the level
 		TestGame.Click(Page(0, "TrainButton"));
 		TestGame.Click("NextButton");
+		MoveCounter counter = new MoveCounter();
+		TestGame.Logic<CBoardLogic>().AddDralaviaEventListener(counter);
 		TestGame.Drag("a1", "a5");
+		Assert.Equal(1, counter.moves);
 		Assert.Equal("Rook", Piece("a1"));
 		Assert.Null(Piece("a5"));
 		TestGame.Drag("a1", "a8");

@@ -287,6 +287,7 @@ namespace Schach_und_Matt
 			m_subLesson.Prepare(context);
 
 			// restart listening because the chess model is a singleton and not synced between CLog.Hotseat*
+			m_boardLogic.StopListening();
 			m_boardLogic.StartListening();
 
 			// Order matters: listeners are attached before Prepare, the board listens again before
