@@ -26,10 +26,15 @@ namespace UnityEngine
 				Runtime.Frame();
 		}
 
-		public static void MouseDown(float x, float y) { Input.Queue(Input.EventKind.MouseDown, x, y, KeyCode.None); }
-		public static void MouseUp(float x, float y) { Input.Queue(Input.EventKind.MouseUp, x, y, KeyCode.None); }
-		public static void KeyDown(KeyCode k) { Input.Queue(Input.EventKind.KeyDown, 0f, 0f, k); }
-		public static void KeyUp(KeyCode k) { Input.Queue(Input.EventKind.KeyUp, 0f, 0f, k); }
+		// the mouse is finger 0
+		public static void MouseDown(float x, float y) { TouchDown(0, x, y); }
+		public static void MouseUp(float x, float y) { TouchUp(0, x, y); }
+
+		// puts a finger down, or moves one that is down
+		public static void TouchDown(int aFingerId, float aX, float aY) { Input.Queue(Input.EventKind.TouchDown, aFingerId, aX, aY, KeyCode.None); }
+		public static void TouchUp(int aFingerId, float aX, float aY) { Input.Queue(Input.EventKind.TouchUp, aFingerId, aX, aY, KeyCode.None); }
+		public static void KeyDown(KeyCode k) { Input.Queue(Input.EventKind.KeyDown, 0, 0f, 0f, k); }
+		public static void KeyUp(KeyCode k) { Input.Queue(Input.EventKind.KeyUp, 0, 0f, 0f, k); }
 
 		// default 1024x768
 		public static void SetScreenSize(int w, int h)

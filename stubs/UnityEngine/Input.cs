@@ -1,15 +1,16 @@
-// Stands in for the Unity engine: UnityEngine.Input and the touch types, fed by input that the host queues.
+// Stands in for the Unity engine: UnityEngine.Input and the touch types, fed by the mouse, fingers and keys that the host queues.
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
 	public static class Input
 	{
-		internal enum EventKind { MouseDown, MouseUp, KeyDown, KeyUp }
+		internal enum EventKind { TouchDown, TouchUp, KeyDown, KeyUp }
 
 		struct Event
 		{
 			public EventKind m_Kind;
+			public int m_Finger;
 			public float m_X;
 			public float m_Y;
 			public KeyCode m_Key;
@@ -23,42 +24,73 @@ namespace UnityEngine
 		static HashSet<KeyCode> s_Keys = new HashSet<KeyCode>();
 		static HashSet<KeyCode> s_KeysDown = new HashSet<KeyCode>();
 		static HashSet<KeyCode> s_KeysUp = new HashSet<KeyCode>();
-		static Touch[] s_NoTouches = new Touch[0];
+		static List<Touch> s_Touches = new List<Touch>();
 
-		internal static void Queue(EventKind kind, float x, float y, KeyCode key)
+		internal static void Queue(EventKind kind, int finger, float x, float y, KeyCode key)
 		{
 			Event e = new Event();
 			e.m_Kind = kind;
+			e.m_Finger = finger;
 			e.m_X = x;
 			e.m_Y = y;
 			e.m_Key = key;
 			s_Queue.Add(e);
 		}
 
-		// edges last one frame; an event that would give the same button a second edge in this frame waits for the next
+		// edges last one frame; an event that would give the same finger or key a second edge in this frame waits for the next.
+		// A finger lifted is reported Ended for one frame; finger 0 drives the mouse.
 		internal static void NextFrame()
 		{
 			s_MouseDown = false;
 			s_MouseUp = false;
 			s_KeysDown.Clear();
 			s_KeysUp.Clear();
-			bool mouseEdge = false;
+			s_Touches.RemoveAll(t => t.phase == TouchPhase.Ended);
+			for (int i = 0; i < s_Touches.Count; i++)
+			{
+				Touch t = s_Touches[i];
+				t.phase = TouchPhase.Stationary;
+				t.deltaPosition = Vector2.zero;
+				s_Touches[i] = t;
+			}
+			HashSet<int> fingerEdges = new HashSet<int>();
 			HashSet<KeyCode> keyEdges = new HashSet<KeyCode>();
 			while (s_Queue.Count > 0)
 			{
 				Event e = s_Queue[0];
-				if (e.m_Kind == EventKind.MouseDown || e.m_Kind == EventKind.MouseUp)
+				if (e.m_Kind == EventKind.TouchDown || e.m_Kind == EventKind.TouchUp)
 				{
-					if (mouseEdge)
+					if (!fingerEdges.Add(e.m_Finger))
 						break;
-					mouseEdge = true;
-					s_MousePosition = new Vector3(e.m_X, e.m_Y, 0f);
-					bool down = e.m_Kind == EventKind.MouseDown;
-					if (down != s_Mouse)
+					bool down = e.m_Kind == EventKind.TouchDown;
+					Vector2 position = new Vector2(e.m_X, e.m_Y);
+					int index = s_Touches.FindIndex(t => t.fingerId == e.m_Finger);
+					if (index >= 0)
 					{
-						s_Mouse = down;
-						s_MouseDown = down;
-						s_MouseUp = !down;
+						Touch t = s_Touches[index];
+						t.deltaPosition = position - t.position;
+						t.position = position;
+						t.phase = !down ? TouchPhase.Ended : t.deltaPosition == Vector2.zero ? TouchPhase.Stationary : TouchPhase.Moved;
+						s_Touches[index] = t;
+					}
+					else if (down)
+					{
+						Touch t = new Touch();
+						t.fingerId = e.m_Finger;
+						t.position = position;
+						t.tapCount = 1;
+						t.phase = TouchPhase.Began;
+						s_Touches.Add(t);
+					}
+					if (e.m_Finger == 0)
+					{
+						s_MousePosition = new Vector3(e.m_X, e.m_Y, 0f);
+						if (down != s_Mouse)
+						{
+							s_Mouse = down;
+							s_MouseDown = down;
+							s_MouseUp = !down;
+						}
 					}
 				}
 				else
@@ -84,6 +116,7 @@ namespace UnityEngine
 			s_Keys.Clear();
 			s_KeysDown.Clear();
 			s_KeysUp.Clear();
+			s_Touches.Clear();
 		}
 
 		public static Vector3 mousePosition { get { return s_MousePosition; } }
@@ -102,9 +135,10 @@ namespace UnityEngine
 		public static bool GetKeyUp(KeyCode key) { return s_KeysUp.Contains(key); }
 
 
-		public static int touchCount { get { return 0; } }
-		public static Touch[] touches { get { return s_NoTouches; } }
-		public static Touch GetTouch(int index) { return s_NoTouches[index]; }
+		// the fingers down, and those lifted in this frame
+		public static int touchCount { get { return s_Touches.Count; } }
+		public static Touch[] touches { get { return s_Touches.ToArray(); } }
+		public static Touch GetTouch(int index) { return s_Touches[index]; }
 
 		public static Vector3 acceleration { get { return Vector3.zero; } }
 		public static string inputString { get { return ""; } }

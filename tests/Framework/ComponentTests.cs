@@ -39,6 +39,30 @@ public class ComponentTests
 		Assert.Equal(100f, camera.SetCameraOrthoSize(10));
 		EngineHost.Frames(1);
 		Assert.Equal(100f, Camera.main.orthographicSize);
+
+		// the input manager's gestures: a finger dragged to the right moves the camera to the left, two fingers spreading apart zoom in
+		CDralaviaMasterManager.Instance.AddManager<CInputManager>("InputManager");
+		CInputManager.Instance.EnableScrolling = true;
+		camera.SetCameraOrthoSize(250);
+		camera.SetCameraPosition(Vector2.zero);
+		EngineHost.Frames(1);
+		for (int x = 400; x <= 600; x += 50)
+		{
+			EngineHost.TouchDown(0, x, 384);
+			EngineHost.Frames(1);
+		}
+		EngineHost.TouchUp(0, 600, 384);
+		EngineHost.Frames(1);
+		Assert.True(camera.transform.position.x < -1f);
+		CInputManager.Instance.EnableScrolling = false;
+		CInputManager.Instance.EnableZoom = true;
+		for (int x = 0; x <= 100; x += 50)
+		{
+			EngineHost.TouchDown(0, 400 - x, 384);
+			EngineHost.TouchDown(1, 600 + x, 384);
+			EngineHost.Frames(1);
+		}
+		Assert.True(Camera.main.orthographicSize < 250f);
 	}
 
 	[Fact]
