@@ -30,8 +30,8 @@ public class MatchTests
 			bar + "/TimeBG", bar + "/TimeText" };
 		foreach (string holder in aHolders)
 		{
-			specs.AddRange(new[] { holder + "/DialogYesNo:CSuMYesNoDialog", holder + "/DialogYesNo/DlgText:Text", holder + "/DialogYesNo/Btn_DlgYes",
-				holder + "/DialogYesNo/Btn_DlgNo", holder + "/DialogOK:CSuMOkDialog", holder + "/DialogOK/DlgText:Text", holder + "/DialogOK/Btn_DlgOk",
+			specs.AddRange(new[] { holder + "/DialogYesNo:CSuMYesNoDialog", holder + "/DialogYesNo/DlgText:Text", holder + "/DialogYesNo/Btn_DlgYes@-100,0",
+				holder + "/DialogYesNo/Btn_DlgNo@100,0", holder + "/DialogOK:CSuMOkDialog", holder + "/DialogOK/DlgText:Text", holder + "/DialogOK/Btn_DlgOk",
 				holder + "/DialogGiveUp:CSuMGiveUpDialog", holder + "/DialogGiveUp/DlgText:Text", holder + "/DialogGiveUp/Btn_GiveUp",
 				holder + "/DialogGiveUp/Btn_Remis", holder + "/DialogGiveUp/Btn_Close", holder + "/DialogPromotion:CSuMPromotionDialog" });
 			foreach (string piece in new[] { "Btn_Rook", "Btn_Queen", "Btn_Knight", "Btn_Bishop" })
