@@ -149,23 +149,15 @@ public class CAudioManager : CDralaviaManagerBase
 			// a sound fading out to be destroyed plays on at full volume
 			if (sound.m_bDestroyAfterFade)
 			{
-				sound.m_Fade = 1.0f;
-				sound.m_FadeSpeed = 0.0f;
-				sound.m_bDestroyAfterFade = false;
-				sound.m_bReleasePrefab = false;
-				UpdateVolume(sound);
+				EndFade(sound);
 			}
 			return true;
 		}
 
-		sound.m_Fade				= 1.0f;
-		sound.m_FadeSpeed			= 0.0f;
-		sound.m_bDestroyAfterFade	= false;
-		sound.m_bReleasePrefab		= false;
+		EndFade(sound);
 		sound.m_Delay				= aDelay;
 		sound.m_Source.loop			= (aPlayType == PlayType.Loop);
 		sound.m_Source.Stop();
-		UpdateVolume(sound);
 		if (aDelay <= 0.0f)
 		{
 			sound.m_Source.Play();
@@ -443,6 +435,16 @@ public class CAudioManager : CDralaviaManagerBase
 				UpdateVolume(sound);
 			}
 		}
+	}
+
+	// full volume, with no fade going on and nothing to destroy after one
+	private void EndFade(CSound aSound)
+	{
+		aSound.m_Fade				= 1.0f;
+		aSound.m_FadeSpeed			= 0.0f;
+		aSound.m_bDestroyAfterFade	= false;
+		aSound.m_bReleasePrefab		= false;
+		UpdateVolume(aSound);
 	}
 
 	private void UpdateVolume(CSound aSound)
