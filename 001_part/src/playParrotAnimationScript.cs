@@ -19,7 +19,8 @@ public class playParrotAnimationScript : MonoBehaviour
 	private void Update() 
 	{
 		// Triggers only while the parrot is back in its idle clip "Take 001".
-		if(currentAnimation.isPlaying == true && parrot.transform.animation.IsPlaying("Take 001"))
+		if(currentAnimation.isPlaying == true && parrot.transform.animation.IsPlaying("Take 001")
+			&& (randomParrotAnimation == String.Empty || !parrot.transform.animation.IsPlaying(randomParrotAnimation)))
 		{
 			// The empty string marks that no squawk has played yet, so there is nothing to fade.
 			if(randomParrotAnimation != String.Empty)
