@@ -91,6 +91,7 @@ public class CDralaviaEventDispatcher
 	{
 		//if the m_Listeners-list is changed while sending events
 		//that can cause VM errors.
+		bool lWasLocked = m_bLockedForModification;
 		m_bLockedForModification = true;
 		// Changing a List while foreach runs over it throws, which is why changes are queued while
 		// the lock is set.
@@ -98,9 +99,13 @@ public class CDralaviaEventDispatcher
 		{
 			lEventListener.OnDralaviaEvent(aSource, aEventId, aEventData);
 		}
-		// Nested dispatch from within a listener resets the lock on return, so later changes in
-		// the outer loop are no longer queued.
-		m_bLockedForModification = false;
+		// Nested dispatch from within a listener keeps the lock on return, so later changes in
+		// the outer loop are still queued and applied by the outermost dispatch.
+		m_bLockedForModification = lWasLocked;
+		if (lWasLocked)
+		{
+			return;
+		}
 		
 		//here we will add any listeners that were supposed to be added
 		//during the unallowed modification time

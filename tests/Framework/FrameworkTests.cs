@@ -55,6 +55,40 @@ public class FrameworkTests
 		});
 	}
 
+	// records its events; on event 1 it dispatches event 2 and then adds a listener
+	class Relay : IDralaviaEventListener
+	{
+		public CDralaviaEventDispatcher m_dispatcher;
+		public Relay m_added;
+		public readonly List<int> m_got = new List<int>();
+
+		public void OnDralaviaEvent(object aSource, int aEventId, object aEventData)
+		{
+			m_got.Add(aEventId);
+			if (aEventId == 1 && m_added != null)
+			{
+				m_dispatcher.DispatchDralaviaEvent(2);
+				m_dispatcher.AddDralaviaEventListener(m_added);
+			}
+		}
+	}
+
+	[Fact]
+	public void AListenerAddedAfterANestedDispatchJoinsOnceTheOuterDispatchHasReachedEveryone()
+	{
+		CDralaviaEventDispatcher dispatcher = new CDralaviaEventDispatcher();
+		Relay added = new Relay(), last = new Relay();
+		Relay first = new Relay { m_dispatcher = dispatcher, m_added = added };
+		dispatcher.AddDralaviaEventListener(first);
+		dispatcher.AddDralaviaEventListener(last);
+		dispatcher.DispatchDralaviaEvent(1);
+		Assert.Equal(new[] { 1, 2 }, first.m_got);
+		Assert.Equal(new[] { 2, 1 }, last.m_got);
+		Assert.Empty(added.m_got);
+		dispatcher.DispatchDralaviaEvent(3);
+		Assert.Equal(new[] { 3 }, added.m_got);
+	}
+
 	[Fact]
 	public void ManagersAreTickedInTheOrderTheyWereAddedAndFoundByTheirBaseClass() { TestGame.Run(ManagersBody); }
 
