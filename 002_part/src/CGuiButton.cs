@@ -435,7 +435,7 @@ public class CGuiButton : CGuiElement
 						element.RenderActive = true;
 					}
 				}
-				else
+				else if (m_StateObjects[CStateObjects.EState.STATE_PRESSED] != null)
 				{
 					CGuiElement element = m_StateObjects[CStateObjects.EState.STATE_PRESSED].GetComponent<CGuiElement>();
 					if (element != null)
