@@ -564,7 +564,10 @@ public class CInputManager : CDralaviaManagerBase
 		
 		public void CloseKeyboard()
 		{
-			keyboard.active = false;
+			if ( keyboard != null )
+			{
+				keyboard.active = false;
+			}
 
 		}
 
