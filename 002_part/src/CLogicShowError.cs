@@ -125,7 +125,7 @@ public class CLogicShowError : CLogicGui
 		}
 
 		// Close the error box
-		if( Input.GetButton( "Fire1" ) )
+		if( Input.GetButtonDown( "Fire1" ) )
 		{
 			// Fire1 is checked even before the text appears, so a tap can close the box at once.
 			if( !m_bFatal )
