@@ -16,9 +16,9 @@ namespace Dralavia.Xml
 
 		public override void ToXmlString(string prefix, StringBuilder sb)
 		{
-			// Text is appended unescaped, so quotes or ampersands in the value go straight into
+			// Text is escaped so quotes, ampersands and angle brackets in the value stay valid in
 			// the output.
-			sb.Append(prefix + Name + "=\"" + Text + "\"");
+			sb.Append(prefix + Name + "=\"" + Escape(Text) + "\"");
 		}
 	}
 }
