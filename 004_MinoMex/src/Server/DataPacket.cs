@@ -169,6 +169,8 @@ namespace MinoMex.Server {
             // 300-128=172 -> 0x80, 0xAC. The largest this can express is 128 + 127*256 + 255 =
             // 32895.
             if ((packetLength >= 128)) {
+                if ((packetLength > 32895))
+                    throw new IOException("Packet body too large for the length header.");
                 m_writeBuffer[0] = this.GetCommandId();
                 m_writeBuffer[1] = (byte)((128 + (((packetLength - 128) / 256))));
                 m_writeBuffer[2] = (byte)(((packetLength - 128) % 256));
