@@ -160,6 +160,10 @@ public class CClippingSettings
 		{
 			Vector3 pos				=_Element.GetRelativeAnchor() + ((MonoBehaviour)_Element).transform.position;
 			
+			// Convert to the clip rect's units: x offset by the half width, y counted down from the top.
+			pos.x						+= 512.0f;
+			pos.y						= m_clipContainer.GetScreen().GuiCamera.orthographicSize - pos.y;
+			
 			// size in pixels
 			float x0					=pos.x-_Element.Size.x*0.5f;
 			float y0					=pos.y-_Element.Size.y*0.5f;
