@@ -194,7 +194,7 @@ namespace MelveLio
 
                 Vector3[]       avVerts = new Vector3[4];
                 Vector3         vMin    = new Vector3(100000.0f, 100000.0f, 0);
-                Vector3         vMax    = new Vector3(0.0f, 0.0f, 0);
+                Vector3         vMax    = new Vector3(-100000.0f, -100000.0f, 0);
               
 
                 foreach (CGuiElement gui in aGui)
@@ -439,7 +439,11 @@ namespace MelveLio
 
                             m_fSpeedFactor = 1.0f;
                         }
-                        else m_fDeltaT += CUtils.DeltaTimeUnaffected;
+                        else
+                        {
+                            m_fDeltaT += CUtils.DeltaTimeUnaffected;
+                            m_fSpeedFactor = 0.0f;
+                        }
                     }
 
                     m_vLastMousePos = v;
@@ -699,7 +703,7 @@ namespace MelveLio
 
                 float v = (m_ScrolledObj.transform.localPosition.y + m_vSnapDimensions.y * 0.5f) / m_vSnapDimensions.y;
 
-                return -Mathf.FloorToInt(v);
+                return Mathf.FloorToInt(v);
             }
             else return -1;
         }
