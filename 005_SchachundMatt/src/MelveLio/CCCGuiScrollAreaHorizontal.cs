@@ -297,6 +297,10 @@ namespace MelveLio
                     node.Next.Value.transform.localPosition = go.transform.localPosition;
                 }
 
+                // The successor takes over as move handle when the handle itself is removed.
+                if (go == m_FirstScrolledElement)
+                    m_FirstScrolledElement = (node.Next != null) ? node.Next.Value : null;
+
                 // Detached before removal so destroying it does not take the remaining chain with
                 // it.
                 go.transform.parent = null;
@@ -591,7 +595,10 @@ namespace MelveLio
                         m_fSpeedFactor = 1.0f;
                     }
                     else
+                    {
                         m_fDeltaT += CUtils.DeltaTimeUnaffected;
+                        m_fSpeedFactor = 0;
+                    }
                 }
                 m_vLastMousePos = Input.mousePosition;
             }
