@@ -257,6 +257,8 @@ public class CCCGuiScrollAreaVertical : CGuiElement {
 			if(node.Next != null) {
 				node.Next.Value.transform.parent            = ReturnValue.transform.parent;
 				node.Next.Value.transform.localPosition     = ReturnValue.transform.localPosition;
+				if(m_FirstScrolledElement == ReturnValue)
+					m_FirstScrolledElement = node.Next.Value;
 			}
 
 			ReturnValue.transform.parent = null;
@@ -485,7 +487,7 @@ public class CCCGuiScrollAreaVertical : CGuiElement {
 				if((m_eScrollFlags & EScrollFlags.HOR) == 0)
 					MouseDifAbs.x					= 0;
 
-				// Moves of one unit or less are treated as jitter and keep the previous speed.
+				// Moves of one unit or less are treated as jitter; the content holds still under them.
 				if(MouseDifAbs.sqrMagnitude > 1) {
 					m_vMouseSpeedAbs			= MouseDifAbs;
 
@@ -508,8 +510,10 @@ public class CCCGuiScrollAreaVertical : CGuiElement {
 
 					m_fSpeedFactor				= 1;
 				}
-				else
+				else {
 					m_fDeltaT					+= CUtils.DeltaTimeUnaffected;
+					m_fSpeedFactor				= 0;
+				}
 			}
 			m_vLastMousePos						= Input.mousePosition;
 		}
@@ -622,7 +626,7 @@ public class CCCGuiScrollAreaVertical : CGuiElement {
 	public int GetSelectedElementY() {
 		if(m_FirstScrolledElement != null) {
 			float fProbe	= (m_FirstScrolledElement.transform.localPosition.y + m_vSnapDimensions.y * 0.5f) / m_vSnapDimensions.y;
-			return -Mathf.FloorToInt(fProbe);
+			return Mathf.FloorToInt(fProbe);
 		}
 
 		return -1;
