@@ -67,9 +67,9 @@ namespace MelveLio {
 				}
 				
 				public void ShowActivePlayerMarker(SharpChess.Model.Player.PlayerColourNames aColor) {
-					// Only the white marker follows the colour; the black marker is always shown.
+					// Each marker follows the colour; only the active player's marker is shown.
 					m_imagePlayerWhite.RenderActive = (aColor == SharpChess.Model.Player.PlayerColourNames.White) ? true : false; 
-					m_imagePlayerBlack.RenderActive = true;
+					m_imagePlayerBlack.RenderActive = (aColor == SharpChess.Model.Player.PlayerColourNames.Black) ? true : false;
 				}
 				
 				public void HideActivePlayerMarker() {
