@@ -1,3 +1,4 @@
+using System.Reflection;
 using Schach_und_Matt;
 using Schach_und_Matt.Multiplayer;
 using SharpChess.Model;
@@ -109,5 +110,30 @@ public class OnlineMatchTests
 		Assert.Null(TestGame.Logic<CGamecenterMatchLogic>());
 		Assert.NotNull(TestGame.Logic<CTournamentOnlineRoomLogic>());
 		Assert.Null(TestGame.Logic<CLogicShowError>());
+	}
+
+	[Fact]
+	public void AnOpponentWhoseTimeRanOutLosesAndTheRatingCountsTheWin() { TestGame.Run(TimeBody); }
+
+	static void TimeBody()
+	{
+		TestGame.Start();
+		Scenes();
+		CDralaviaMasterManager.Instance.Get<CPersistenceManager>().tutorialData.SetTutorialSceneVisited("TOURNAMENTONLINE", true);
+		CTurnBasedMultiplayerManager.Instance.StartNormalMatchMaking();
+		EngineHost.Frames(100);
+		TestGame.Click("Btn_DlgOk");
+		TestGame.Drag("e2", "e4");
+		// the dummy keeps no clock: the opponent's timer runs out while it is to move
+		object match = typeof(CDummyTurnBasedMultiplayerManager).GetField("m_match", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(CTurnBasedMultiplayerManager.Instance);
+		match.GetType().GetField("remotePlayersOutcome").SetValue(match, EPlayerMatchOutcome.TIME_EXPIRED);
+		AwaitTurn();
+		EngineHost.Frames(65);
+		Assert.Equal(EPlayerMatchOutcome.WIN, CTurnBasedMultiplayerManager.Instance.GetOutcomeForLocalPlayer());
+		Assert.Equal(7207, Says("DialogOK"));
+		TestGame.Click("Btn_DlgOk");
+		// a win over an opponent with no rating gains nothing, and loses nothing
+		Assert.Equal(Loca(7289, 0, 1000), Text("DialogOK"));
+		Assert.Equal(1000, CDralaviaMasterManager.Instance.Get<CPersistenceManager>().playerScoreData.eloRating);
 	}
 }

@@ -631,6 +631,7 @@ namespace Schach_und_Matt
 			// Sending CONFIRM_MATCH_END closes the match for the local player; the later new-turn
 			// notice for it arrives outside POST_TURN and is logged and ignored.
 			m_matchDataSent.type = MatchData.EMessageType.CONFIRM_MATCH_END;
+			m_boardLogic.resultData = m_matchDataSent.resultData;
 			
 			CTurnBasedMultiplayerManager.Instance.SubmitTurn(m_matchDataSent, localPlayerMatchOutcome);
 			m_guiMatch.loadingDialog.SetText (7299);
