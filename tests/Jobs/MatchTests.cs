@@ -194,7 +194,8 @@ public class MatchTests
 			TestGame.Drag(draws[i][1], draws[i][2]);
 			Assert.Equal(EMatchResult.DRAW, Result().result);
 			Assert.Equal(types[i], Result().drawType);
-			Assert.Equal(Loca(i == 0 ? 7214 : 7213), Text("DialogWhiteHolder", "DialogOK"));
+			Assert.Equal(Loca(7213), Text("DialogWhiteHolder", "DialogOK"));
+			Assert.Equal(Loca(i == 0 ? 7214 : 7213), Text("DialogBlackHolder", "DialogOK"));
 		}
 
 		// the start position a third time

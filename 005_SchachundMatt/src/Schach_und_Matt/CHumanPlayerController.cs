@@ -371,7 +371,8 @@ namespace Schach_und_Matt
             currentDialog = EDialog.MATCH_END_CONFIRMATION;
             
             // in both cases of stale mate, it's a lose for the stalemated player
-            if (aDrawType == EDrawType.WHITE_STALE_MATE || aDrawType == EDrawType.BLACK_STALE_MATE)
+            if ((aDrawType == EDrawType.WHITE_STALE_MATE && player.Colour == SharpChess.Model.Player.PlayerColourNames.White) ||
+                (aDrawType == EDrawType.BLACK_STALE_MATE && player.Colour == SharpChess.Model.Player.PlayerColourNames.Black))
             {
                 okDialog.SetText(TEXT_ID_LOSE_BY_STALEMATE);
             }
