@@ -64,6 +64,7 @@ namespace Schach_und_Matt
 
 		private bool m_bLessonRunning = false;
 		private CLessonLogicParams m_params;
+		private bool m_bMarkerAdjusted = false;
 
 		public CLessonLogic()
 		{
@@ -525,10 +526,10 @@ namespace Schach_und_Matt
 			// adjust position depending on lesson config.
 			bool hasTeachSection = m_roomLessonData.GetSubLesson(0).HasTeachSection();
 			// Without a teach section in sublesson 0, marker lec_01 is moved halfway toward lec_00
-			// before the position is read. The move is applied on every call, so repeated calls
-			// keep shifting it.
-			if (!hasTeachSection)
+			// before the position is read. The move is applied only on the first call.
+			if (!hasTeachSection && !m_bMarkerAdjusted)
 			{
+				m_bMarkerAdjusted = true;
 				CGuiElement lec00 = m_guiLesson.FindElement("lec_00");
 				CGuiElement lec01 = m_guiLesson.FindElement("lec_01");
 
