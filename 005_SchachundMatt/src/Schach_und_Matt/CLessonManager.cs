@@ -90,9 +90,12 @@ namespace Schach_und_Matt
 			foreach( XmlNode node in aNodeList )
 			{
 				CAction action = null;
-				// Every child must be an element; a text, comment or whitespace node yields null
-				// here and throws on Name.
+				// A text, comment or whitespace node yields null here and is skipped.
 				XmlElement actionNode = node as XmlElement;
+				if( actionNode == null )
+				{
+					continue;
+				}
 				
 				if( actionNode.Name == "board" )
 				{
