@@ -347,7 +347,7 @@ class CMenuMain : CMenuBaseLogic, IDralaviaEventListener
     int numNewCrossPromo;
 
     // The flag makes this run once, on the first frame after the download finishes.
-    if( CCrossPromotionManager.Instance.DownloadFinished() && m_crossPromoDownloadFinished == false)
+    if( CCrossPromotionManager.Instance != null && CCrossPromotionManager.Instance.DownloadFinished() && m_crossPromoDownloadFinished == false)
     {
       m_crossPromoDownloadFinished = true;
       // cross promo
