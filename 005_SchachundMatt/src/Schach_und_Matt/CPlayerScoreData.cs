@@ -146,6 +146,7 @@ namespace Schach_und_Matt
         public void Reset()
         {
             m_eloRating = 1000;
+            m_cacheLevel = int.MinValue;
             m_accumulatedScore = 0;
             m_bDidRateInAppStore = false;
             m_achievementData = new Dictionary<string, CAchievementData>();
@@ -174,6 +175,7 @@ namespace Schach_und_Matt
 
             // A missing key reads as 0 here, not the default 1000.
             m_eloRating = jsonData["elo"].AsInt;
+            m_cacheLevel = int.MinValue;
             m_accumulatedScore = jsonData["score"].AsInt;
             m_bDidRateInAppStore = jsonData["rated"].AsBool;
 
