@@ -90,6 +90,11 @@ namespace Schach_und_Matt
             // version it was written with.
             m_savegameVersion = SAVEGAME_VERSION;
             m_captainLevel = 0;
+            m_lastSeenCaptainLevelGhost = 0;
+            m_lastSeenCaptainLevelDrago = 0;
+            m_lastSeenCaptainLevelChessBox = 0;
+            m_bCaptainUnlocked = false;
+            m_bGameWon = false;
             m_lessonProgress = new System.Collections.Generic.Dictionary<string, CLessonProgressData>();
             for (int i = 0; i < CSuMConstants.LESSON_IDS.Length; i++) 
             {
