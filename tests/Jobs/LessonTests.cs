@@ -62,6 +62,32 @@ public class LessonTests
 		}
 	}
 
+	// counts the completions that an action reports
+	class Completions : IDralaviaEventListener
+	{
+		public int count;
+
+		public void OnDralaviaEvent(object aSource, int aEventId, object aEventData)
+		{
+			if (aEventId == Schach_und_Matt.Lesson.Action.CAction.EVENT_COMPLETED)
+				count++;
+		}
+	}
+
+	[Fact]
+	public void AWaitOfNoSecondsCompletesOnItsFirstUpdateAndOnlyOnce() { TestGame.Run(WaitBody); }
+
+	static void WaitBody()
+	{
+		Schach_und_Matt.Lesson.Action.CWaitAction wait = new Schach_und_Matt.Lesson.Action.CWaitAction(0);
+		Completions completions = new Completions();
+		wait.AddDralaviaEventListener(completions);
+		wait.Execute(null);
+		wait.Update();
+		wait.Update();
+		Assert.Equal(1, completions.count);
+	}
+
 	static string Piece(string aSquare)
 	{
 		Piece piece = Board.GetSquare(aSquare).Piece;

@@ -10,6 +10,7 @@ namespace Schach_und_Matt.Lesson.Action
 	{
 		private float m_duration = 0;
 		private float m_secondsElapsed = 0;
+		private bool m_completed = false;
 		
 		public CWaitAction() : base(EAction.WAIT) {}
 		public CWaitAction(int aDuration) : this()
@@ -28,6 +29,7 @@ namespace Schach_und_Matt.Lesson.Action
 		{	
 			CDralaviaDebug.Log("CWaitAction executing.");
 			m_secondsElapsed = 0;
+			m_completed = false;
 		}
 		
 		override protected void OnCleanup()
@@ -36,13 +38,13 @@ namespace Schach_und_Matt.Lesson.Action
 
 		override protected void OnUpdate()
 		{
-			// With a duration of 0 or less, this check never passes and the action never
-			// completes.
-			if(m_secondsElapsed < m_duration)
+			// With a duration of 0 or less, the action completes on its first update.
+			if(!m_completed)
 			{
 				m_secondsElapsed += UnityEngine.Time.deltaTime;
 				if(m_secondsElapsed >= m_duration)
 				{
+					m_completed = true;
 					DispatchSelfCompleted();
 				}
 			}
