@@ -272,10 +272,13 @@ namespace Schach_und_Matt.Lesson
 		{
 			CDralaviaDebug.Log("CTrainSubLesson: Current task solved.");
 			
-			// A solved task never runs again this level, so each task adds to the count at most
-			// once.
-			m_numTasksSolvedCurLevel++;
-			m_curTask.bSolved = true;
+			// Each task adds to the count at most once, even if a train action starts solved
+			// again.
+			if(m_curTask.bSolved == false)
+			{
+				m_numTasksSolvedCurLevel++;
+				m_curTask.bSolved = true;
+			}
 		}
 		
 		private void HandleCurrentTaskCompleted()
