@@ -384,7 +384,7 @@ namespace Schach_und_Matt
         {
             switch (aEventId)
             {
-                case 0:
+                case CSuMBoardGui.EVENT_HUMAN_REQUESTED_MOVE:
                     {
                         CMoveEventData moveEventData = aEventData as CMoveEventData;
 
@@ -454,7 +454,7 @@ namespace Schach_und_Matt
                     }
                     break;
 
-                case 1:
+                case CSuMBoardGui.EVENT_MOVE_ANIM_COMPLETE:
                     {
                         CMoveEventData moveEventData = aEventData as CMoveEventData;
 

@@ -247,7 +247,7 @@ namespace Schach_und_Matt
             if (aSource == castleLogic.tutorialLogic)
             {
                 // Event 0 from the tutorial logic carries the finished sequence list as its data.
-                if (aEventId == 0)
+                if (aEventId == CTutorialLogic.EVENT_ACTION_SEQUENCE_FINISHED)
                 {
                     List<CTutorialAction> tutSeq = aEventData as List<CTutorialAction>;
 
@@ -267,7 +267,7 @@ namespace Schach_und_Matt
                 {
                     // Event 100 is the yes answer and 101 the no answer on these dialogs; yes
                     // stores that the player rated before opening the store page.
-                    if (aEventId == 100)
+                    if (aEventId == MelveLio.CSuMYesNoDialog.EVENT_ANSWER_YES)
                     {
                         m_yesNoDialog.Hide();
 
@@ -276,7 +276,7 @@ namespace Schach_und_Matt
 
                         Application.OpenURL(CSuMConstants.STORE_RATE_URL);
                     }
-                    else if (aEventId == 101)
+                    else if (aEventId == MelveLio.CSuMYesNoDialog.EVENT_ANSWER_NO)
                     {
                         m_yesNoDialog.Hide();
                     }
@@ -286,7 +286,7 @@ namespace Schach_und_Matt
             {
                 if (m_afterSpeechSequenceAction == EAfterSpeechSequenceAction.SHOW_DIALOG_OUTRO)
                 {
-                    if (aEventId == 100)
+                    if (aEventId == MelveLio.CSuMOkDialog.EVENT_ANSWER_OK)
                     {
                         m_okDialog.Hide();
 

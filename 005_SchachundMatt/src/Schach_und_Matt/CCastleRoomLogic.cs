@@ -356,7 +356,7 @@ namespace Schach_und_Matt
         {
             if (aSource == m_notPurchasedDialog)
             {
-                if (aEventId == 100)
+                if (aEventId == MelveLio.CSuMOkDialog.EVENT_ANSWER_OK)
                 {
                     m_notPurchasedDialog.Hide();
                 }

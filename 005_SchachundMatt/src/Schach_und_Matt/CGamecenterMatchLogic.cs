@@ -290,20 +290,20 @@ namespace Schach_und_Matt
 		{
 			switch (aEventId)
 			{
-			case 8:
+			case CTurnBasedMultiplayerManager.EVENT_LOAD_PLAYER_DATA_FINISHED:
 				DisplayPlayerNames();
 				break;
-			case 0:
+			case CTurnBasedMultiplayerManager.EVENT_LOAD_MATCH_DATA_FINISHED:
 				MatchData matchData = aEventData as MatchData;
 				OnMatchDataReceived(matchData);
 				break;
-			case 2:
+			case CTurnBasedMultiplayerManager.EVENT_CURRENT_MATCH_NEW_TURN_AVAILABLE:
 				OnCurrentMatchNewTurnAvailable();
 				break;
-			case 4:
+			case CTurnBasedMultiplayerManager.EVENT_SUBMIT_TURN_FINISHED:
 				OnSubmittingTurnFinished();
 				break;				
-			case 1:
+			case CTurnBasedMultiplayerManager.EVENT_LOAD_MATCH_DATA_FAILED:
 				// Load failures matter only while loading; stray ones are logged so they do not
 				// replace a running screen with an error.
 				if (m_state == EState.LOADING_MATCH_DATA)
@@ -318,7 +318,7 @@ namespace Schach_und_Matt
 					CDralaviaDebug.LogError("HandleTurnBasedManagerEvent: Ignoring EVENT_LOAD_MATCH_DATA_FAILED while not in state LOADING_MATCH_DATA.");
 				}
 				break;
-			case 5:
+			case CTurnBasedMultiplayerManager.EVENT_SUBMIT_TURN_FAILED:
 				if (m_state == EState.SUBMITTING_MATCH_DATA)
 				{
 					m_guiMatch.loadingDialog.Hide();
@@ -641,7 +641,7 @@ namespace Schach_und_Matt
 		
 		private void HandleBoardLogicEvent(int aEventId, System.Object aEventData)
 		{
-			if (aEventId == 0)
+			if (aEventId == CBoardLogic.EVENT_MOVE_PLAYED)
 			{
 				CMoveEventData data = aEventData as CMoveEventData;
 				// Both sides are set up as Human in OnLoad, so this accepts moves of either
@@ -676,7 +676,7 @@ namespace Schach_und_Matt
 		{
 			switch (aEventId)
 			{
-			case 4:
+			case MelveLio.CSuMGameSidebar.EVENT_BUTTON_EXIT:
 				GoBack();
 				break;
 			}
@@ -685,7 +685,7 @@ namespace Schach_und_Matt
 		private void HandleLocalPlayerControllerOkDialogEvent(int aEventId, System.Object aEventData)
 		{
 			CDralaviaDebug.Log("HandleLocalPlayerControllerOkDialogEvent");
-			if (aEventId == 100)
+			if (aEventId == MelveLio.CSuMOkDialog.EVENT_ANSWER_OK)
 			{
 				// In the error state any OK leads back to the castle screen.
 				if (m_state == EState.ERROR)
@@ -717,7 +717,7 @@ namespace Schach_und_Matt
 		{
 			switch (aEventId)
 			{
-			case 2:
+			case CPlayerController.EVENT_PLAYER_ACCEPT_DRAW:
 				{
 					MatchData md = m_matchDataReceived.Clone();
 					md.type = MatchData.EMessageType.DRAW_ACCEPTED;
@@ -727,21 +727,21 @@ namespace Schach_und_Matt
 					SubmitMatchData(md);
 				}
 				break;
-			case 3:
+			case CPlayerController.EVENT_PLAYER_DECLINE_DRAW:
 				{
 					MatchData md = m_matchDataReceived.Clone();
 					md.type = MatchData.EMessageType.DRAW_DECLINED;
 					SubmitMatchData(md);
 				}
 				break;
-			case 1:
+			case CPlayerController.EVENT_PLAYER_REQUEST_DRAW:
 				{
 					MatchData md = m_matchDataReceived.Clone();
 					md.type = MatchData.EMessageType.DRAW_OFFERED;
 					SubmitMatchData(md);
 				}
 				break;
-			case 0:
+			case CPlayerController.EVENT_PLAYER_GAVEUP:
 				{
 					MatchData md = m_matchDataReceived.Clone();
 					md.type = MatchData.EMessageType.GAVE_UP;
@@ -760,7 +760,7 @@ namespace Schach_und_Matt
 		{
 			switch (aEventId)
 			{
-			case 0:
+			case CPlayerMediator.EVENT_PLAYERS_CONFIRMED_MATCH_END:
                 m_eloRating = CalculateMatchEloRating();
                 // The new local rating is saved before the dialog is shown, so leaving the screen
                 // early does not lose it.

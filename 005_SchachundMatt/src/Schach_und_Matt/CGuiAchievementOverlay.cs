@@ -43,7 +43,7 @@ namespace Schach_und_Matt
 			if (aSource == CSocialGamingManager.Instance)
 			{
 				// Event 9 from the social manager carries the achievement data to display.
-				if (aEventId == 9)
+				if (aEventId == CSocialGamingManager.EVENT_ACHIEVEMENT_COMPLETED)
 				{
 					CAchievementData aAchData = aEventData as CAchievementData;
 					m_achievementDialog.SetAchievementData(aAchData);
@@ -54,11 +54,11 @@ namespace Schach_und_Matt
 			{
 				// Event 100 closes the dialog; event 101 closes it and then publishes the
 				// achievement shown.
-				if (aEventId == 100)
+				if (aEventId == CSuMAchievementDialog.EVENT_BUTTON_CLOSE)
 				{
 					m_achievementDialog.Hide();
 				}
-				else if (aEventId == 101)
+				else if (aEventId == CSuMAchievementDialog.EVENT_BUTTON_FACEBOOK)
 				{
 					m_achievementDialog.Hide();
 					CFacebookUtils.PublishAchievement(m_achievementDialog.data, OnPublishAchievementComplete);

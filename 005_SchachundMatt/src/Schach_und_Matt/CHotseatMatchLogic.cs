@@ -131,13 +131,13 @@ namespace Schach_und_Matt {
 
     private void HandleBoardLogicEvent( int aEventId, object aEventData ) {
       switch( aEventId ) {
-        case 0:
+        case CBoardLogic.EVENT_MOVE_PLAYED:
           CDralaviaDebug.Log( "EVENT_MOVE_PLAYED" );
           // After the final move the active player marker stays hidden.
           if( m_boardLogic.resultData == null || m_boardLogic.resultData.result == EMatchResult.NONE )
             m_guiMatch.SetActivePlayer( ( Game.PlayerToPlay == Game.PlayerWhite ) ? Player.PlayerColourNames.White : Player.PlayerColourNames.Black );
           break;
-        case 2:
+        case CBoardLogic.EVENT_MATCH_FINISHED:
           CDralaviaDebug.Log( "EVENT_MATCH_FINISHED" );
 
           m_guiMatch.HideActivePlayer();
@@ -161,7 +161,7 @@ namespace Schach_und_Matt {
 
     private void HandleSidebarGuiEvent( int aEventId, object aEventData ) {
       switch( aEventId ) {
-        case 4:
+        case MelveLio.CSuMGameSidebar.EVENT_BUTTON_EXIT:
           GoBack();
           break;
       }
@@ -169,9 +169,9 @@ namespace Schach_und_Matt {
 
     private void HandlePlayerMediatorEvent( int aEventId, object aEventData ) {
       switch( aEventId ) {
-        case 0:
+        case CPlayerMediator.EVENT_PLAYERS_CONFIRMED_MATCH_END:
           break;
-        case 1:
+        case CPlayerMediator.EVENT_PLAYERS_REQUESTED_RESTART:
           ReStartMatch();
           break;
       }

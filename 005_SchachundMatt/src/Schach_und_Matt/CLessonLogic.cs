@@ -343,21 +343,21 @@ namespace Schach_und_Matt
 			// throws on the cast.
 			switch (aEventId)
 			{
-				case 1:
+				case CGuiLesson.EVENT_TEACH_SELECTED:
 					m_selectedSublesson = (int)aEventData;
 					SetState(ELessonState.TEACH);
 					break;
-				case 2:
+				case CGuiLesson.EVENT_TRAIN_SELECTED:
 					m_selectedSublesson = (int)aEventData;
 					SetState(ELessonState.TRAIN);
 					break;
-				case 6:
+				case CGuiLesson.EVENT_BACK_PRESSED:
 					GoBack();
 					break;
-				case 7:
+				case CGuiLesson.EVENT_HELP_PRESSED:
 					PlayHelp();
 					break;
-				case 8:
+				case CGuiLesson.EVENT_SUBLESSON_COMPLETED_DIALOG_CONFIRMED:
 					SetState(ELessonState.SELECT_SUBLESSON);
 					break;
 			}
@@ -432,7 +432,7 @@ namespace Schach_und_Matt
 				// Event 0: sublesson finished. Only a finished train run shows the completed
 				// dialog and can grant the room achievement; a finished teach run returns to
 				// selection.
-				case 0:
+				case Lesson.CSubLesson.EVENT_SUBLESSON_COMPLETE:
 
 					CTrackingManager.Instance.OnLessonCompleted();
 
@@ -488,7 +488,7 @@ namespace Schach_und_Matt
 						}
 					}
 					break;
-				case 1000:
+				case Lesson.CTrainSubLesson.EVENT_LEVEL_COMPLETE:
 					if (m_params.lessonId == "chessbook")
 						break;
 					// Example: payload 2 means the third level was finished, so progress 3 is
@@ -508,7 +508,7 @@ namespace Schach_und_Matt
 						persistence.SaveGame();
 					}
 					break;
-				case 1:
+				case Lesson.CSubLesson.EVENT_NEW_HELP_AVAILABLE:
 					CDralaviaDebug.LogWarning("EVENT_NEW_HELP_AVAILABLE");
 					m_guiLesson.SetHelpButtonEnabled(true);
 					break;

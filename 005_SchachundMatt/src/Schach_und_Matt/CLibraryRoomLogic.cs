@@ -225,7 +225,7 @@ namespace Schach_und_Matt
         {
             if (aSource == m_okDialog)
             {
-                if (aEventId == 100)
+                if (aEventId == MelveLio.CSuMOkDialog.EVENT_ANSWER_OK)
                 {
                     m_okDialog.Hide();
 
@@ -240,7 +240,7 @@ namespace Schach_und_Matt
                 // The rating answer counts only in the rating step; both yes and no end the chain.
                 if (m_pirateUnlockedSequenceAction == EPirateUnlockedSequenceAction.SHOW_DIALOG_PLEASE_RATE)
                 {
-                    if (aEventId == 100)
+                    if (aEventId == MelveLio.CSuMYesNoDialog.EVENT_ANSWER_YES)
                     {
                         m_yesNoDialog.Hide();
 
@@ -251,7 +251,7 @@ namespace Schach_und_Matt
 
                         TriggerPirateUnlockedSequenceAction(EPirateUnlockedSequenceAction.END);
                     }
-                    else if (aEventId == 101)
+                    else if (aEventId == MelveLio.CSuMYesNoDialog.EVENT_ANSWER_NO)
                     {
                         m_yesNoDialog.Hide();
 

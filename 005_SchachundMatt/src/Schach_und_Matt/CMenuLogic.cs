@@ -91,7 +91,7 @@ namespace Schach_und_Matt
 		{
 			switch( aEventId )
 			{
-				case 0:
+				case CGuiRoomBase.EVENT_BACK:
 					GoBack();
 					break;
 			}

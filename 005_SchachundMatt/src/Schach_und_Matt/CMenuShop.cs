@@ -242,7 +242,7 @@ namespace Schach_und_Matt
         {
             // Event 100 is the confirm of the OK dialog; for a connection problem it also closes
             // the shop.
-            if (aSource == m_purchaseDialog && aEventId == 100)
+            if (aSource == m_purchaseDialog && aEventId == MelveLio.CSuMOkDialog.EVENT_ANSWER_OK)
             {
                 m_purchaseDialog.SetVisible(false);
 
@@ -254,7 +254,7 @@ namespace Schach_und_Matt
             else if (aSource == m_restoreRequestDialog)
             {
                 // On the yes/no dialog, 100 is the yes answer and 101 the no answer.
-                if (aEventId == 100)
+                if (aEventId == MelveLio.CSuMYesNoDialog.EVENT_ANSWER_YES)
                 {
                     CDralaviaDebug.Log("Try to restore transactions", CDralaviaLogType.Payment);
                     m_restoreRequestDialog.SetVisible(false);
@@ -272,7 +272,7 @@ namespace Schach_und_Matt
                         CPaymentManager.Instance.RestoreAllTransactions();
                     }
                 }
-                else if (aEventId == 101)
+                else if (aEventId == MelveLio.CSuMYesNoDialog.EVENT_ANSWER_NO)
                 {
                     m_restoreRequestDialog.SetVisible(false);
                 }

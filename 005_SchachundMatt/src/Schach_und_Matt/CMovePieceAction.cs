@@ -66,7 +66,7 @@ namespace Schach_und_Matt
 					if(aSource == context.boardLogic.boardGui)
 					{
 						// Event id 1 from the board GUI is the one that ends this action.
-						if(aEventId == 1)
+						if(aEventId == CSuMBoardGui.EVENT_MOVE_ANIM_COMPLETE)
 						{
 							// The board view is updated and the listener removed before
 							// completing, so one move cannot complete the action twice.

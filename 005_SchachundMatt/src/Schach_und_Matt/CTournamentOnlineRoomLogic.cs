@@ -90,7 +90,7 @@ namespace Schach_und_Matt
 			{
 				switch( aEventId )
 				{
-					case 6:
+					case CTurnBasedMultiplayerManager.EVENT_SYNC_DATA_FINISHED:
 						
 						int numMatchesWithMyTurn = CTurnBasedMultiplayerManager.Instance.GetNumMatchesWithMyTurn();
 						
@@ -107,7 +107,7 @@ namespace Schach_und_Matt
 						
 						
 					//Show an error dialog if game center connection fails
-					case 7:
+					case CTurnBasedMultiplayerManager.EVENT_SYNC_DATA_FAILED:
 						
 						m_loadingDialog.Hide();
 
@@ -125,7 +125,7 @@ namespace Schach_und_Matt
 			{
 				// Event 100 from the OK dialog sends the player back to the offline tournament
 				// room.
-				if ( aEventId == 100 )
+				if ( aEventId == MelveLio.CSuMOkDialog.EVENT_ANSWER_OK )
 				{
 					castleLogic.SwitchRoom( ERoom.TOURNAMENT );
 				}

@@ -51,28 +51,28 @@ namespace Schach_und_Matt.Lesson
 			{
 				switch(aEventId)
 				{
-				case 3:
+				case CAction.EVENT_CHILD_ACTION_EXECUTING:
 					CAction tmpAction = aEventData as CAction;
 					if(tmpAction is CBaseTrainAction)
 					{
 						// When a training action starts, the most recent prompt becomes the help
 						// text, which may be null if no prompt came first.
 						m_currentHelpTextAction = m_lastPromptTextAction;
-						DispatchDralaviaEvent(1,m_currentHelpTextAction);
+						DispatchDralaviaEvent(EVENT_NEW_HELP_AVAILABLE,m_currentHelpTextAction);
 					}
 					break;
-				case 2:
+				case CAction.EVENT_CHILD_ACTION_COMPLETED:
 					tmpAction = aEventData as CAction;
 					if(tmpAction is CPromptTextAction)
 					{
 						m_lastPromptTextAction = tmpAction as CPromptTextAction;
 					}
 					break;
-				case 1:
+				case CAction.EVENT_COMPLETED:
 					CDralaviaDebug.Log("CTeachLesson completed.");
 					// Event 0 tells the owner this sublesson finished; it fires on event 1 from
 					// the root action.
-					DispatchDralaviaEvent(0,null);
+					DispatchDralaviaEvent(EVENT_SUBLESSON_COMPLETE,null);
 					break;
 				}
 			}

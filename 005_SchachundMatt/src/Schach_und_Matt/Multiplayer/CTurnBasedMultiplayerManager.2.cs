@@ -49,7 +49,7 @@ namespace Schach_und_Matt.Multiplayer
 		{
 			// Event 6 fires after two seconds; nothing is synced here, the delay only imitates a
 			// round trip to a server.
-			DispatchEventDelayed(6, null, 2f);
+			DispatchEventDelayed(EVENT_SYNC_DATA_FINISHED, null, 2f);
 		}
 		
 		public override void StartNormalMatchMaking()
@@ -116,7 +116,7 @@ namespace Schach_und_Matt.Multiplayer
 		{
 			// The stored match data is sent by reference, so later changes to m_match.matchData
 			// can alter what listeners see if they keep it.
-			DispatchEventDelayed(0, m_match.matchData, 3f);
+			DispatchEventDelayed(EVENT_LOAD_MATCH_DATA_FINISHED, m_match.matchData, 3f);
 		}
 		
 		public override bool IsLocalPlayersTurn()
@@ -153,7 +153,7 @@ namespace Schach_und_Matt.Multiplayer
 			m_bLocalPlayersTurn = false;
 			m_match.localPlayersOutcome = aLocalPlayersOutcome;
 			m_match.matchData = aMatchData;
-			DispatchEventDelayed(4, null, 2f);
+			DispatchEventDelayed(EVENT_SUBMIT_TURN_FINISHED, null, 2f);
 		}
 		
 		public override EPlayerMatchOutcome GetOutcomeForLocalPlayer()
@@ -174,7 +174,7 @@ namespace Schach_und_Matt.Multiplayer
 			{
 				switch(aEventId)
 				{
-				case 4:
+				case EVENT_SUBMIT_TURN_FINISHED:
 					DispatchEventDelayed(__EVENT_SEND_ANSWER_MOVE, null, 2f);
 					break;
 				case __EVENT_SEND_ANSWER_MOVE:
@@ -248,8 +248,8 @@ namespace Schach_und_Matt.Multiplayer
 			// see the new turn.
 			m_bLocalPlayersTurn = true;
 			CDralaviaDebug.Log("Answer MatchData: " + m_match.matchData.ToString());
-			m_EventDispatcher.DispatchDralaviaEvent(3);
-			m_EventDispatcher.DispatchDralaviaEvent(2);
+			m_EventDispatcher.DispatchDralaviaEvent(EVENT_NEW_TURN_AVAILABLE);
+			m_EventDispatcher.DispatchDralaviaEvent(EVENT_CURRENT_MATCH_NEW_TURN_AVAILABLE);
 		}
 		
 		private MatchData BuildRandomMove()
