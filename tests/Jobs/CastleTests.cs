@@ -3,7 +3,7 @@ using Schach_und_Matt;
 using UnityEngine;
 using Xunit;
 
-// the castle (game.md §1.1 3, 3a-3h, 5): the rooms and the way back, the room help, the paid rooms,
+// the castle: the rooms and the way back, the room help, the paid rooms,
 // the tournament room and the online lobby
 public class CastleTests
 {

@@ -5,8 +5,8 @@ using SharpChess.Model;
 using UnityEngine;
 using Xunit;
 
-// the lessons (game.md §1.1 job 4): a piece room's lesson taught and trained on the board, the
-// multiple-choice task of issue 10, and the chess book's exercises
+// the lessons: a piece room's lesson taught and trained on the board, a multiple-choice task, and
+// the chess book's exercises
 public class LessonTests
 {
 	static CPersistenceManager Stored { get { return CDralaviaMasterManager.Instance.Get<CPersistenceManager>(); } }

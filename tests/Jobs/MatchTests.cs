@@ -4,7 +4,7 @@ using SharpChess.Model;
 using UnityEngine;
 using Xunit;
 
-// the matches (game.md §1.1 jobs 6-8) and the chess rules they rest on, played through the board GUI
+// the matches and the chess rules they rest on, played through the board GUI
 public class MatchTests
 {
 	const string START = "rnbqkbnr/pppppppp/8/8/8/8/PPPPPPPP/RNBQKBNR w KQkq - 0 1";

@@ -5,7 +5,7 @@ using SharpChess.Model;
 using UnityEngine;
 using Xunit;
 
-// the online turn-based match (game.md §1.1 job 9) against the dummy manager that the game creates
+// the online turn-based match against the dummy manager that the game creates
 public class OnlineMatchTests
 {
 	// The dummy never offers a draw: this listener, added before the match's, turns the next turn it

@@ -6,7 +6,7 @@ using SimpleJSON;
 using UnityEngine;
 using Xunit;
 
-// the records (issue 11): achievements with their overlay and Facebook share, the highscore and figure
+// the records: achievements with their overlay and Facebook share, the highscore and figure
 // boxes, stored data, the error screen, tracking and cross promotion, with their offline stand-ins
 public class RecordsTests
 {

@@ -2,7 +2,7 @@ using Schach_und_Matt;
 using UnityEngine;
 using Xunit;
 
-// the tutorial (game.md §1.1 job 4): the library's introduction on the first play, its replay by
+// the tutorial: the library's introduction on the first play, its replay by
 // the Help button, and the castle hall that ends it
 public class TutorialTests
 {
