@@ -16,7 +16,7 @@ public class CAutoDestruct : MonoBehaviour {
 		// already set via AddComponent before Awake runs is kept.
 		if (LifeTime == 0)
 		{
-			LifeTime = CUnityUtils.ParticleGetTotaLifeTime(gameObject);
+			LifeTime = CUnityUtils.ParticleGetTotalLifeTime(gameObject);
 		}
 		if (spriteAnimations == null)
 		{

@@ -136,10 +136,10 @@ public class CCamera2DSmooth : CCamera2D
 			if (currentOrthoSize > m_fOrthoSizeMaxMinusTolerance)
 			{
 				const float cOrthoSizeEaseFactor = 10.0f;
-				float finalOrganSizeFactor = cOrthoSizeEaseFactor * CUtils.DeltaTime * m_fOrthoSizeBorderToleranceSmoothFactor;
+				float finalOrthoSizeToleranceFactor = cOrthoSizeEaseFactor * CUtils.DeltaTime * m_fOrthoSizeBorderToleranceSmoothFactor;
 				float orthoDif = currentOrthoSize - m_fOrthoSizeMaxMinusTolerance;
 				float orthoDampingFactor = CUtils.GetEaseFactor(CUtils.EaseType.EaseInQuadratic, currentOrthoSize, m_fOrthoSizeMaxMinusTolerance, m_fOrthoSizeMax - m_fOrthoSizeMaxMinusTolerance, 0.3f);
-				currentOrthoSize -= orthoDif * orthoDampingFactor * finalOrganSizeFactor;
+				currentOrthoSize -= orthoDif * orthoDampingFactor * finalOrthoSizeToleranceFactor;
 			}
 		}
 		

@@ -59,7 +59,7 @@ public class CEffectControl : MonoBehaviour
 			// hierarchy.
 			result.transform.parent = _object.transform.parent;
 			
-			float lifeTime = GetTotalifeTime(_object);
+			float lifeTime = GetTotalLifeTime(_object);
 			// With no particle systems the lifetime is 0 and the clone gets no CAutoDestruct, so
 			// it stays in the scene.
 			if (lifeTime > 0)
@@ -128,7 +128,7 @@ public class CEffectControl : MonoBehaviour
 		return result;
 	}
 	
-	protected virtual float GetTotalifeTime(GameObject _object)
+	protected virtual float GetTotalLifeTime(GameObject _object)
 	{
 		float lifeTime = 0;
 		float tempLifeTime = 0;

@@ -110,7 +110,7 @@ public class CFacebookManager : CDralaviaManagerBase
         GraphRequest(path, method, parameters, completionHandler);
     }
 
-    public void PostMessage(string message, Action<string, object> complectionHandler)
+    public void PostMessage(string message, Action<string, object> completionHandler)
     {
         Dictionary<string, object> dictionary = new Dictionary<string, object>()
 		{
@@ -118,7 +118,7 @@ public class CFacebookManager : CDralaviaManagerBase
         };
 
         // Posts to the current user's feed. The keys are Graph API field names.
-        GraphRequest("me/feed", EHTTPMethod.POST, dictionary, complectionHandler);
+        GraphRequest("me/feed", EHTTPMethod.POST, dictionary, completionHandler);
     }
 
     public void PostMessageWithLink(string message, string link, string linkName, Action<string, object> completionHandler)

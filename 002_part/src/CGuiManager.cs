@@ -199,11 +199,11 @@ public class CGuiManager :
 		if(sScnName.Length == 0)
 			return;
 
-		GameObject cob = GameObject.Find(sScnName);
-		if(!cob)
+		GameObject sceneObject = GameObject.Find(sScnName);
+		if(!sceneObject)
 			return;
 
-		Camera cam = cob.GetComponent("Camera") as Camera;
+		Camera cam = sceneObject.GetComponent("Camera") as Camera;
 		if(!cam)
 			return;
 

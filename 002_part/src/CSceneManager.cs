@@ -82,7 +82,7 @@ public class CSceneManager : CDralaviaManagerBase
 
                 // Must run before the field is overwritten, because the old value is needed to
                 // undo the earlier scaling.
-                EvaluatePerformaceIndex(value, m_CustomPerformanceIndex);
+                EvaluatePerformanceIndex(value, m_CustomPerformanceIndex);
 				m_CustomPerformanceIndex = value;
 			}
 		}
@@ -138,11 +138,11 @@ public class CSceneManager : CDralaviaManagerBase
 
 	//***************************************** Private Functions
 
-	private void EvaluatePerformaceIndex(float _newPerformanceIdx, float _oldPerforamceIdx)
+	private void EvaluatePerformanceIndex(float _newPerformanceIdx, float _oldPerformanceIdx)
 	{
-		if (_newPerformanceIdx != _oldPerforamceIdx)
+		if (_newPerformanceIdx != _oldPerformanceIdx)
 		{
-			ChangeSceneEffectQuality(_oldPerforamceIdx, _newPerformanceIdx);
+			ChangeSceneEffectQuality(_oldPerformanceIdx, _newPerformanceIdx);
 		}
 
 

@@ -142,7 +142,7 @@ public static class CUnityUtils
 	}
 
 	// the longest time a particle system of the object or below runs: its duration and the life of its last particles
-	public static float ParticleGetTotaLifeTime(GameObject aObject)
+	public static float ParticleGetTotalLifeTime(GameObject aObject)
 	{
 		float lifeTime = 0.0f;
 		foreach (ParticleSystem particles in aObject.GetComponentsInChildren<ParticleSystem>())

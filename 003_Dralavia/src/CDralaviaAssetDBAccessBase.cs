@@ -74,7 +74,7 @@ public class CDralaviaAssetDBAccessBase
 		return null;
 	}
 
-	public virtual GameObject ReplacePrefab(GameObject _go0, UnityEngine.Object _TargetPrefab, int _Options)
+	public virtual GameObject ReplacePrefab(GameObject _go, UnityEngine.Object _TargetPrefab, int _Options)
 	{
 		return null;
 	}

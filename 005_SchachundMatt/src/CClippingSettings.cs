@@ -140,12 +140,12 @@ public class CClippingSettings
 
 		// The viewport is clamped to 0..1 so a container partly off screen still gives a valid
 		// camera rect.
-		Rect vieportRect				= Rect.MinMaxRect( CUtils.Clamp(clippingRect.left,0.0f,1.0f), CUtils.Clamp(clippingRect.top,0.0f,1.0f), 
+		Rect viewportRect				= Rect.MinMaxRect( CUtils.Clamp(clippingRect.left,0.0f,1.0f), CUtils.Clamp(clippingRect.top,0.0f,1.0f), 
 		                                                   CUtils.Clamp(clippingRect.right,0.0f,1.0f), CUtils.Clamp(clippingRect.bottom,0.0f,1.0f) );
 		
-		m_clipCamera.rect				= vieportRect;
+		m_clipCamera.rect				= viewportRect;
 		
-		float ratio						= vieportRect.width / vieportRect.height;
+		float ratio						= viewportRect.width / viewportRect.height;
 		float origRatio					= m_ClipRect.width / screenSizeHalf.x;
 		
 		// Orthographic size is scaled by the ratio of clipped to unclipped aspect so content keeps

@@ -181,8 +181,8 @@ public class CSuMGameInit: MonoBehaviour
 	/// </summary>
 	protected void InitLocalization()
 	{
-		SystemLanguage systemLanguageCode = GetLanguageCode();
-		switch(systemLanguageCode)
+		SystemLanguage systemLanguage = GetSystemLanguage();
+		switch(systemLanguage)
 		{
 		case SystemLanguage.French: 
 		{
@@ -224,18 +224,18 @@ public class CSuMGameInit: MonoBehaviour
 	/// SystemLanguage.German. A name with no enum member leaves Unknown, which maps to "eng". In
 	/// the editor it always returns German.
 	/// </summary>
-	public static SystemLanguage GetLanguageCode()
+	public static SystemLanguage GetSystemLanguage()
 	{
-		SystemLanguage enumed = SystemLanguage.Unknown;
+		SystemLanguage language = SystemLanguage.Unknown;
 
 		if(!CDralaviaAppInfo.IsInEditor())
 		{
-			AndroidJavaClass jc = new AndroidJavaClass("java/util/Locale");
-			AndroidJavaObject jobDefault = jc.CallStatic<AndroidJavaObject>("getDefault");
-			AndroidJavaObject jobUS  = jc.GetStatic<AndroidJavaObject>("US");
-			string languageDefaultDiplayForUS = jobDefault.Call<string>("getDisplayLanguage", jobUS);
+			AndroidJavaClass localeClass = new AndroidJavaClass("java/util/Locale");
+			AndroidJavaObject defaultLocale = localeClass.CallStatic<AndroidJavaObject>("getDefault");
+			AndroidJavaObject usLocale  = localeClass.GetStatic<AndroidJavaObject>("US");
+			string languageNameInEnglish = defaultLocale.Call<string>("getDisplayLanguage", usLocale);
 			try{
-				enumed = (SystemLanguage) Enum.Parse(typeof(SystemLanguage), languageDefaultDiplayForUS);
+				language = (SystemLanguage) Enum.Parse(typeof(SystemLanguage), languageNameInEnglish);
 			}
 			catch(Exception e){
 				CDralaviaDebug.LogError(e.Message);
@@ -243,10 +243,10 @@ public class CSuMGameInit: MonoBehaviour
 		}
 		else
 		{
-			enumed = SystemLanguage.German;
+			language = SystemLanguage.German;
 		}
 
-		return enumed;
+		return language;
 	}
 
 	public static void OnProductRevoked(string identifier) {

@@ -240,10 +240,10 @@ namespace MelveLio
                 // Chains the new element under the current last one, offset by that element's
                 // width, so the chain lays out left to right.
                 _Element.transform.parent = node.Value.transform;
-				CGuiElement temp = node.Value.GetComponent<CGuiElement>();
-				if (temp != null)
+				CGuiElement lastElement = node.Value.GetComponent<CGuiElement>();
+				if (lastElement != null)
 				{
-                	_Element.transform.localPosition = new Vector3(temp.Size.x, 0, 0);
+                	_Element.transform.localPosition = new Vector3(lastElement.Size.x, 0, 0);
 				}
 				else
 				{

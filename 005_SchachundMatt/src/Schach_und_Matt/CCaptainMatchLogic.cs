@@ -451,21 +451,21 @@ namespace Schach_und_Matt
 		/// </summary>
 		private EloRating CalculateMatchEloRating()
 		{
-			double one = 0;
-			double two = 0;
+			double humanResult = 0;
+			double cpuResult = 0;
 
 			switch (m_boardLogic.resultData.result)
 			{
 				case EMatchResult.DRAW:
-					one = two = 0.5;
+					humanResult = cpuResult = 0.5;
 					break;
 				case EMatchResult.WIN:
-					one = m_boardLogic.resultData.winnerColor == m_params.humanColor ? 1 : 0;
-					two = m_boardLogic.resultData.winnerColor == m_params.humanColor ? 0 : 1;
+					humanResult = m_boardLogic.resultData.winnerColor == m_params.humanColor ? 1 : 0;
+					cpuResult = m_boardLogic.resultData.winnerColor == m_params.humanColor ? 0 : 1;
 					break;
 			}
 
-			EloRating elo = new EloRating(m_humanPlayer.GetEloRating(), m_cpuPlayer.GetEloRating(), one, two);
+			EloRating elo = new EloRating(m_humanPlayer.GetEloRating(), m_cpuPlayer.GetEloRating(), humanResult, cpuResult);
 
 			return elo;
 		}

@@ -21,8 +21,8 @@ namespace Schach_und_Matt
         public static bool isScrolledUp { get; set; }
 
         private MelveLio.CSuMOkDialog m_notPurchasedDialog = null;
-        private Animation m_animScollDown = null;
-        private Animation m_animScollUp = null;
+        private Animation m_animScrollDown = null;
+        private Animation m_animScrollUp = null;
         private CGuiElement m_elemNewIAPRing = null;
         private bool m_bShowNewIAPRing = false;
 
@@ -104,19 +104,19 @@ namespace Schach_und_Matt
 
             // Scroll end is found by polling isPlaying; the field is cleared first so the finish
             // handler runs once.
-            if (m_animScollUp != null)
+            if (m_animScrollUp != null)
             {
-                if (m_animScollUp.isPlaying == false)
+                if (m_animScrollUp.isPlaying == false)
                 {
-                    m_animScollUp = null;
+                    m_animScrollUp = null;
                     OnScrollUpFinished();
                 }
             }
-            if (m_animScollDown != null)
+            if (m_animScrollDown != null)
             {
-                if (m_animScollDown.isPlaying == false)
+                if (m_animScrollDown.isPlaying == false)
                 {
-                    m_animScollDown = null;
+                    m_animScrollDown = null;
                     OnScrollDownFinished();
                 }
             }
@@ -151,8 +151,8 @@ namespace Schach_und_Matt
 
         private void ScrollDown()
         {
-            m_animScollDown = FindElement("Castle_Sprite").GetComponent<Animation>();
-            m_animScollDown.Play("CastleAnim_Down");
+            m_animScrollDown = FindElement("Castle_Sprite").GetComponent<Animation>();
+            m_animScrollDown.Play("CastleAnim_Down");
             FindElement("Button_Scn_Down").RenderActive = false;
             FindElement("Button_Scn_Down").Enabled = false;
             FindElement("Button_Scn_Up").RenderActive = false;
@@ -168,8 +168,8 @@ namespace Schach_und_Matt
 
         private void ScrollUp()
         {
-            m_animScollUp = FindElement("Castle_Sprite").GetComponent<Animation>();
-            m_animScollUp.Play("CastleAnim_Up");
+            m_animScrollUp = FindElement("Castle_Sprite").GetComponent<Animation>();
+            m_animScrollUp.Play("CastleAnim_Up");
             FindElement("Button_Scn_Down").RenderActive = false;
             FindElement("Button_Scn_Down").Enabled = false;
             FindElement("Button_Scn_Up").RenderActive = false;
@@ -213,7 +213,7 @@ namespace Schach_und_Matt
 
         private bool IsCurrentlyScrolling()
         {
-            return m_animScollDown != null || m_animScollUp != null;
+            return m_animScrollDown != null || m_animScrollUp != null;
         }
 
         private bool IsAnyRoomPurchasedButNotPlayed()

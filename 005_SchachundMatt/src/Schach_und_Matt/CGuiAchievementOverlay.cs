@@ -45,8 +45,8 @@ namespace Schach_und_Matt
 				// Event 9 from the social manager carries the achievement data to display.
 				if (aEventId == CSocialGamingManager.EVENT_ACHIEVEMENT_COMPLETED)
 				{
-					CAchievementData aAchData = aEventData as CAchievementData;
-					m_achievementDialog.SetAchievementData(aAchData);
+					CAchievementData achData = aEventData as CAchievementData;
+					m_achievementDialog.SetAchievementData(achData);
 					m_achievementDialog.Show();
 				}
 			}

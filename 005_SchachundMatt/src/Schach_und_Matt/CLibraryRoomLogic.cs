@@ -169,14 +169,14 @@ namespace Schach_und_Matt
                 {
                     if (saveGameData.gameWon == true)
                     {
-                        int[] speedEventIds = { 
+                        int[] speechEventIds = { 
                                                 7252,
                                                 7253,
                                                 7020,
                                                 7169,
                                               };
 
-                        int speechEventId = speedEventIds[CRandom.instance.Next(speedEventIds.Length)];
+                        int speechEventId = speechEventIds[CRandom.instance.Next(speechEventIds.Length)];
                         castleLogic.tutorialLogic.PlaySpeech(null, speechEventId, false);
                     }
                 }

@@ -178,9 +178,9 @@ namespace Schach_und_Matt
 
             if (_EventIdentifier.Equals("Btn_Back"))
             {
-                if (m_waitinDialog != null)
+                if (m_waitingDialog != null)
                 {
-                    m_waitinDialog.SetVisible(false);
+                    m_waitingDialog.SetVisible(false);
                 }
                 CloseShop();
             }
@@ -313,13 +313,13 @@ namespace Schach_und_Matt
 
         protected void ShowWaitingDialog(Boolean _visible)
         {
-            if (m_waitinDialog == null)
+            if (m_waitingDialog == null)
             {
-                m_waitinDialog = FindElement("DialogLoading") as MelveLio.CSuMLoadingDialog;
+                m_waitingDialog = FindElement("DialogLoading") as MelveLio.CSuMLoadingDialog;
             }
             if (_visible)
-                m_waitinDialog.SetText(7300);
-            m_waitinDialog.SetVisible(_visible);
+                m_waitingDialog.SetText(7300);
+            m_waitingDialog.SetVisible(_visible);
         }
 
         protected void ShowRestoreRequest(int _locaId)
@@ -501,7 +501,7 @@ namespace Schach_und_Matt
         private bool m_bCloseShopRequest = false;
 
         private MelveLio.CSuMOkDialog m_purchaseDialog = null;
-        private MelveLio.CSuMLoadingDialog m_waitinDialog = null;
+        private MelveLio.CSuMLoadingDialog m_waitingDialog = null;
         private MelveLio.CSuMYesNoDialog m_restoreRequestDialog = null;
 
         /// <summary>

@@ -194,8 +194,8 @@ namespace Schach_und_Matt
 					InitCompareLocalAndRemote();
 					break;
 				case EVENT_LOAD_ACHIEVEMENTS_FINISHED:
-					CSocialGamingLoadAchievementsFinishedData tmpLAFD = (CSocialGamingLoadAchievementsFinishedData)data;
-					CompareLocalAndRemote(tmpLAFD.RemoteAchievements);
+					CSocialGamingLoadAchievementsFinishedData tmpLoadFinishedData = (CSocialGamingLoadAchievementsFinishedData)data;
+					CompareLocalAndRemote(tmpLoadFinishedData.RemoteAchievements);
 					break;
 				case EVENT_REPORT_ACHIEVEMENT_FINISHED:
 					break;
