@@ -543,8 +543,7 @@ public class CGuiElement : CGuiCallbackReceiver
 		CGuiScreen lScreen = GetScreen();
 		if(lScreen != null)
 		{
-			Camera lCam = lScreen.GetComponent<Camera>();
-			return lCam;
+			return lScreen.GetComponent<Camera>();
 		}
 		return null;
 	}

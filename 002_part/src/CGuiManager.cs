@@ -39,9 +39,7 @@ public class CGuiManager :
 
 	public string GetInfo()
 	{
-		string Info = "CGuiManager:\n";
-
-		return Info;
+		return "CGuiManager:\n";
 	}
 
 	// protected

@@ -389,8 +389,7 @@ public class CInputManager : CDralaviaManagerBase
 			Vector2 vDir = _touch2 - _touch1;
 			
 			// This is the midpoint of the two touches; e.g. (0,0) and (100,50) give (50,25).
-			Vector2 vRet = _touch1 + (vDir.magnitude * 0.5f) * vDir.normalized;
-			return vRet;
+			return _touch1 + (vDir.magnitude * 0.5f) * vDir.normalized;
 		}
 	
 		/// <summary>

@@ -27,8 +27,7 @@ public class NetCmdClanDelete : DataPacket {
 
 	public override string ToString()
 	{
-		string s = "NetCmdClanDelete";
-		return s;
+		return "NetCmdClanDelete";
 	}
 }
 

@@ -28,8 +28,7 @@ public class NetCmdClanLeaveReply : DataPacket {
 
 	public override string ToString()
 	{
-		string s = "NetCmdClanLeaveReply";
-		return s;
+		return "NetCmdClanLeaveReply";
 	}
 }
 

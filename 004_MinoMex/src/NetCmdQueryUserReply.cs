@@ -52,7 +52,7 @@ public class NetCmdQueryUserReply : DataPacket {
 	/// </summary>
 	private int[] ReadInt32Array(BinaryReader r)
 	{
-		int count = checked((int)ReadVarInt(r));
+		int count = ReadVarInt(r);
 		if (count < 0)
 			throw new OverflowException();
 		List<int> values = new List<int>();

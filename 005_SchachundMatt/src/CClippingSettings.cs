@@ -158,7 +158,7 @@ public class CClippingSettings
 	{
 		if(_Element != null)
 		{
-			Vector3 pos				=_Element.GetRelativeAnchor() + ((MonoBehaviour)_Element).transform.position;
+			Vector3 pos				=_Element.GetRelativeAnchor() + _Element.transform.position;
 			
 			// Convert to the clip rect's units: x offset by the half width, y counted down from the top.
 			pos.x						+= 512.0f;

@@ -437,8 +437,7 @@ public class CCrossPromotionManager : CDralaviaManagerBase {
             // Languages not listed fall back to English banners.
             string l = "";
  
-            SystemLanguage d = Application.systemLanguage;
-            switch (d) {
+            switch (Application.systemLanguage) {
                 case SystemLanguage.English: {
                     l = "en";
                     break;

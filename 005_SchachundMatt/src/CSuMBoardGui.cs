@@ -38,7 +38,7 @@ public class CSuMBoardGui : MonoBehaviour, IGuiCallbackReceiver
         SetInputMode(EInputMode.INPUT_MODE_MOVE_FIGURES);
         highlightLegalMoves = false;
         // Keeping the screen awake lasts for this board's lifetime; OnDestroy reverts it.
-        Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
         CDralaviaDebug.Log("Settings sleepTimeout to SleepTimeout.NeverSleep, result: " + Screen.sleepTimeout);
     }
 
@@ -175,7 +175,7 @@ public class CSuMBoardGui : MonoBehaviour, IGuiCallbackReceiver
         m_PieceToObject = new Dictionary<Piece, GameObject>();
         
         //! Receive the GUI events of the board image
-        ((CGuiCallbackReceiver)gameObject.GetComponent<CGuiImage>()).GuiCallbackReceiver = this;
+        gameObject.GetComponent<CGuiImage>().GuiCallbackReceiver = this;
         
         //! Each created object gets the layer of the board
         int layer = gameObject.layer;
@@ -927,21 +927,19 @@ public class CSuMBoardGui : MonoBehaviour, IGuiCallbackReceiver
         var killList = new List<CCircleAnimData>();
         foreach (CCircleAnimData anim in m_activeCircleAnims)
         {
-            var a = anim;
-            if (!a.anim.IsPlaying("FieldCircleAnim"))
+            if (!anim.anim.IsPlaying("FieldCircleAnim"))
             {
                 // This is raised once per finished circle animation, on the first frame its clip
                 // is no longer playing.
-                m_EventDispatcher.DispatchDralaviaEvent(CSuMBoardGui.EVENT_CIRCLE_ANIM_COMPLETE, a.square);
+                m_EventDispatcher.DispatchDralaviaEvent(CSuMBoardGui.EVENT_CIRCLE_ANIM_COMPLETE, anim.square);
                 // Finished entries are collected and removed after the loop, because removing from
                 // a List while iterating it with foreach throws InvalidOperationException.
-                killList.Add(a);
+                killList.Add(anim);
             }
         }
         foreach (CCircleAnimData anim in killList)
         {
-            var a = anim;
-            m_activeCircleAnims.Remove(a);
+            m_activeCircleAnims.Remove(anim);
         }
     }
     #endregion

@@ -33,28 +33,28 @@ namespace MinoMex.Server {
             // Fits in 7 signed bits (-64..63): one byte with the top bit clear, e.g. 5 -> 0x05, -1
             // -> 0x7F.
             if ((((n << 25) >> 25) == n)) {
-                w.Write((byte)((int)((n & 0x7f))));
+                w.Write((byte)((n & 0x7f)));
                 return;
             }
             else if ((((n << 18) >> 18) == n)) {
-                w.Write((byte)((int)((((n >> 8) & 0x3f)
-                                | 0x80))));
-                w.Write((byte)((int)((n & 0xff))));
+                w.Write((byte)((((n >> 8) & 0x3f)
+                                | 0x80)));
+                w.Write((byte)((n & 0xff)));
                 return;
             }
             else if ((((n << 11) >> 11) == n)) {
-                w.Write((byte)((int)((((n >> 16) & 0x1f)
-                                | 0xc0))));
-                w.Write((byte)((int)((n & 0xff))));
-                w.Write((byte)((int)(((n >> 8) & 0xff))));
+                w.Write((byte)((((n >> 16) & 0x1f)
+                                | 0xc0)));
+                w.Write((byte)((n & 0xff)));
+                w.Write((byte)(((n >> 8) & 0xff)));
                 return;
             }
             else if ((((n << 4) >> 4) == n)) {
-                w.Write((byte)((int)((((n >> 24) & 0x0f)
-                                | 0xe0))));
-                w.Write((byte)((int)((n & 0xff))));
-                w.Write((byte)((int)(((n >> 8) & 0xff))));
-                w.Write((byte)((int)(((n >> 16) & 0xff))));
+                w.Write((byte)((((n >> 24) & 0x0f)
+                                | 0xe0)));
+                w.Write((byte)((n & 0xff)));
+                w.Write((byte)(((n >> 8) & 0xff)));
+                w.Write((byte)(((n >> 16) & 0xff)));
                 return;
             }
             else {

@@ -1742,8 +1742,7 @@ namespace MinoMex.Server
 
 		public override string ToString()
 		{
-			string str = "NetCmdChatAutoMatchAbortReply";
-			return str;
+			return "NetCmdChatAutoMatchAbortReply";
 		}
 	}
 
@@ -1900,8 +1899,7 @@ namespace MinoMex.Server
 
 		public override string ToString()
 		{
-			string str = "NetCmdServerTime";
-			return str;
+			return "NetCmdServerTime";
 		}
 	}
 

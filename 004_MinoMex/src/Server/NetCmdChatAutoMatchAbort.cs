@@ -33,8 +33,7 @@ namespace MinoMex.Server
 
         public override string ToString()
         {
-            string str = "NetCmdChatAutoMatchAbort";
-            return str;
+            return "NetCmdChatAutoMatchAbort";
         }
 
         #endregion // Generated Debug String

@@ -21,8 +21,7 @@ namespace MinoMex.Server {
     }
 
     public override string ToString() {
-      string s = "NetCmdPing";
-      return s;
+      return "NetCmdPing";
     }
 
   }

@@ -477,7 +477,7 @@ namespace MelveLio
                         // The snap pull is at most 300 units per second on each axis. It stops
                         // while a target set by ScrollToElement or GoToElement is active, which
                         // takes over instead.
-                        vSnap = new Vector3((float)GetSnapX() * 300, (float)GetSnapY() * 300, 0);
+                        vSnap = new Vector3(GetSnapX() * 300, GetSnapY() * 300, 0);
                         vSnap *= CUtils.DeltaTimeUnaffected;
                     }
                     else

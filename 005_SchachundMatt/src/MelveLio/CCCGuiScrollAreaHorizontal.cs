@@ -223,8 +223,7 @@ namespace MelveLio
 		public GameObject CloneLastElement()
 		{
             // Throws if the list is empty; the clone is neither parented nor added to the list.
-            GameObject oClonedElement = (GameObject) UnityEngine.Object.Instantiate(m_ObjectList.Last.Value);
-            return oClonedElement;
+            return (GameObject) UnityEngine.Object.Instantiate(m_ObjectList.Last.Value);
 		}
 
         public LinkedList<GameObject> GetNodeList()

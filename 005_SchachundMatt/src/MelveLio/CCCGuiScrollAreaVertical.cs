@@ -138,9 +138,7 @@ public class CCCGuiScrollAreaVertical : CGuiElement {
 	}
 
 	public GameObject CloneLastElement() {
-		GameObject NewObj				= (GameObject)GameObject.Instantiate(m_ObjectList.Last.Value);
-
-		return NewObj;
+		return (GameObject)GameObject.Instantiate(m_ObjectList.Last.Value);
 	}
 
 	public LinkedList<GameObject> GetNodeList() {
@@ -234,8 +232,8 @@ public class CCCGuiScrollAreaVertical : CGuiElement {
 	}
 
 	public LinkedListNode<GameObject> PrepareLastElementForCloning() {
-		GameObject _Element		= m_ObjectList.Last.Value;
-		PrepareElementForCloning(_Element);
+		GameObject lastElement	= m_ObjectList.Last.Value;
+		PrepareElementForCloning(lastElement);
 
 		return m_ObjectList.Last;
 	}

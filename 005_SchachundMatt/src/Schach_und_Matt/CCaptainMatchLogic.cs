@@ -465,9 +465,7 @@ namespace Schach_und_Matt
 					break;
 			}
 
-			EloRating elo = new EloRating(m_humanPlayer.GetEloRating(), m_cpuPlayer.GetEloRating(), humanResult, cpuResult);
-
-			return elo;
+			return new EloRating(m_humanPlayer.GetEloRating(), m_cpuPlayer.GetEloRating(), humanResult, cpuResult);
 		}
 
 		private void GoBack()

@@ -23,14 +23,14 @@ namespace Schach_und_Matt
             {
                 // Tracking is sent before the lesson state switch.
                 CTrackingManager.Instance.OnButton("Rook");
-                CLessonLogicParams _Params = new CLessonLogicParams("inapp_rook", ERoom.IAP_2_DUNGEON);
-                CGameManager.Instance.SwitchGameState(EGameState.LESSON, _Params);
+                CLessonLogicParams lessonLogicParams = new CLessonLogicParams("inapp_rook", ERoom.IAP_2_DUNGEON);
+                CGameManager.Instance.SwitchGameState(EGameState.LESSON, lessonLogicParams);
             }
             else if (_Button.name == "Lesson_Queen")
             {
                 CTrackingManager.Instance.OnButton("Queen");
-                CLessonLogicParams _Params = new CLessonLogicParams("inapp_queen", ERoom.IAP_2_DUNGEON);
-                CGameManager.Instance.SwitchGameState(EGameState.LESSON, _Params);
+                CLessonLogicParams lessonLogicParams = new CLessonLogicParams("inapp_queen", ERoom.IAP_2_DUNGEON);
+                CGameManager.Instance.SwitchGameState(EGameState.LESSON, lessonLogicParams);
             }
             else if (_Button.name == "Ghost")
             {

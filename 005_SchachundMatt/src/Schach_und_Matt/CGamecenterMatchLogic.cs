@@ -852,12 +852,10 @@ namespace Schach_und_Matt
                         break;
                     }
             }
-            EloRating rating = new EloRating(m_localPlayer.GetEloRating(),
-                                             m_remotePlayer.GetEloRating(), 
-                                             localPlayerResult, 
-                                             remotePlayerResult);
-
-            return rating;
+            return new EloRating(m_localPlayer.GetEloRating(),
+                                 m_remotePlayer.GetEloRating(), 
+                                 localPlayerResult, 
+                                 remotePlayerResult);
         }
 		
 		private void GoBack()

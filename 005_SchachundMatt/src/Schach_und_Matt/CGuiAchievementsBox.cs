@@ -33,8 +33,8 @@ namespace Schach_und_Matt
             GameObject scrollAreaGO = CUnityUtils.FindGameObject(GuiScreens[0].gameObject, "ScrollArea");
             m_scrollArea = scrollAreaGO.GetComponent<CCCGuiScrollAreaVertical>();
 
-            CGuiElement aAchievementBoxScreen = FindElement("AchievementBox");
-            m_animation = aAchievementBoxScreen.GetComponent<Animation>();
+            CGuiElement achievementBoxScreen = FindElement("AchievementBox");
+            m_animation = achievementBoxScreen.GetComponent<Animation>();
 
             // Focus catchers are off while hidden and enabled only while the box is visible.
             FindElement("BtnDummy_FocusCatcher").Enabled = false;

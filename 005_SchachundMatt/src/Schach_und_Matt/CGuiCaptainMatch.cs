@@ -35,8 +35,8 @@ namespace Schach_und_Matt
 			{
 				// Dialogs are children of DialogHolder found by name; Find returns null for a
 				// missing child, so GetComponent then throws.
-				Transform _dlgTransform = FindElement("DialogHolder").transform.Find("DialogYesNo");
-				return _dlgTransform.GetComponent<MelveLio.CSuMYesNoDialog>();
+				Transform dlgTransform = FindElement("DialogHolder").transform.Find("DialogYesNo");
+				return dlgTransform.GetComponent<MelveLio.CSuMYesNoDialog>();
 			}
 		}
 		
@@ -44,8 +44,8 @@ namespace Schach_und_Matt
 		{
 			get
 			{
-				Transform _dlgTransform = FindElement("DialogHolder").transform.Find("DialogOK");
-				return _dlgTransform.GetComponent<MelveLio.CSuMOkDialog>();
+				Transform dlgTransform = FindElement("DialogHolder").transform.Find("DialogOK");
+				return dlgTransform.GetComponent<MelveLio.CSuMOkDialog>();
 			}
 		}
 		
@@ -53,8 +53,8 @@ namespace Schach_und_Matt
 		{
 			get
 			{
-				Transform _dlgTransform = FindElement("DialogHolder").transform.Find("DialogGiveUp");
-				return _dlgTransform.GetComponent<MelveLio.CSuMGiveUpDialog>();
+				Transform dlgTransform = FindElement("DialogHolder").transform.Find("DialogGiveUp");
+				return dlgTransform.GetComponent<MelveLio.CSuMGiveUpDialog>();
 			}
 		}
 		
@@ -62,8 +62,8 @@ namespace Schach_und_Matt
 		{
 			get
 			{
-				Transform _dlgTransform = FindElement("DialogHolder").transform.Find("DialogPromotion");
-				return _dlgTransform.GetComponent<MelveLio.CSuMPromotionDialog>();
+				Transform dlgTransform = FindElement("DialogHolder").transform.Find("DialogPromotion");
+				return dlgTransform.GetComponent<MelveLio.CSuMPromotionDialog>();
 			}
 		}
 		
@@ -71,8 +71,8 @@ namespace Schach_und_Matt
 		{
 			get
 			{
-				Transform _dlgTransform = FindElement("DialogHolder").transform.Find("DialogPoints");
-				return _dlgTransform.GetComponent<MelveLio.CSuMScoreDialog>();
+				Transform dlgTransform = FindElement("DialogHolder").transform.Find("DialogPoints");
+				return dlgTransform.GetComponent<MelveLio.CSuMScoreDialog>();
 			}
 		}
 		
@@ -80,8 +80,8 @@ namespace Schach_und_Matt
 		{
 			get
 			{
-				Transform _dlgTransform = FindElement("DialogHolder").transform.Find("DialogFigures");
-				return _dlgTransform.GetComponent<MelveLio.CSuMFigureUnlockedDialog>();
+				Transform dlgTransform = FindElement("DialogHolder").transform.Find("DialogFigures");
+				return dlgTransform.GetComponent<MelveLio.CSuMFigureUnlockedDialog>();
 			}
 		}
 		

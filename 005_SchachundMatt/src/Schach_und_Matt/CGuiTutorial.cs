@@ -422,7 +422,7 @@ namespace Schach_und_Matt
 				m_CurrentTalkAudioSource.clip.GetData(samples, m_CurrentTalkAudioSource.timeSamples);
                 float sum = 0.0f;
 
-				foreach (float f in samples) sum += Mathf.Abs((float) f);
+				foreach (float f in samples) sum += Mathf.Abs(f);
 					
 				// Mean absolute amplitude below 0.01 over the 64 samples counts as silence, so the
 				// talk animation follows pauses in the speech.

@@ -27,9 +27,9 @@ namespace Schach_und_Matt
                 }
             }
 
-            GameObject _InApp = CUnityUtils.FindGameObject(m_GuiScreen.gameObject, "InApp");
+            GameObject inApp = CUnityUtils.FindGameObject(m_GuiScreen.gameObject, "InApp");
 
-            m_SlideAnimation = _InApp.animation;
+            m_SlideAnimation = inApp.animation;
             // Setting the time to the clip length before playing "OptionsOut" puts the shop
             // straight into its hidden position without a visible slide.
             m_SlideAnimation["OptionsOut"].time = m_SlideAnimation["OptionsOut"].length;
@@ -511,7 +511,7 @@ namespace Schach_und_Matt
         private static List<string> m_PaymentsTriggeredByInterface = new List<string>(); 
         #endregion
 
-        #region prim31
+        #region shop slide and packages
 
         private Animation m_SlideAnimation = null;
         private bool m_bShopFlewIn = false;

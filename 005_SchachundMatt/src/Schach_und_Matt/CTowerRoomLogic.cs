@@ -26,8 +26,8 @@ class CTowerRoomLogic : CRoomBaseLogic
     {
       CTrackingManager.Instance.OnButton("Rook");
       // The room is passed along so the lesson knows which room it was started from.
-      CLessonLogicParams _Params = new CLessonLogicParams( "rook", ERoom.TOWER );
-      CGameManager.Instance.SwitchGameState( EGameState.LESSON, _Params );
+      CLessonLogicParams lessonLogicParams = new CLessonLogicParams( "rook", ERoom.TOWER );
+      CGameManager.Instance.SwitchGameState( EGameState.LESSON, lessonLogicParams );
     }
     // ghost click
     else if( _Button.name == "Btn_Ghost" )

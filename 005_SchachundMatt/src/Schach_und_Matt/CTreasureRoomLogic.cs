@@ -23,8 +23,8 @@ namespace Schach_und_Matt
             if (_Button.name == "Lesson_King")
             {
                 CTrackingManager.Instance.OnButton("King");
-                CLessonLogicParams _Params = new CLessonLogicParams("inapp_king", ERoom.IAP_3_TREASURE);
-                CGameManager.Instance.SwitchGameState(EGameState.LESSON, _Params);
+                CLessonLogicParams lessonLogicParams = new CLessonLogicParams("inapp_king", ERoom.IAP_3_TREASURE);
+                CGameManager.Instance.SwitchGameState(EGameState.LESSON, lessonLogicParams);
             }
             else if (_Button.name == "Ghost")
             {
