@@ -1,4 +1,4 @@
-// Stands in for the object node of the JSON library that JSONArray.cs (005_SchachundMatt/src/SimpleJSON) belongs to.
+// Stands in for the object node of the JSON library that JSONArray.cs (Assets/SimpleJSON) belongs to.
 using System.Collections.Generic;
 using System.IO;
 

@@ -1,4 +1,4 @@
-// Stands in for the placeholder node of the JSON library that JSONArray.cs (005_SchachundMatt/src/SimpleJSON) belongs to.
+// Stands in for the placeholder node of the JSON library that JSONArray.cs (Assets/SimpleJSON) belongs to.
 namespace SimpleJSON
 {
 	/// <summary>

@@ -1,4 +1,4 @@
-// Stands in for the base node of the JSON library that JSONArray.cs (005_SchachundMatt/src/SimpleJSON) belongs to:
+// Stands in for the base node of the JSON library that JSONArray.cs (Assets/SimpleJSON) belongs to:
 // own code written from its callers, with only the members the game uses.
 using System.Collections.Generic;
 using System.IO;

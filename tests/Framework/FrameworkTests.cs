@@ -5,7 +5,7 @@ using Dralavia.Xml;
 using UnityEngine;
 using Xunit;
 
-// the framework (001-003): managers, logic, localisation, XML, audio, the GUI's click path and error screen
+// the framework: managers, logic, localisation, XML, audio, the GUI's click path and error screen
 public class FrameworkTests
 {
 	static readonly List<string> s_ticks = new List<string>();

@@ -3,7 +3,8 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// the scene scripts of 001_part, on objects built as a scene holds them, and the editor's wrapper generator
+// the framework's scene scripts (parrot, sprite, particles), on objects built as a scene holds them,
+// and the editor's wrapper generator
 public class ScriptTests
 {
 	static readonly string[] s_Squawks = { "sfx_ship_parrot_kraechz", "sfx_ship_parrot_kraechz2", "sfx_ship_parrot2sec_1",
