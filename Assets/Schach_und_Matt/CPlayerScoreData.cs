@@ -13,7 +13,7 @@ namespace Schach_und_Matt
         /// MinValue marks the cached level as stale; it is recomputed on the next read.
         /// </summary>
         private int m_cacheLevel = int.MinValue;
-        private int m_eloRating = 1000;
+        private int m_eloRating = CSuMConstants.PLAYER_BEGINNING_ELO_RATING;
         private int m_accumulatedScore = 0;
         private bool m_bDidRateInAppStore = false;
 
@@ -145,7 +145,7 @@ namespace Schach_und_Matt
 
         public void Reset()
         {
-            m_eloRating = 1000;
+            m_eloRating = CSuMConstants.PLAYER_BEGINNING_ELO_RATING;
             m_cacheLevel = int.MinValue;
             m_accumulatedScore = 0;
             m_bDidRateInAppStore = false;
