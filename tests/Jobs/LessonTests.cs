@@ -50,26 +50,17 @@ public class LessonTests
 		return page.Find(aButton).gameObject;
 	}
 
-	// counts the moves that the board logic reports played
-	class MoveCounter : IDralaviaEventListener
+	// counts the events of one id that a dispatcher sends
+	class EventCounter : IDralaviaEventListener
 	{
-		public int moves;
-
-		public void OnDralaviaEvent(object aSource, int aEventId, object aEventData)
-		{
-			if (aEventId == CBoardLogic.EVENT_MOVE_PLAYED)
-				moves++;
-		}
-	}
-
-	// counts the completions that an action reports
-	class Completions : IDralaviaEventListener
-	{
+		readonly int m_eventId;
 		public int count;
 
+		public EventCounter(int aEventId) { m_eventId = aEventId; }
+
 		public void OnDralaviaEvent(object aSource, int aEventId, object aEventData)
 		{
-			if (aEventId == Schach_und_Matt.Lesson.Action.CAction.EVENT_COMPLETED)
+			if (aEventId == m_eventId)
 				count++;
 		}
 	}
@@ -80,7 +71,7 @@ public class LessonTests
 	static void WaitBody()
 	{
 		Schach_und_Matt.Lesson.Action.CWaitAction wait = new Schach_und_Matt.Lesson.Action.CWaitAction(0);
-		Completions completions = new Completions();
+		EventCounter completions = new EventCounter(Schach_und_Matt.Lesson.Action.CAction.EVENT_COMPLETED);
 		wait.AddDralaviaEventListener(completions);
 		wait.Execute(null);
 		wait.Update();
@@ -117,10 +108,10 @@ public class LessonTests
 		// train: a1-a5 is not the move asked for and is played and taken back once; a1-a8 and e4xe7 solve the level
 		TestGame.Click(Page(0, "TrainButton"));
 		TestGame.Click("NextButton");
-		MoveCounter counter = new MoveCounter();
+		EventCounter counter = new EventCounter(CBoardLogic.EVENT_MOVE_PLAYED);
 		TestGame.Logic<CBoardLogic>().AddDralaviaEventListener(counter);
 		TestGame.Drag("a1", "a5");
-		Assert.Equal(1, counter.moves);
+		Assert.Equal(1, counter.count);
 		Assert.Equal("Rook", Piece("a1"));
 		Assert.Null(Piece("a5"));
 		TestGame.Drag("a1", "a8");
