@@ -185,7 +185,8 @@ public class CGuiManager :
 			aspectCorrection *= imageAspect / 1.3333f;
 		}
 
-		image.Sprite.scale = image.Sprite.scale * aspectCorrection;
+		// through the image's own sprite, plain or sliced
+		image.ScaleToHSize( imageX * aspectCorrection );
 	}
 
 	// ***********************************

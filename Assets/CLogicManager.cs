@@ -168,10 +168,20 @@ public delegate void LogicManagerListener(CLogic _Logic,EAction _Action);
 		RemoveAllLogics();
 		
 		// Removal can be deferred while logics are not yet initialised, so this loops until the
-		// queue drains, spinning as long as a logic never finishes initialising.
+		// queue drains. A pass lets waiting logics start; when the next pass still leaves the same
+		// command first (a scene still loading, the debug logger GUI shown), no pass will change
+		// that without a frame, so the loop ends.
+		CLogicCommand lastWaiting = null;
 		while(m_LogicCommands.Count > 0)
 		{
+			CLogicCommand first = m_LogicCommands[0];
 			OnUpdateManager(0);
+			if(m_LogicCommands.Count > 0 && m_LogicCommands[0] == first)
+			{
+				if(lastWaiting == first)
+					break;
+				lastWaiting = first;
+			}
 		}
 		
 		instance						= null;

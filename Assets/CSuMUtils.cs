@@ -16,7 +16,7 @@ public static class CSuMUtils
 	// public methods
 	//------------------------------------------------------------------------------
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
-	public static void AddEventListener(Delegate evnt, Delegate callback)
+	public static void AddEventListener(ref Delegate evnt, Delegate callback)
 		{
 		// Removing before combining leaves the callback in the resulting list at most once, even
 		// if it was already present.
@@ -30,7 +30,7 @@ public static class CSuMUtils
 	/// <param name="evnt">Evnt.</param>
 	/// <param name="callback">Callback.</param>
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
-	public static void RemoveEventListener(Delegate evnt, Delegate callback)
+	public static void RemoveEventListener(ref Delegate evnt, Delegate callback)
 		{
 		// Removing a callback that is not in the list leaves the list as it was.
 		evnt = Delegate.Remove(evnt, callback);

@@ -90,6 +90,20 @@ public class FrameworkTests
 	}
 
 	[Fact]
+	public void AnEventListenerIsAddedOnceAndRemovedAgain()
+	{
+		int calls = 0;
+		Action listener = delegate { calls++; };
+		Delegate evnt = null;
+		CSuMUtils.AddEventListener(ref evnt, listener);
+		CSuMUtils.AddEventListener(ref evnt, listener);
+		evnt.DynamicInvoke();
+		Assert.Equal(1, calls);
+		CSuMUtils.RemoveEventListener(ref evnt, listener);
+		Assert.Null(evnt);
+	}
+
+	[Fact]
 	public void ManagersAreTickedInTheOrderTheyWereAddedAndFoundByTheirBaseClass() { TestGame.Run(ManagersBody); }
 
 	static void ManagersBody()
@@ -121,6 +135,13 @@ public class FrameworkTests
 		EngineHost.Frames(2);
 		Assert.Null(CLogicManager.Instance.GetLogic<ClickLogic>());
 		Assert.Null(GameObject.Find("Scn_Test"));
+
+		// quitting while a logic's scene is still coming in ends
+		CLogicManager.Instance.AddLogic<ClickLogic>();
+		System.Threading.Thread quit = new System.Threading.Thread(EngineHost.Quit) { IsBackground = true };
+		quit.Start();
+		Assert.True(quit.Join(5000));
+		Assert.Null(CLogicManager.Instance);
 	}
 
 	[Fact]

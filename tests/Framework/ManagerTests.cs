@@ -78,6 +78,9 @@ public class ManagerTests
 		CGuiManager.ReverseLetterBox(image);
 		Assert.Equal(2f * (1280f / 720f) / 1.3333f, image.Sprite.scale.x, 3);
 		Assert.Equal(image.Sprite.scale.x, image.Sprite.scale.y, 4);
+		// a sliced image scales its sliced sprite: the 1:5 image grows by 16:9 over 4:3
+		CGuiManager.ReverseLetterBox(sliced);
+		Assert.Equal(0.5f * (1280f / 720f) / 1.3333f, sliced.SlicedSprite.scale.y, 3);
 	}
 
 	static GameObject Effect(string aName)
